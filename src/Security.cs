@@ -1,0 +1,42 @@
+using System;
+using System.Security.Cryptography;
+using UnityEngine;
+
+
+public class Security
+{
+    private static int iterations = 1000;
+    public Security()
+    {
+
+    }
+    public static string Encrypt(string clearText)
+    {
+        string EncryptionKey = "YOUR_ENCRYPTION_KEY";
+
+        string result = string.Empty;
+        for (int i = 0; i < 8; i++)
+            result += (char)UnityEngine.Random.Range(48, 125);
+
+        for (int i = 0; i < clearText.Length; i++)
+        {
+            result += (char)(clearText[i] + EncryptionKey[i % EncryptionKey.Length]);
+        }
+        int curLength = result.Length;
+        for (int i = curLength; i < curLength + 8; i++)
+            result += (char)UnityEngine.Random.Range(48, 125);
+        return result;
+    }
+
+    public static string Decrypt(string clearText)
+    {
+        string s2 = clearText.Substring(8, clearText.Length - 16);
+        string EncryptionKey = "YOUR_ENCRYPTION_KEY";
+        string result = string.Empty;
+        for (int i = 0; i < s2.Length; i++)
+        {
+            result += (char)(s2[i] - EncryptionKey[i % EncryptionKey.Length]);
+        }
+        return result;
+    }
+}
