@@ -10,7 +10,7 @@ public class BasePowerUp : MonoBehaviour
     [HideInInspector]
     public string powerUpDescription;
     
-    public enum PowerUpType { score, key,nitro };
+    public enum PowerUpType { score, key,nitro, doubleScore };
     public PowerUpType powerUpType;
     public ObscuredFloat powerUpTime;
     [HideInInspector]

@@ -106,7 +106,7 @@ public class CarAcceleration : MonoBehaviour {
 
         Car c = new Car(carId);
         c.isTestCar = true;
-        c.LoadCar();
+        c.LoadCar(false);
         // Other scenes' scripts read this, for example the dashboard's odometer.
         SharedMenuData.ingameCar = c;
         

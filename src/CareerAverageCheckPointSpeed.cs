@@ -32,7 +32,7 @@ public class CareerAverageCheckPointSpeed : CareerBase {
 		LoadCareerData();
 	}
 
-	public void LoadCareerData()
+	protected override void LoadCareerData()
 	{		
 		base.LoadCareerData();
 		lastCheckTime=Time.time;
@@ -82,7 +82,7 @@ public class CareerAverageCheckPointSpeed : CareerBase {
 		base.Update();
 		if (this.playerScore == null || timeUp)
 			return;
-		if (this.careerState != CareerState.busy)
+		if (this.careerState != CareerState.notCompleted)
 		{
 			if (!careerSaved)
 			{

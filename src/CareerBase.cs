@@ -189,7 +189,7 @@ public class CareerBase : MonoBehaviour {
     protected virtual void LoadCareerData() {
         if (Application.isPlaying) {
             if (!isDailyBonusCareer) {
-                if (light == SceneLoading.Light.none) {
+                if (light == SceneLoading.Light.random) {
                     light = (SceneLoading.Light)int.Parse(ExecDbQuery.GetString("I", careerName + "_light",
     ((int)SceneLoading.GetRandomLight()).ToString()));
                     ExecDbQuery.InsertOrUpdateCareer(careerName + "_light", ((int)light).ToString());
@@ -206,10 +206,10 @@ public class CareerBase : MonoBehaviour {
                 }
             }
             else {
-                if (light == SceneLoading.Light.none) {
+                if (light == SceneLoading.Light.random) {
                     light = SceneLoading.GetRandomLight();
                 }
-                if (map == SceneLoading.Map.none) {
+                if (map == SceneLoading.Map.random) {
                     map = SceneLoading.GetRandomMap();
                 }
             }

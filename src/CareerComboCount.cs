@@ -26,7 +26,7 @@ public class CareerComboCount : CareerBase {
     /// Shadows the base method, which OnEnable still calls, so Start calls it again to set the
     /// remaining count.
     /// </summary>
-    public void LoadCareerData() {
+    protected override void LoadCareerData() {
         base.LoadCareerData();
         remainCombo = neededCombo;
     }

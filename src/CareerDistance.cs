@@ -33,7 +33,7 @@ public class CareerDistance : CareerBase {
         LoadCareerData();
     }
 
-    public void LoadCareerData() {
+    protected override void LoadCareerData() {
         base.LoadCareerData();
         remainDistance = neededDistance;
     }

@@ -249,9 +249,9 @@ public class CareerMenu : BaseMenu
 		// button.
 		if (career.careerNumber <= StaticValues.careerNumber + 1)
 		{
-			// A normal difficulty rating shows the hard-mode button, any other rating the
+			// A hard difficulty rating shows the hard-mode button, any other rating the
 			// easy-mode one.
-			if (difficulty == CareerBase.CareerDifficulty.normal)
+			if (difficulty == CareerBase.CareerDifficulty.hard)
 			{
 				playButton_LockMode.SetActive(false);
 				playButton_EasyMode.SetActive(false);

@@ -25,7 +25,7 @@ public class CareerNearMiss : CareerBase {
         LoadCareerData();
     }
   
-    public void LoadCareerData() {
+    protected override void LoadCareerData() {
         base.LoadCareerData();
         remainNearMiss = neededNearMiss;
     }

@@ -21,7 +21,7 @@ public class CareerOppositeLine : CareerBase {
         LoadCareerData();
     }
 
-    public void LoadCareerData() {
+    protected override void LoadCareerData() {
         base.LoadCareerData();
         remainDistance = neededDistance;
     }

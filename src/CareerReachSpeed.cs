@@ -19,7 +19,7 @@ public class CareerReachSpeed : CareerBase {
         LoadCareerData();
     }
 
-    public void LoadCareerData() {
+    protected override void LoadCareerData() {
         base.LoadCareerData();
         remainSpeed = neededSpeed;
     }

@@ -30,6 +30,14 @@ public static class Debug
 
 	}
 
+	/// <summary>
+	/// Draws nothing, like Log.
+	/// </summary>
+	public static void DrawLine (Vector3 start, Vector3 end)
+	{
+
+	}
+
 	public static void LogException (System.Exception e)
 	{
 		// Only the message is logged, without the stack trace.

@@ -244,9 +244,9 @@ public class IngameMenu : BaseMenu {
 
 		yield return new WaitForSeconds(0.5f * Time.timeScale);
 
-		// RemainValue careers switch the banner into a live counter that SetInGameMenu refreshes
+		// Text-progress careers switch the banner into a live counter that SetInGameMenu refreshes
 		// every frame once isCareerWithRemainValue is set.
-		if (career.progressType == ProgressType.RemainValue)        {
+		if (career.progressType == CareerBase.CareerProgressType.text)        {
 			descriptionBorder.SetActive(false);
 			txtCareerHeader.SetPersianText(career.GetRemainDescription());
 			txtCareerValue.color = Color.green;
@@ -362,7 +362,7 @@ public class IngameMenu : BaseMenu {
 		if (StaticValues.isGameRunning)
 		{
 			if ((Input.GetAxis ("Vertical") > 0.5f) || UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis ("Vertical") > 0.5f) {
-				if (StaticValues.carSound == Setting.SoundDevice.highVolume) {
+				if ((int)StaticValues.carSound == (int)Setting.SoundDevice.highVolume) {
 					GameManager.soundManager.SetMusicVolume (.45f);
 					return;
 				}

@@ -141,7 +141,7 @@ public class MissionDriveInFixLine : MissionBase
     }
 
 
-    public string GetMissionRemainDescription()
+    public override string GetMissionRemainDescription()
     {
         string temp = "";
         if (remainDistance == neededDistance)

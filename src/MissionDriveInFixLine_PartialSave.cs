@@ -145,7 +145,7 @@ public class MissionDriveInFixLine_PartialSave : MissionBase
     }
 
 
-    public string GetMissionRemainDescription()
+    public override string GetMissionRemainDescription()
     {
         // Under 1 km the value is given in metres, e.g. 0.3 becomes 300; otherwise "." becomes
         // "/".

@@ -160,7 +160,7 @@ public class SelectGameMode : BaseMenu
 
         // A remembered daily bonus mode is shown as career unless the gift can be claimed right
         // now.
-        if (lastGameMode == StaticValues.GameMode.dailyBonus && timeManager.giftState != DailyBonusTimeManager.GiftState.CanGetGift)
+        if (lastGameMode == StaticValues.GameMode.dailyBonus && timeManager.giftState != DailyBonusTimeManager.GiftState.GiftAvailable)
         {
             lastGameMode = StaticValues.GameMode.career;
         }
@@ -205,7 +205,7 @@ public class SelectGameMode : BaseMenu
         // refresh happens once Time.time passes 1.
         if (Time.time - lastCheckTime > 1)
         {
-            if (timeManager.giftState == DailyBonusTimeManager.GiftState.CanGetGift)
+            if (timeManager.giftState == DailyBonusTimeManager.GiftState.GiftAvailable)
             {
                 dailyBonusGlow.SetActive(true);
             }
@@ -216,7 +216,7 @@ public class SelectGameMode : BaseMenu
             // Any gift state ordered after WaitForNextGift is treated as "still contacting the
             // server". While the daily bonus mode is selected, the next button is disabled in that
             // state.
-            if (timeManager.giftState > DailyBonusTimeManager.GiftState.WaitForNextGift)
+            if (timeManager.giftState > DailyBonusTimeManager.GiftState.TimerOn)
             {
                 connectingToServer.SetActive(true);
                 if (lastGameMode == StaticValues.GameMode.dailyBonus)
@@ -381,7 +381,7 @@ public class SelectGameMode : BaseMenu
 
         // This only disables the next button. Re-enabling it is left to SetDailyBonusState or
         // CheckGameModeIsUnlocked.
-        if (timeManager.giftState > DailyBonusTimeManager.GiftState.WaitForNextGift)
+        if (timeManager.giftState > DailyBonusTimeManager.GiftState.TimerOn)
         {
             btnNextStep.SetActive(false);
             btnNextStepDiactive.SetActive(true);

@@ -1387,11 +1387,11 @@ public class StaticValues {
         }
         else if (gameMode == GameMode.career && SharedMenuData.activeCareer != null)
         {
-            if(SharedMenuData.activeCareer.lastCareerState > CareerState.pass)
+            if(SharedMenuData.activeCareer.lastCareerState > CareerBase.CareerState.failed)
             {
                 return SharedMenuData.activeCareer.highScore;
             }
-            else if(SharedMenuData.activeCareer.careerState > CareerState.pass)
+            else if(SharedMenuData.activeCareer.careerState > CareerBase.CareerState.failed)
             {
                 return 0;
             }
