@@ -1,7 +1,35 @@
-// The start: the shortest host, doing the Unity player's part for the game.
+// The start: the shortest host, doing the Unity player's part. It loads the boot scene as the
+// device would, runs frames, taps OK on the message box when it shows, and prints what the player
+// sees once the garage is up.
+using System;
+using UnityEngine;
+
 public static class Program
 {
-    public static void Main(string[] args)
+    public static int Main(string[] args)
     {
+        GameScenes.Start();
+        if (!UnityHost.RunUntil(() => SplashScreenBox() != null && SplashScreenBox().activeSelf, 120))
+        {
+            Console.Error.WriteLine("The message box did not show.");
+            return 1;
+        }
+        UnityEngine.Object.FindObjectOfType<SplashScreen>().MessageBoxOk();
+        if (!UnityHost.RunUntil(() => SharedMenuData.topMenu != null && SharedMenuData.selectedCar != null, 30))
+        {
+            Console.Error.WriteLine("The garage did not come up.");
+            return 1;
+        }
+        UnityHost.RunFrames(2);
+        TopMenu top = SharedMenuData.topMenu;
+        Console.WriteLine("Silver: " + top.txtSilverCoinNumber.text);
+        Console.WriteLine("Gold:   " + top.txtGoldCoinNumber.text);
+        Console.WriteLine("Level:  " + top.txtLevelNumber.text);
+        Console.WriteLine("Car:    " + SharedMenuData.selectedCar.name);
+        Console.WriteLine("Player: " + StaticValues.userId);
+        Console.WriteLine("Errors: " + UnityHost.exceptions.Count);
+        return 0;
     }
+
+    static GameObject SplashScreenBox() => UnityEngine.Object.FindObjectOfType<SplashScreen>()?.messageBox;
 }

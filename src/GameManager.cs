@@ -30,8 +30,7 @@ public class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// Fills the static fields from children of the tagged object. If no object has the tag, every
-	/// field keeps its previous value, which is null on first use. dailyBonusManager is never
-	/// assigned here.
+	/// field keeps its previous value, which is null on first use.
 	/// </summary>
 	public static void Init ()
 	{
@@ -49,6 +48,7 @@ public class GameManager : MonoBehaviour
 			blockClickManager = gameManagerObject.GetComponentInChildren<BlockClickManager> ();
 			costManager = gameManagerObject.GetComponentInChildren<CostManager> ();
 			tutorialManager = gameManagerObject.GetComponentInChildren<TutorialManager> ();
+			dailyBonusManager = gameManagerObject.GetComponentInChildren<DailyBonusManager> ();
 
 		}
 	}

@@ -96,6 +96,6 @@ public class GameUpdate
     {
         // Maps a 1-based field position to a column name: 1 gives "a", 26 gives "z", 27 gives
         // "a1".
-        return (((char)(97 + ((index - 1) % 26))).ToString() + (((index / 26.0f) > 1) ? (index / 26).ToString() : string.Empty));
+        return (((char)(97 + ((index - 1) % 26))).ToString() + ((index > 26) ? ((index - 1) / 26).ToString() : string.Empty));
     }
 }

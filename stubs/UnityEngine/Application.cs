@@ -71,7 +71,9 @@ namespace UnityEngine
     public static class SystemInfo
     {
         /// <summary>The device's memory in megabytes; this machine's by default, and the host may set another device's.</summary>
-        public static int systemMemorySize { get; set; } = (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
+        public static int systemMemorySize { get; set; } = MachineMemory;
+        static int MachineMemory => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
+        internal static void Reset() => systemMemorySize = MachineMemory;
         public static string deviceUniqueIdentifier { get; set; } = Environment.MachineName.GetHashCode().ToString("x8") + "0000stand-in";
         public static string deviceModel { get; set; } = "Stand-in Device";
         public static string operatingSystem => "Android OS (stand-in)";
@@ -80,6 +82,7 @@ namespace UnityEngine
     public static class QualitySettings
     {
         static int level;
+        internal static void Reset() => level = 0;
         public static void SetQualityLevel(int index) => level = index;
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = index;
         public static int GetQualityLevel() => level;

@@ -11,6 +11,7 @@ namespace UnityEngine
     {
         internal GameObject m_gameObject;
         internal bool awoken;
+        internal int awokenFrame;
 
         public GameObject gameObject { get => m_gameObject; internal set => m_gameObject = value; }
         public Transform transform => gameObject?.transform;

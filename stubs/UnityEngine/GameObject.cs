@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfFlag = true;
+        internal bool isAsset;
         internal SceneManagement.SceneData ownScene;
         readonly Transform m_transform;
 
@@ -39,7 +40,7 @@ namespace UnityEngine
         public Transform transform => m_transform;
         public GameObject gameObject => this;
         public bool activeSelf => activeSelfFlag;
-        public bool activeInHierarchy => !destroyed && activeSelfFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => !destroyed && !isAsset && activeSelfFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public SceneManagement.Scene scene => new SceneManagement.Scene(transform.root.gameObject.ownScene);
 
         public bool CompareTag(string t) => tag == t;

@@ -54,6 +54,7 @@ namespace UnityEngine
         {
             if (c.awoken || c.destroyed) return;
             c.awoken = true;
+            c.awokenFrame = Time.frameCount;
             Call(c, "Awake");
             if (c is Behaviour b && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Call(b, "OnEnable");
         }
@@ -96,11 +97,11 @@ namespace UnityEngine
 
         static bool StillRunning(Behaviour b) => !b.destroyed && b.enabled && b.gameObject != null && b.gameObject.activeInHierarchy;
 
-        /// <summary>Start runs once, before the component's first FixedUpdate or Update.</summary>
+        /// <summary>Start runs once, before the component's first FixedUpdate or Update, from the frame after it woke.</summary>
         internal static void RunStarts()
         {
             foreach (Behaviour b in Running())
-                if (!started.Contains(b) && StillRunning(b))
+                if (!started.Contains(b) && b.awokenFrame < Time.frameCount && StillRunning(b))
                 {
                     started.Add(b);
                     Call(b, "Start");

@@ -109,7 +109,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
 
-        internal static IEnumerable<GameObject> LiveObjects() => objects.Where(o => !o.destroyed).ToList();
+        internal static IEnumerable<GameObject> LiveObjects() => objects.Where(o => !o.destroyed && !o.isAsset).ToList();
 
         internal static void Register(GameObject go) => objects.Add(go);
 
@@ -317,15 +317,41 @@ namespace UnityEngine
 
         static bool IsEngineTypeValue(Type vt) => IsEngineType(vt);
 
-        /// <summary>Serialized fields left null by the scene get blank placeholders (missing art is a blank placeholder).</summary>
-        internal static void FillPlaceholders(Component c)
+        /// <summary>
+        /// Serialized fields as loading a scene leaves them: strings, lists, arrays and [Serializable]
+        /// classes are never null, and null references to engine objects get blank placeholders
+        /// (missing art is a blank placeholder). Arrays and lists keep what the host set.
+        /// </summary>
+        internal static void FillPlaceholders(Component c) => FillFields(c, c.GetType(), c.gameObject, 0);
+
+        static void FillFields(object target, Type type, GameObject owner, int depth)
         {
-            foreach (FieldInfo f in SerializedFields(c.GetType()))
+            foreach (FieldInfo f in SerializedFields(type))
             {
                 if (IsEngineType(f.DeclaringType)) continue;
-                if (!typeof(Object).IsAssignableFrom(f.FieldType) || f.GetValue(c) as Object != null) continue;
-                Object placeholder = Placeholder(f.FieldType, f.Name, c.gameObject);
-                if (placeholder != null) f.SetValue(c, placeholder);
+                Type ft = f.FieldType;
+                object value = f.GetValue(target);
+                if (value != null && !(value is Object o && !Object.IsAlive(o)))
+                {
+                    if (!ft.IsValueType && ft.IsDefined(typeof(SerializableAttribute), false) && !(value is IList) && depth < 7)
+                        FillFields(value, value.GetType(), owner, depth + 1);
+                    continue;
+                }
+                if (ft == typeof(string)) f.SetValue(target, "");
+                else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+                else if (typeof(Object).IsAssignableFrom(ft))
+                {
+                    Object placeholder = Placeholder(ft, f.Name, owner);
+                    if (placeholder != null) f.SetValue(target, placeholder);
+                }
+                else if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(ft) && depth < 7)
+                {
+                    object n = RuntimeHelpers.GetUninitializedObject(ft);
+                    RunConstructor(n);
+                    FillFields(n, ft, owner, depth + 1);
+                    f.SetValue(target, n);
+                }
             }
         }
 

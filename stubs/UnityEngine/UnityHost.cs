@@ -32,6 +32,8 @@ namespace UnityEngine
             Physics.Reset();
             Time.Reset();
             Input.Reset();
+            SystemInfo.Reset();
+            QualitySettings.Reset();
             SceneManagement.SceneManager.Reset();
             exceptions.Clear();
             openedUrls.Clear();
@@ -60,6 +62,18 @@ namespace UnityEngine
             foreach (Type t in components) go.AddComponent(t);
             foreach (Component c in go.components) Runtime.FillPlaceholders(c);
             SceneManagement.SceneManager.NoteBuilt(go);
+            return go;
+        }
+
+        /// <summary>
+        /// Builds an asset (a prefab): the same as Build, but it belongs to no scene and never runs;
+        /// Instantiate makes live copies of it.
+        /// </summary>
+        public static GameObject Prefab(string name, params Type[] components)
+        {
+            GameObject go = new GameObject(name, true) { isAsset = true, ownScene = null };
+            foreach (Type t in components) go.AddComponent(t);
+            foreach (Component c in go.components) Runtime.FillPlaceholders(c);
             return go;
         }
 

@@ -1,0 +1,175 @@
+// What the game's scenes and prefabs hold, as the Unity player would load them. Scenes and prefabs
+// are engine assets, not written: the host builds them here, with the inspector values the game's
+// code reads and blank art. The start (Program) and the tests use it.
+using System;
+using System.Collections.Generic;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class GameScenes
+{
+    /// <summary>The setting that points the game at its server (the stand-in in stubs/GameServer).</summary>
+    public const string ServerUrlVariable = "GAME_SERVER_URL";
+
+    public const string Company = "Alpha";
+    public static readonly string[] CarNames = { "Coupe", "Sedan", "Sport", "Racer", "Turbo", "Rally" };
+
+    /// <summary>A fresh player and the first scene of the build, as the device starts the game.</summary>
+    public static void Start()
+    {
+        UnityHost.Reset();
+        StaticValues.baseUrl = Environment.GetEnvironmentVariable(ServerUrlVariable) ?? "http://127.0.0.1:5080/";
+        UnityHost.RegisterScene("SplashScreen", BuildSplashScreen);
+        UnityHost.RegisterScene("CarGarage", BuildCarGarage);
+        UnityHost.RegisterScene("TopMenu", () => UnityHost.Build("TopMenu", typeof(TopMenu)));
+        SceneManager.LoadScene("SplashScreen");
+    }
+
+    public static GameObject Child(GameObject parent, string name, string tag = "Untagged", params Type[] components)
+    {
+        GameObject go = new GameObject(name) { tag = tag };
+        go.SetActive(false);
+        go.transform.SetParent(parent.transform, false);
+        foreach (Type t in components) go.AddComponent(t);
+        go.SetActive(true);
+        return go;
+    }
+
+    static AssetLoader Asset(string name, UnityEngine.Object asset) => new AssetLoader { name = name, asset = asset };
+
+    static ObscuredInt[] Levels(params int[] v) => Array.ConvertAll(v, i => (ObscuredInt)i);
+
+    static CostManager.ItemCost Price(string name, int silver, int gold)
+        => new CostManager.ItemCost { name = name, silverCost = silver, goldCost = gold };
+
+    static CostManager.ItemClassCost ClassPrices(params CostManager.ItemCost[] items)
+        => new CostManager.ItemClassCost { className = "D", itemsCost = items };
+
+    static LockManager.ItemUnlockData Unlock(string name, int level) => new LockManager.ItemUnlockData { name = name, unlockLevel = level };
+
+    // ---- the boot scene ----
+
+    static void BuildSplashScreen()
+    {
+        UnityHost.Build("Main Camera", typeof(Camera)).tag = "MainCamera";
+        UnityHost.Build("AspectRatio", typeof(AcpectRatioManager));
+
+        GameObject manager = UnityHost.Build("GameManager", typeof(GameManager), typeof(ResourceManager), typeof(LockManager),
+            typeof(CameraManager), typeof(MissionManager), typeof(WindowManager), typeof(InternetManager), typeof(InternetTaskExecuter),
+            typeof(GameSoundController), typeof(BlockClickManager), typeof(CostManager), typeof(TutorialManager), typeof(DailyBonusManager));
+        manager.tag = "GameManager";
+        FillResources(manager.GetComponent<ResourceManager>());
+        FillPrices(manager.GetComponent<CostManager>());
+        FillLocks(manager.GetComponent<LockManager>());
+        manager.GetComponent<CameraManager>().cameraViews = Array.ConvertAll(new[] { "MainMenu", "CustomizeMenu", "CustomizeDefault",
+            "CustomizeDecal", "CustomizeRim", "CustomizeSpoiler", "CustomizeWindow", "CustomizeSuspenstion", "CustomizePlate",
+            "CustomizeIntrior", "CustomizeBeforeIntrior" }, n => new CameraManager.CameraView { viewName = n, fieldOfView = 40, cameraPosition = new Vector3(200, 10, 6) });
+        manager.GetComponent<MissionManager>().missionList = new List<AssetLoader> { Asset("Pack1", MissionPack("Pack1")), Asset("Pack2", MissionPack("Pack2")) };
+
+        GameObject splash = UnityHost.Build("SplashScreen", typeof(SplashScreen));
+        splash.GetComponent<SplashScreen>().messageBox.SetActive(false);
+        UnityHost.Build("CloudSave", typeof(CloudSave));
+    }
+
+    static void FillResources(ResourceManager rm)
+    {
+        rm.companyLogos = new List<AssetLoader> { Asset(Company, new Sprite()) };
+        rm.profilePictures = new List<AssetLoader> { Asset("none", new Sprite()) };
+        for (int i = 1; i <= 4; i++) rm.profilePictures.Add(Asset("PROFILE PICS_" + i, new Sprite { name = "PROFILE PICS_" + i }));
+        rm.decals = new List<AssetLoader> { Asset("Stripes", new Texture2D()) };
+        foreach (string car in CarNames)
+        {
+            string full = Company + " " + car;
+            rm.carBodies.Add(Asset(full + " Body", CarBody(full)));
+            for (int n = 1; n <= 2; n++)
+            {
+                rm.tires.Add(Asset(full + " Tire" + n, Part(full + " Tire" + n, "Rim")));
+                rm.spoilers.Add(Asset(full + " Spoiler" + n, Part(full + " Spoiler" + n, "Spoiler")));
+            }
+        }
+    }
+
+    static void FillPrices(CostManager costs)
+    {
+        costs.carCost = new[] { Price("Alpha Coupe", 0, 0), Price("Alpha Sedan", 3000, 0), Price("Alpha Sport", 0, 50), Price("Alpha Racer", 4000, 0), Price("Alpha Turbo", 0, 0), Price("Alpha Rally", 3500, 0) };
+        costs.rimCost = new[] { ClassPrices(Price("Tire1", 0, 0), Price("Tire2", 800, 8)) };
+        costs.spoilerCost = new[] { ClassPrices(Price("Spoiler1", 0, 0), Price("Spoiler2", 600, 6)) };
+        costs.decalCost = new[] { ClassPrices(Price("none", 0, 0), Price("Stripes", 500, 5)) };
+        costs.IntriorCost = new[] { ClassPrices(Price("IntriorColorCost", 300, 0)) };
+        costs.suspentionCost = new[] { ClassPrices(Price("SuspentionCost", 400, 4)) };
+        costs.plateCost = new[] { ClassPrices(Price("PlateCost", 0, 3)) };
+    }
+
+    static void FillLocks(LockManager locks)
+    {
+        locks.carLockText = "X";
+        locks.gameModeLockText = "X";
+        locks.mapLockText = "X";
+        locks.carsUnlockData = new List<LockManager.ItemUnlockData> { Unlock("Alpha Racer", 2) };
+        locks.gameModesUnlockData = new List<LockManager.ItemUnlockData>
+        {
+            Unlock("career oneWay", 0), Unlock("career twoWay", 0), Unlock("endless oneWay", 1), Unlock("endless twoWay", 2),
+            Unlock("timeTrail oneWay", 1), Unlock("timeTrail twoWay", 3), Unlock("freeRide oneWay", 1), Unlock("freeRide twoWay", 4), Unlock("dailyBonus", 1)
+        };
+        locks.mapsUnlockData = new List<LockManager.ItemUnlockData>
+        {
+            Unlock("map1 day", 0), Unlock("map1 night", 1), Unlock("map2 day", 2), Unlock("map2 night", 3), Unlock("map3 day", 4), Unlock("map3 night", 5)
+        };
+    }
+
+    /// <summary>A mission pack: an object tagged "Mission" holding its three missions.</summary>
+    static GameObject MissionPack(string name)
+    {
+        GameObject pack = UnityHost.Prefab(name, typeof(MissionDistance_PartialSave), typeof(MissionNearMiss), typeof(MissionScore));
+        pack.tag = "Mission";
+        pack.GetComponent<MissionDistance_PartialSave>().neededDistance = 5;
+        pack.GetComponent<MissionNearMiss>().neededNearMiss = 10;
+        pack.GetComponent<MissionScore>().neededScore = 20000;
+        foreach (MissionBase m in pack.GetComponents<MissionBase>()) m.skipPrice = 5;
+        return pack;
+    }
+
+    /// <summary>
+    /// A car body: its model (body paint, window, plate), the wheel and spoiler anchors that
+    /// Car.MakeCarPrefab fills, and the car's fixed specifications.
+    /// </summary>
+    public static GameObject CarBody(string name)
+    {
+        GameObject body = UnityHost.Prefab(name + " Body", typeof(CarStatic), typeof(CarViewController), typeof(CarDashboard));
+        GameObject model = Child(body, "Model", "CarModel");
+        Child(model, "Body", "CarBody", typeof(MeshRenderer));
+        GameObject window = Child(model, "Window", "Window", typeof(MeshRenderer));
+        Child(model, "Plate", "Plate", typeof(TextMesh));
+        foreach (string wheel in new[] { "LF", "LR", "RF", "RR" }) Child(body, wheel, wheel);
+        Child(body, "SpoilerPosition", "SpoilerPosition");
+        Child(body, "Wheels", "Wheels");
+        CarViewController view = body.GetComponent<CarViewController>();
+        view.carDashboardController = body.GetComponent<CarDashboard>();
+        view.carScoreController = Child(body, "Score", "Untagged", typeof(CarScoreController)).GetComponent<CarScoreController>();
+        view.extriorWindow = window;
+        view.intriorWindow = window;
+        return body;
+    }
+
+    static GameObject Part(string name, string tag)
+    {
+        GameObject part = UnityHost.Prefab(name, typeof(MeshRenderer));
+        part.tag = tag;
+        return part;
+    }
+
+    // ---- the garage ----
+
+    static void BuildCarGarage()
+    {
+        UnityHost.Build("CarCenter");
+        GameObject camera = UnityHost.Build("Garage Camera", typeof(Camera), typeof(CameraRotate));
+        GameObject graffiti = UnityHost.Build("Graffiti", typeof(GraffitiMenu));
+        GameObject garage = UnityHost.Build("CarGarageMenu", typeof(CarGarageMenu));
+        CarGarageMenu menu = garage.GetComponent<CarGarageMenu>();
+        menu.camera = camera.GetComponent<Camera>();
+        menu.cameraRotate = camera.GetComponent<CameraRotate>();
+        menu.graffitiMenu = graffiti.GetComponent<GraffitiMenu>();
+    }
+}
