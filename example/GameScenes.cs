@@ -57,15 +57,19 @@ public static class GameScenes
 
         GameObject manager = UnityHost.Build("GameManager", typeof(GameManager), typeof(ResourceManager), typeof(LockManager),
             typeof(CameraManager), typeof(MissionManager), typeof(WindowManager), typeof(InternetManager), typeof(InternetTaskExecuter),
-            typeof(GameSoundController), typeof(BlockClickManager), typeof(CostManager), typeof(TutorialManager), typeof(DailyBonusManager));
+            typeof(GameSoundController), typeof(BlockClickManager), typeof(CostManager), typeof(TutorialManager), typeof(DailyBonusManager), typeof(DailyBonusTimeManager));
         manager.tag = "GameManager";
         FillResources(manager.GetComponent<ResourceManager>());
         FillPrices(manager.GetComponent<CostManager>());
         FillLocks(manager.GetComponent<LockManager>());
+        manager.GetComponent<DailyBonusManager>().timeManager = manager.GetComponent<DailyBonusTimeManager>();
         manager.GetComponent<CameraManager>().cameraViews = Array.ConvertAll(new[] { "MainMenu", "CustomizeMenu", "CustomizeDefault",
             "CustomizeDecal", "CustomizeRim", "CustomizeSpoiler", "CustomizeWindow", "CustomizeSuspenstion", "CustomizePlate",
             "CustomizeIntrior", "CustomizeBeforeIntrior" }, n => new CameraManager.CameraView { viewName = n, fieldOfView = 40, cameraPosition = new Vector3(200, 10, 6) });
         manager.GetComponent<MissionManager>().missionList = new List<AssetLoader> { Asset("Pack1", MissionPack("Pack1")), Asset("Pack2", MissionPack("Pack2")) };
+        GameObject missionWindow = UnityHost.Prefab("MissionCompletedWindow", typeof(MissionCompleteWindow));
+        missionWindow.GetComponent<MissionCompleteWindow>().showTime = 2;
+        manager.GetComponent<WindowManager>().missionCompletedWindow = missionWindow;
 
         GameObject splash = UnityHost.Build("SplashScreen", typeof(SplashScreen));
         splash.GetComponent<SplashScreen>().messageBox.SetActive(false);
@@ -131,17 +135,23 @@ public static class GameScenes
     }
 
     /// <summary>
-    /// A car body: its model (body paint, window, plate), the wheel and spoiler anchors that
-    /// Car.MakeCarPrefab fills, and the car's fixed specifications.
+    /// A car body: its model (body paint, window, plate), the wheels (the anchors that
+    /// Car.MakeCarPrefab fills) and spoiler anchor, the car's fixed specifications, its collision
+    /// boxes, and the parts the race car takes from it.
     /// </summary>
     public static GameObject CarBody(string name)
     {
         GameObject body = UnityHost.Prefab(name + " Body", typeof(CarStatic), typeof(CarViewController), typeof(CarDashboard));
-        GameObject model = Child(body, "Model", "CarModel");
+        GameObject model = Child(body, "Model", "CarModel", typeof(Animator));
         Child(model, "Body", "CarBody", typeof(MeshRenderer));
         GameObject window = Child(model, "Window", "Window", typeof(MeshRenderer));
         Child(model, "Plate", "Plate", typeof(TextMesh));
-        foreach (string wheel in new[] { "LF", "LR", "RF", "RR" }) Child(body, wheel, wheel);
+        var wheels = new List<EVP.Wheel>();
+        foreach (string wheel in new[] { "LF", "LR", "RF", "RR" })
+        {
+            GameObject w = Child(body, wheel, wheel, typeof(WheelCollider));
+            wheels.Add(new EVP.Wheel { wheelCollider = w.GetComponent<WheelCollider>(), wheelTransform = w.transform, steer = wheel[1] == 'F', drive = wheel[1] == 'R', brake = true });
+        }
         Child(body, "SpoilerPosition", "SpoilerPosition");
         Child(body, "Wheels", "Wheels");
         CarViewController view = body.GetComponent<CarViewController>();
@@ -149,6 +159,25 @@ public static class GameScenes
         view.carScoreController = Child(body, "Score", "Untagged", typeof(CarScoreController)).GetComponent<CarScoreController>();
         view.extriorWindow = window;
         view.intriorWindow = window;
+        view.collider3rd = Child(body, "Collider3rd", "Untagged", typeof(BoxCollider));
+        view.collider1st = Child(body, "Collider1st", "Untagged", typeof(BoxCollider));
+        view.collider3rd.GetComponent<BoxCollider>().size = view.collider1st.GetComponent<BoxCollider>().size = new Vector3(1.8f, 1.4f, 4.4f);
+
+        // The parts the race car takes from its body (Car.AddNeededComponents moves them to the car's
+        // root and turns them on); off on the body, so the garage car does not drive.
+        CarDashboard dashboard = body.GetComponent<CarDashboard>();
+        dashboard.maxSpeed = 90;
+        dashboard.maxSpeedAngle = dashboard.maxRPMAngle = -260;
+        CarDriveTrain driveTrain = body.AddComponent<CarDriveTrain>();
+        driveTrain.wheels = wheels.ToArray();
+        DashboardHandController hand = body.AddComponent<DashboardHandController>();
+        hand.minRPM = 1000; hand.shiftRPM = 4000; hand.maxRPM = 7000; hand.reduceSpeedBeforeShifting = 2;
+        hand.gearSpeedRatio = new[] { 0.2f, 0.4f, 0.6f, 0.8f, 1f };
+        CarDynamic dynamic = body.AddComponent<CarDynamic>();
+        dynamic.animator = model.GetComponent<Animator>();
+        dynamic.changeGearDelay = 0.5f;
+        body.AddComponent<CarSound>();
+        foreach (Behaviour b in new Behaviour[] { driveTrain, hand, dynamic, body.GetComponent<CarSound>() }) b.enabled = false;
         return body;
     }
 
@@ -165,6 +194,7 @@ public static class GameScenes
     {
         UnityHost.Build("CarCenter");
         GameObject camera = UnityHost.Build("Garage Camera", typeof(Camera), typeof(CameraRotate));
+        camera.tag = "MainCamera";
         GameObject graffiti = UnityHost.Build("Graffiti", typeof(GraffitiMenu));
         GameObject garage = UnityHost.Build("CarGarageMenu", typeof(CarGarageMenu));
         CarGarageMenu menu = garage.GetComponent<CarGarageMenu>();

@@ -2,6 +2,7 @@
 // device would, runs frames, taps OK on the message box when it shows, and prints what the player
 // sees once the garage is up.
 using System;
+using System.Threading;
 using UnityEngine;
 
 public static class Program
@@ -14,6 +15,9 @@ public static class Program
             Console.Error.WriteLine("The message box did not show.");
             return 1;
         }
+        // The player registers with the server in the background (a real request): frames go at
+        // about the player's pace until the reply stores the id (at most 10 s, as when no server runs).
+        UnityHost.RunUntil(() => { Thread.Sleep(5); return StaticValues.userId != "0"; }, 10);
         UnityEngine.Object.FindObjectOfType<SplashScreen>().MessageBoxOk();
         if (!UnityHost.RunUntil(() => SharedMenuData.topMenu != null && SharedMenuData.selectedCar != null, 30))
         {

@@ -9,17 +9,23 @@ public class BlockClickManager : MonoBehaviour
 {
     public GameObject clickBlocker;
 
+    /// <summary>
+    /// How long a block without a time lasts at most: the menu that comes next releases it
+    /// sooner (SetMenuName, StopBlockClick), but closing a top panel brings no new menu.
+    /// </summary>
+    private const float maxBlockTime = 1f;
+
     private Coroutine releaseHandler;
 
     public void StartBlockClick()
     {
-        clickBlocker.SetActive(true);
+        StartBlockClick_WithTime(maxBlockTime);
     }
 
     public void StartBlockClick_WithTime(float time)
     {
         StopRelease();
-        StartBlockClick();
+        clickBlocker.SetActive(true);
         releaseHandler = StartCoroutine(ReleaseHandler(time));
     }
 
@@ -37,13 +43,12 @@ public class BlockClickManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike StartBlockClick, it also cancels a pending timed release, so the block stays until
-    /// StopBlockClick.
+    /// Unlike StartBlockClick, it has no time limit: the block stays until StopBlockClick.
     /// </summary>
     public void ForceBlockClick()
     {
         StopRelease();
-        StartBlockClick();
+        clickBlocker.SetActive(true);
     }
 
     private void StopRelease()

@@ -182,7 +182,7 @@ public class ChangePlate : CustomizeManager
     public static bool IsAlphaNumeric(string str)
     {
         bool result = false;
-        Regex regex = new Regex(@"[0-9A-Za-z!-+_.{}~`<>()?[]|\/@-]+");
+        Regex regex = new Regex(@"[0-9A-Za-z!-+_.{}~`<>()?[\]|\/@-]+");
         result = regex.IsMatch(str);
         return result;
         

@@ -21,6 +21,8 @@ public class GarageSceneLoading : MonoBehaviour
         {
             GameManager.dailyBonusManager.RealeseDailyBonusMissionData();
             Car selectedCar = SharedMenuData.GetSelectedCar();
+            // SceneLoading hid the garage car, and the refresh below only reaches an active one.
+            SharedMenuData.selectedCar.SetActive(true);
             // A daily-bonus run may have swapped in another car. The player's chosen car is
             // reloaded with its colour, rims, spoiler and interior.
             selectedCar.LoadCar(true);

@@ -243,7 +243,7 @@ public class InternetTaskExecuter : MonoBehaviour {
 
                         if (temp != null)
                         {
-                            if (temp.Length > 10)
+                            if (temp.Length > 22)
                             {
                                 StaticValues.username = temp[0];
                                 StaticValues.UpdateData("b1", StaticValues.username);

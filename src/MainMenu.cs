@@ -281,8 +281,7 @@ public class MainMenu : BaseMenu
         }
 
 
-        // Hides the previous arrow on the first car and the next arrow on the last. The last car
-        // check reads the previous arrow's animator state, not the next one's.
+        // Hides the previous arrow on the first car and the next arrow on the last.
         if (SharedMenuData.selectedCarIndex == 0) {
             if (!previousCarAnim.GetCurrentAnimatorStateInfo(0).IsName("btnChangeCarFadeOut")) {
                 previousCarBtn.SetActive(false);
@@ -291,7 +290,7 @@ public class MainMenu : BaseMenu
         }
 
         if (SharedMenuData.selectedCarIndex + 1 == SharedMenuData.cars.Count) {
-            if (!previousCarAnim.GetCurrentAnimatorStateInfo(0).IsName("btnChangeCarFadeOut")) {
+            if (!nextCarAnim.GetCurrentAnimatorStateInfo(0).IsName("btnChangeCarFadeOut")) {
                 nextCarBtn.SetActive(false);
                 nextCarAnim.SetTrigger("FadeOut");
             }

@@ -21,6 +21,8 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Environment.SetEnvironmentVariable(UnityHost.DataPathVariable, dataPath);
+        // Unless a test starts the server stand-in, the game's requests go where nothing listens.
+        Environment.SetEnvironmentVariable(GameScenes.ServerUrlVariable, "http://127.0.0.1:1/");
     }
 
     /// <summary>Starts the game as a new process on this device would.</summary>
@@ -90,6 +92,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Environment.SetEnvironmentVariable(UnityHost.DataPathVariable, null);
+        Environment.SetEnvironmentVariable(GameScenes.ServerUrlVariable, null);
         UnityHost.Reset();
         try { Directory.Delete(dataPath, true); } catch (IOException) { }
     }

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Android bridge: there is no Java side, so AndroidJavaClass and
-// AndroidJavaObject answer with default values (no app is installed, no intent is shown).
+// AndroidJavaObject answer with default values, and a Java object asked for is a blank one that
+// answers the same way (no app is installed, no intent is shown).
 using System;
 
 namespace UnityEngine
@@ -8,14 +9,16 @@ namespace UnityEngine
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) => default;
+        public T Call<T>(string methodName, params object[] args) => methodName == "getLaunchIntentForPackage" ? default : Answer<T>();
         public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) => default;
-        public T Get<T>(string fieldName) => default;
+        public T CallStatic<T>(string methodName, params object[] args) => Answer<T>();
+        public T Get<T>(string fieldName) => Answer<T>();
         public void Set<T>(string fieldName, T value) { }
-        public T GetStatic<T>(string fieldName) => default;
+        public T GetStatic<T>(string fieldName) => Answer<T>();
         public void SetStatic<T>(string fieldName, T value) { }
         public void Dispose() { }
+
+        static T Answer<T>() => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("java.lang.Object") : default;
     }
 
     public class AndroidJavaClass : AndroidJavaObject

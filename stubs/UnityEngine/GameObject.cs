@@ -74,6 +74,7 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(type)) return transform;
             Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
+            Runtime.FillDefaults(c);
             components.Add(c);
             if (activeInHierarchy) Lifecycle.Awaken(c);
             return c;
@@ -88,10 +89,13 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public Component GetComponentInChildren(Type type, bool includeInactive = false)
-            => GetHierarchy().Where(g => includeInactive || g.activeInHierarchy).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
+            => GetHierarchy().Where(g => includeInactive || g.ActiveInTree).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive)
-            => GetHierarchy().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
+            => GetHierarchy().Where(g => includeInactive || g.ActiveInTree).SelectMany(g => g.GetComponents<T>()).ToArray();
+
+        /// <summary>Active in its own tree: a prefab asset's active parts count, as Unity searches them.</summary>
+        bool ActiveInTree => !destroyed && activeSelfFlag && (transform.parent == null || transform.parent.gameObject.ActiveInTree);
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)

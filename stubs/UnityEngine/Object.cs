@@ -322,9 +322,12 @@ namespace UnityEngine
         /// classes are never null, and null references to engine objects get blank placeholders
         /// (missing art is a blank placeholder). Arrays and lists keep what the host set.
         /// </summary>
-        internal static void FillPlaceholders(Component c) => FillFields(c, c.GetType(), c.gameObject, 0);
+        internal static void FillPlaceholders(Component c) => FillFields(c, c.GetType(), c.gameObject, 0, true);
 
-        static void FillFields(object target, Type type, GameObject owner, int depth)
+        /// <summary>What the serializer gives a new component: no null strings, lists, arrays or [Serializable] classes.</summary>
+        internal static void FillDefaults(Component c) => FillFields(c, c.GetType(), c.gameObject, 0, false);
+
+        static void FillFields(object target, Type type, GameObject owner, int depth, bool placeholders)
         {
             foreach (FieldInfo f in SerializedFields(type))
             {
@@ -334,7 +337,7 @@ namespace UnityEngine
                 if (value != null && !(value is Object o && !Object.IsAlive(o)))
                 {
                     if (!ft.IsValueType && ft.IsDefined(typeof(SerializableAttribute), false) && !(value is IList) && depth < 7)
-                        FillFields(value, value.GetType(), owner, depth + 1);
+                        FillFields(value, value.GetType(), owner, depth + 1, placeholders);
                     continue;
                 }
                 if (ft == typeof(string)) f.SetValue(target, "");
@@ -342,6 +345,7 @@ namespace UnityEngine
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
                 else if (typeof(Object).IsAssignableFrom(ft))
                 {
+                    if (!placeholders) continue;
                     Object placeholder = Placeholder(ft, f.Name, owner);
                     if (placeholder != null) f.SetValue(target, placeholder);
                 }
@@ -349,7 +353,7 @@ namespace UnityEngine
                 {
                     object n = RuntimeHelpers.GetUninitializedObject(ft);
                     RunConstructor(n);
-                    FillFields(n, ft, owner, depth + 1);
+                    FillFields(n, ft, owner, depth + 1, placeholders);
                     f.SetValue(target, n);
                 }
             }

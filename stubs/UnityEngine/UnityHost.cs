@@ -83,6 +83,9 @@ namespace UnityEngine
         /// <summary>Runs one frame: fixed steps, Start, Update, Invoke, coroutines, LateUpdate, scene loads, end of frame, destroys.</summary>
         public static void Frame()
         {
+            // What the host did between frames (a tap) belongs to the frame that ended: its
+            // destroys take effect before the next frame starts.
+            Runtime.ProcessDestroys();
             Time.Advance(frameTime);
             while (Time.fixedTimeValue + Time.fixedDeltaTime <= Time.frameTime)
             {
