@@ -82,6 +82,15 @@ public static class GameScenes
         rm.profilePictures = new List<AssetLoader> { Asset("none", new Sprite()) };
         for (int i = 1; i <= 4; i++) rm.profilePictures.Add(Asset("PROFILE PICS_" + i, new Sprite { name = "PROFILE PICS_" + i }));
         rm.decals = new List<AssetLoader> { Asset("Stripes", new Texture2D()) };
+        // The windows the server's replies and the play count open (their panels off until chosen).
+        rm.notificationWindow = UnityHost.Prefab("NotificationWindow", typeof(NotificationWindow));
+        NotificationWindow note = rm.notificationWindow.GetComponent<NotificationWindow>();
+        foreach (GameObject panel in new[] { note.notificationWithoutUrl, note.notificationWithUrl, note.notificationWithUrlForce }) panel.SetActive(false);
+        rm.prizeWindow = UnityHost.Prefab("PrizeWindow", typeof(PrizeWindow));
+        rm.blockWindow = UnityHost.Prefab("BlockWindow", typeof(BlockWindow));
+        rm.blockWindow.tag = "BlockWindow";
+        rm.appReviewWindow = UnityHost.Prefab("AppReviewWindow", typeof(AppReviewWindow));
+        rm.continueGameAfterTimeUp = UnityHost.Prefab("ContinueGameAfterTimeUp", typeof(ContinueGameAfterTimeUp)); // a career race's time up
         foreach (string car in CarNames)
         {
             string full = Company + " " + car;
@@ -127,10 +136,11 @@ public static class GameScenes
     {
         GameObject pack = UnityHost.Prefab(name, typeof(MissionDistance_PartialSave), typeof(MissionNearMiss), typeof(MissionScore));
         pack.tag = "Mission";
-        pack.GetComponent<MissionDistance_PartialSave>().neededDistance = 5;
-        pack.GetComponent<MissionNearMiss>().neededNearMiss = 10;
-        pack.GetComponent<MissionScore>().neededScore = 20000;
+        pack.GetComponent<MissionDistance_PartialSave>().neededDistance = 0.5f;
+        pack.GetComponent<MissionNearMiss>().neededNearMiss = 3;
+        pack.GetComponent<MissionScore>().neededScore = 1500;
         foreach (MissionBase m in pack.GetComponents<MissionBase>()) m.skipPrice = 5;
+        pack.GetComponent<MissionScore>().skipType = MissionBase.SkipType.GoldCoin;
         return pack;
     }
 
@@ -157,6 +167,14 @@ public static class GameScenes
         CarViewController view = body.GetComponent<CarViewController>();
         view.carDashboardController = body.GetComponent<CarDashboard>();
         view.carScoreController = Child(body, "Score", "Untagged", typeof(CarScoreController)).GetComponent<CarScoreController>();
+        // The score popups over the car: left, right and double near miss, for each view.
+        Func<string, UnityEngine.UI.Text> popup = n => Child(view.carScoreController.gameObject, n, "Untagged", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
+        view.carScoreController.txtTPLeftScore = popup("TPLeft");
+        view.carScoreController.txtTPRightScore = popup("TPRight");
+        view.carScoreController.txtTPDualScore = popup("TPDual");
+        view.carScoreController.txtFPLeftScore = popup("FPLeft");
+        view.carScoreController.txtFPRightScore = popup("FPRight");
+        view.carScoreController.txtFPDualScore = popup("FPDual");
         view.extriorWindow = window;
         view.intriorWindow = window;
         view.collider3rd = Child(body, "Collider3rd", "Untagged", typeof(BoxCollider));

@@ -859,8 +859,8 @@ public class AIController : MonoBehaviour
             {
                 Vector3 tempPosition = new Vector3();
                 tempPosition.x = oppTransform.position.x;
-                tempPosition.y = hit.transform.position.y - (otherOpponent.boxCollider.size.z / 2f);
-                tempPosition.z = hit.transform.position.z;
+                tempPosition.y = hit.transform.position.y;
+                tempPosition.z = hit.transform.position.z - (otherOpponent.boxCollider.size.z / 2f);
                 setChangeLineBrake(otherOpponent.driveTrain.GetSpeed(), tempPosition, otherOpponent.name);
             }
         }

@@ -106,7 +106,7 @@ public class CarAcceleration : MonoBehaviour {
 
         Car c = new Car(carId);
         c.isTestCar = true;
-        c.LoadCar(false);
+        c.LoadCar(true);
         // Other scenes' scripts read this, for example the dashboard's odometer.
         SharedMenuData.ingameCar = c;
         

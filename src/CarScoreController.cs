@@ -80,7 +80,7 @@ public class CarScoreController : MonoBehaviour
         {
             StopLastScoreBoardAnim(ref scoreUpRoutin, txtScoreBoard);
             txtScoreBoard.color = Color.green;
-            scoreUpRoutin = StartCoroutine(SetScoreBoardText(txtScoreBoard, "+0.5 s"));
+            scoreUpRoutin = StartCoroutine(SetScoreBoardText(txtScoreBoard, "+" + dualScore + " s"));
         }
         else if (dualScore < 0)
         {

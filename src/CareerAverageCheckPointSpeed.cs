@@ -143,4 +143,9 @@ public class CareerAverageCheckPointSpeed : CareerBase {
 	{
 		return remainDistance * 1000;
 	}
+
+	public override int GetCheckPointNumber()
+	{
+		return checkPointNumber;
+	}
 }

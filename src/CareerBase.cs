@@ -83,7 +83,11 @@ public class CareerBase : MonoBehaviour {
     }
 
     private void OnEnable() {
-            LoadCareerData();
+            // The first enable comes before Start names the career (Start loads it then); a daily
+            // bonus career keeps no name.
+            if (careerName != null || isDailyBonusCareer) {
+                LoadCareerData();
+            }
     }
 
     /// <summary>

@@ -48,7 +48,12 @@ public class ClubMenu : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         instance = this;
-
+        // The player's club, if any, fills the myClub panel.
+        GameManager.internetTaskExecuter.ClubLogin<string>(response =>
+        {
+            if (response.Successful && !response.Body.Equals("NONE"))
+                GameManager.internetTaskExecuter.GetClubInfo<string>(response.Body, info => { if (info.Successful) myClubScript.SetMyClubData(info.Body); });
+        });
     }
 	
     /// <summary>
@@ -135,6 +140,7 @@ public class ClubMenu : MonoBehaviour {
             itemBoard.RefreshItems();
             // The clubInfo tab is made visible before switching to it.
             btnClubItem_Click((int)ClubItem.clubInfo);
+            GameManager.internetTaskExecuter.GetClubInfo<string>(clubId, response => { if (response.Successful) myClubScript.SetMyClubData(response.Body); });
         }
     }
 }

@@ -120,13 +120,12 @@ public class CreateClubPanel : MonoBehaviour
 	{
 		if (string.IsNullOrEmpty(txtClubName.text))
 			return;
-		// Runs from the end because Remove(i) cuts everything from i onward; walking backwards
-		// leaves the earlier indices valid.
+		// Runs from the end so removing a character leaves the earlier indices valid.
 		for(int i=txtClubName.text.Length-1;i>=0;i--)
 		{
 			if(!IsAlphaNumeric(txtClubName.text[i].ToString()))
 			{				
-				txtClubName.text = txtClubName.text.Remove (i);
+				txtClubName.text = txtClubName.text.Remove (i, 1);
 			}
 		}
 	}
@@ -157,6 +156,7 @@ public class CreateClubPanel : MonoBehaviour
 			int minLvl = 0;
 			int.TryParse (txtMinLevel.text, out minLvl);
 			creatingClub.minLevel = minLvl;
+			GameManager.internetTaskExecuter.CreateClub<string> (creatingClub, response => { });
 
 		}
 		else

@@ -114,7 +114,7 @@ public class DashboardHandController : MonoBehaviour
         }
         else if(carSpeed > maxGearSpeed)
         {
-            if(gearIndex < gearSpeedRatio.Length)
+            if(gearIndex < gearSpeedRatio.Length - 1)
             {
                 CalculateGearSpeed(gearIndex + 1);
                 gearIndex++;

@@ -76,14 +76,13 @@ public class EditProfile : BaseMenu
         {
             insertName.text = string.Empty;
         }
-        // Walks backward because Remove(i) drops everything from i onward, cutting the name at its
-        // first invalid character.
+        // Walks backward so removing a character leaves the earlier indices valid.
         for (int i = insertName.text.Length - 1; i >= 0; i--)
         {
             char c = insertName.text[i];
             if (!IsAlphaNumeric(c.ToString()) && c != ' ')
             {
-                insertName.text = insertName.text.Remove(i);
+                insertName.text = insertName.text.Remove(i, 1);
             }
         }
     }

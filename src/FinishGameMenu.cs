@@ -56,6 +56,11 @@ public class FinishGameMenu : BaseMenu
         if (StaticValues.gameMode != StaticValues.GameMode.dailyBonus)
             StaticValues.UpdatePlayerProfile(playerScore);
 
+        // Sent once the profile update above has stored the new best.
+        // ارسال کلمت جدید به سرور
+        if (playerScore.score > lastMaxScore)
+            GameManager.internetTaskExecuter.UpdateRecords();
+
         SetMenuName("FinishGameMenu", false);
         Time.timeScale = 1;
 
@@ -150,12 +155,10 @@ public class FinishGameMenu : BaseMenu
     public void setPlayerScore(PlayerScore playerScore)
     {
         
-        // Only a score above the previous best turns green and sends the new record.
+        // Only a score above the previous best turns green; Start sends the new record.
         if (playerScore.score > lastMaxScore)
         {
             txtScore.color = Color.green;
-            // ارسال کلمت جدید به سرور
-            GameManager.internetTaskExecuter.UpdateRecords();
         }
         txtScore.text = ((int)playerScore.score).ToString("N0");
         finishGameBoard.SetPlayerScore(playerScore, lastMaxScore, Time.timeScale);

@@ -92,7 +92,7 @@ public class InGameTutorial : MonoBehaviour {
     IEnumerator Start()
     {
         playerPos = GameObject.FindGameObjectWithTag("PlayerPosition").transform;
-        driveTrain = playerPos.root.GetComponent<CarDriveTrain>();
+        driveTrain = SceneLoader.instance.playerDriveTrain;
 
         selectedTrainType = trainType;        
         currentTrain = GetTrain(trainType);
@@ -223,6 +223,8 @@ public class InGameTutorial : MonoBehaviour {
         } while (xPos < 1.26f || xPos > 1.88f);
 
 
+        // The race is over, so CarDriveTrain's floor speed no longer keeps the car from stopping.
+        StaticValues.isGameRunning = false;
         driveTrain.brakeFactor = 1f;
         driveTrain.powerFactor = 0;
         driveTrain.steerFactor = 0;

@@ -157,9 +157,9 @@ public class ObnofenDriveTrain : MonoBehaviour
     void SetMasecaSteer()
     {
         // Steering scales with speed and reaches full strength at 12 units/s. At speed 6,
-        // steerFactor 1 and steerForce 0.5, x velocity is 0.5 * 0.5 = 0.25. Zero or negative speed
-        // gives no steer.
-        float steerPower = steerFactor * Mathf.Clamp01(currentSpeed / 12);
+        // steerFactor 1 and steerForce 0.5, x velocity is 0.5 * 0.5 = 0.25. Zero speed gives no
+        // steer; an oncoming car's negative speed steers by its size.
+        float steerPower = steerFactor * Mathf.Clamp01(Mathf.Abs(currentSpeed) / 12);
         Vector3 vel = rigidBody.velocity;
         vel.x = (steerForce * steerPower);
         rigidBody.velocity = vel;

@@ -216,7 +216,7 @@ public class OpponentCreator : MonoBehaviour
 
     private void InstantiateSideOpponent(ArrayList opponents, int maxOpponent, int lineNumber, bool isDefault, float defaultDistance, int index = 0) {
         // when we call destroy variable changing time lefthand side of road is not instantiated
-        if (opponents.Count < maxOpponent)
+        if (opponents.Count < maxOpponent && GetActiveOpponenetNo() < maxOpponentNo)
         {
             int opponentRotation = 0;
             if (lineNumber < 2 && isBiDirectionRoad)

@@ -260,6 +260,7 @@ public class PlayerScore : MonoBehaviour
             switch (StaticValues.gameMode)
             {
                 case StaticValues.GameMode.endless:
+                case StaticValues.GameMode.tutorial:
                     ExecuteScoreNearMiss(isLeftNearMiss, nearMissTime);
                     break;
                 case StaticValues.GameMode.timeTrail:
@@ -311,13 +312,13 @@ public class PlayerScore : MonoBehaviour
         if (!isLeftNearMiss)
         {
             lPrize = prize;
-            leftNearMissCount++;
+            rightNearMissCount++;
             nearMissDirection = -1;
         }
         else
         {
             rPrize = prize;
-            rightNearMissCount++;
+            leftNearMissCount++;
             nearMissDirection = 1;
         }
 
@@ -364,13 +365,13 @@ public class PlayerScore : MonoBehaviour
         if (!isLeftNearMiss)
         {
             rPrize = score;
-            leftNearMissCount++;
+            rightNearMissCount++;
             nearMissDirection = -1;
         }
         else
         {
             lPrize = score;
-            rightNearMissCount++;
+            leftNearMissCount++;
             nearMissDirection = 1;
         }
 
@@ -419,13 +420,13 @@ public class PlayerScore : MonoBehaviour
         if (!isLeftNearMiss)
         {
             lPrize = prize;
-            leftNearMissCount++;
+            rightNearMissCount++;
             nearMissDirection = -1;
         }
         else
         {
             rPrize = prize;
-            rightNearMissCount++;
+            leftNearMissCount++;
             nearMissDirection = 1;
         }
 
@@ -467,13 +468,13 @@ public class PlayerScore : MonoBehaviour
         if (!isLeftNearMiss)
         {
             rPrize = score;
-            leftNearMissCount++;
+            rightNearMissCount++;
             nearMissDirection = -1;
         }
         else
         {
             lPrize = score;
-            rightNearMissCount++;
+            leftNearMissCount++;
             nearMissDirection = 1;
         }
 

@@ -61,12 +61,13 @@ public class PowerUpCreator : MonoBehaviour
     }
 
     /// <summary>
-    /// Lane centres are at x = 2.3 + 3 × lane, the lanes PlayerScore.CalculateLineNumber counts.
+    /// Lane centres are where OpponentCreator puts its cars: x = 2.3 + 3 × lane, 0.42 more for lanes 2 and 3.
     /// </summary>
     void CreatePowerUp()
     {
+        int lane = Random.Range(0, 4);
         createdPowerUp = Instantiate(powerUps[Random.Range(0, powerUps.Length)]);
-        createdPowerUp.transform.position = new Vector3(2.3f + 3 * Random.Range(0, 4), playerPos.position.y, playerPos.position.z + distanceFromPlayer);
+        createdPowerUp.transform.position = new Vector3(2.3f + 3 * lane + (lane > 1 ? 0.42f : 0), playerPos.position.y, playerPos.position.z + distanceFromPlayer);
     }
 
     void ApplyPowerUp(BasePowerUp powerUp)

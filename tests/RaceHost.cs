@@ -19,13 +19,16 @@
 //   "map1..3-day|night-normal"  the race (BuildRaceScene): the object tagged "LevelController"
 //                           (LevelController with its cameras and flare, PlayerScore, CareerManager
 //                           with a checkpoint prefab), the anchor tagged "PlayerPosition" (with
-//                           CameraMoveStrike and the trigger box checkpoints meet), SceneLoader +
-//                           InGameMenuLoader, OpponentCreator with a pool of PoolSize opponent cars
-//                           (OpponentCar: plain, no near-miss sensors or crash animation yet).
-//   "InGameMenu"            IngameMenu (the HUD: texts, animators, controls) and the "EventSystem".
+//                           CameraMoveStrike and the trigger box checkpoints meet), the road
+//                           (MapTiler with two parts: its Start makes the race scene the active one),
+//                           SceneLoader + InGameMenuLoader, OpponentCreator with a pool of PoolSize opponent cars
+//                           (OpponentCar: drive train, lights, sensors, crash animator, near-miss trigger).
+//   "InGameMenu"            IngameMenu (the HUD: texts, animators, controls), the horn button
+//                           (HornController) and the "EventSystem".
 //   "GarageSceneLoading"    GarageSceneLoading.
 // To add to a scene, wrap its builder: UnityHost.RegisterScene(RaceHost.SceneName(map, light),
-// () => { RaceHost.BuildRaceScene(); ...yours... }). The player's car comes from its body in
+// () => { RaceHost.BuildRaceScene(); ...yours... }); RaceHost.Level is the level object it just
+// built (to set, say, PlayerScore.timeTrailTime). The player's car comes from its body in
 // GameScenes.CarBody, which holds the parts Car.AddNeededComponents moves to the race car
 // (CarDriveTrain with its EVP wheels and WheelColliders, CarSound, DashboardHandController,
 // CarDashboard, CarDynamic) and its collision boxes.
@@ -83,10 +86,13 @@ public static class RaceHost
         loading.tips = new[] { "Tip" };
     }
 
+    /// <summary>The object tagged "LevelController" that BuildRaceScene built last (a wrapper may set its fields).</summary>
+    public static GameObject Level { get; private set; }
+
     /// <summary>One race scene; every map and light holds the same.</summary>
     public static void BuildRaceScene()
     {
-        GameObject level = UnityHost.Build("LevelController", typeof(LevelController), typeof(PlayerScore), typeof(CareerManager));
+        GameObject level = Level = UnityHost.Build("LevelController", typeof(LevelController), typeof(PlayerScore), typeof(CareerManager));
         level.tag = "LevelController";
         LevelController lc = level.GetComponent<LevelController>();
         lc.camera3rd = UnityHost.Build("Camera3rd", typeof(EVP.VehicleCameraController)).GetComponent<EVP.VehicleCameraController>();
@@ -109,6 +115,9 @@ public static class RaceHost
         lc.cameraMove = anchor.GetComponent<CameraMoveStrike>();
 
         UnityHost.Build("SceneLoader", typeof(SceneLoader), typeof(InGameMenuLoader));
+        // What the race instantiates (checkpoints) joins the active scene, not "SceneLoading".
+        MapTiler road = UnityHost.Build<MapTiler>("Road");
+        road.mapParts = new[] { GameScenes.Child(road.gameObject, "Part1").transform, GameScenes.Child(road.gameObject, "Part2").transform };
 
         OpponentCreator creator = UnityHost.Build<OpponentCreator>();
         creator.playerPos = anchor.transform;
@@ -123,7 +132,8 @@ public static class RaceHost
 
     /// <summary>
     /// An opponent car (an asset, off; the pool holds copies): tagged "Opponent", its drive train,
-    /// lights, collision box on the "Opponent" layer and the sensors its AIController casts from.
+    /// lights with signals, collision box on the "Opponent" layer, the sensors its AIController casts
+    /// from, its crash animator and the near-miss trigger the player's car enters.
     /// </summary>
     public static GameObject OpponentCar()
     {
@@ -145,12 +155,26 @@ public static class RaceHost
         ai.crashController = crash;
         ai.boxCollider = box.GetComponent<BoxCollider>();
         ai.horn = car.AddComponent<AudioSource>();
-        ai.raycastlayerMask = LayerMask.GetMask("Default", "Opponent");
+        ai.raycastlayerMask = LayerMask.GetMask("Default", "Opponent", "car");
         ai.leftFrontSensor = Sensor(car, "LeftFront", -0.9f, 2.3f);
         ai.centerFrontSensor = Sensor(car, "CenterFront", 0, 2.3f);
         ai.rightFrontSensor = Sensor(car, "RightFront", 0.9f, 2.3f);
-        ai.leftSideSensor = Sensor(car, "LeftSide", -1, 0);
-        ai.rightSideSensor = Sensor(car, "RightSide", 1, 0);
+        // The side sensors sit in the next lanes: their box casts look for cars there, not at this one.
+        ai.leftSideSensor = Sensor(car, "LeftSide", -3, 0);
+        ai.rightSideSensor = Sensor(car, "RightSide", 3, 0);
+        // Enough push to hold 70-90 km/h against the drag AIController sets; a lane change in about a second.
+        driveTrain.speedForce = 10;
+        driveTrain.steerForce = 3;
+        lights.leftSignalLight = GameScenes.Child(car, "LeftSignal");
+        lights.rightSignalLight = GameScenes.Child(car, "RightSignal");
+        ai.crashAnim = GameScenes.Child(car, "Model", "Untagged", typeof(Animator)).GetComponent<Animator>();
+        // The near-miss trigger reaches a car passing in the next lane (centres up to 3.7 m apart);
+        // no ray sees it ("Ignore Raycast").
+        GameObject nearMiss = GameScenes.Child(car, "NearMiss", "Untagged", typeof(BoxCollider), typeof(PlayerNearMissController));
+        nearMiss.layer = LayerMask.NameToLayer("Ignore Raycast");
+        nearMiss.GetComponent<BoxCollider>().isTrigger = true;
+        nearMiss.GetComponent<BoxCollider>().size = new Vector3(5.6f, 1.4f, 3.4f);
+        nearMiss.GetComponent<PlayerNearMissController>().oppCollider = box.GetComponent<BoxCollider>();
         car.SetActive(false);
         return car;
     }
@@ -165,6 +189,9 @@ public static class RaceHost
     static void BuildInGameMenu()
     {
         UnityHost.Build("IngameMenu", typeof(IngameMenu));
+        HornController horn = UnityHost.Build<HornController>("Horn");
+        horn.horn = horn.gameObject.AddComponent<AudioSource>();
+        horn.horn.clip = new AudioClip();
         UnityHost.Build("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule), typeof(UITouchInputModule)).tag = "EventSystem";
     }
 }

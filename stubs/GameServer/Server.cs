@@ -37,6 +37,8 @@ namespace GameServer
         public readonly List<string> Queries = new List<string>();
         public DateTime NextGift;
         public int DailyIndex;
+        /// <summary>The gift of day DailyIndex was received: the day moves on when the next gift comes.</summary>
+        public bool GiftTaken;
     }
 
     public class Prize
@@ -287,16 +289,31 @@ namespace GameServer
                 p.OffAmount.ToString(CultureInfo.InvariantCulture), p.OffCost.ToString(CultureInfo.InvariantCulture), p.Free)));
         }
 
+        /// <summary>
+        /// The day stays the day of the last gift until the next one comes: the game reads today's
+        /// prize again at the end of the daily race, after the claim has fetched the time anew.
+        /// </summary>
+        void NextGiftDay(User user)
+        {
+            if (user.GiftTaken && Clock() >= user.NextGift)
+            {
+                user.DailyIndex++;
+                user.GiftTaken = false;
+            }
+        }
+
         string TimeToNextGift(User user)
         {
+            NextGiftDay(user);
             int seconds = Math.Max(0, (int)Math.Ceiling((user.NextGift - Clock()).TotalSeconds));
             return string.Join(",", seconds, GiftKeyBase, GiftCoinBase1, GiftCoinBase2, user.DailyIndex, GiftDailyMax);
         }
 
         string GiftReceived(User user)
         {
+            NextGiftDay(user);
             user.NextGift = Clock().AddSeconds(GiftIntervalSeconds);
-            user.DailyIndex++;
+            user.GiftTaken = true;
             return "OK";
         }
 

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Android bridge: there is no Java side, so AndroidJavaClass and
 // AndroidJavaObject answer with default values, and a Java object asked for is a blank one that
-// answers the same way (no app is installed, no intent is shown).
+// answers the same way (no intent is shown; an app is installed only if the host lists it in
+// UnityHost.installedApps).
 using System;
 
 namespace UnityEngine
@@ -9,7 +10,8 @@ namespace UnityEngine
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) => methodName == "getLaunchIntentForPackage" ? default : Answer<T>();
+        public T Call<T>(string methodName, params object[] args)
+            => methodName == "getLaunchIntentForPackage" && !UnityHost.installedApps.Contains(args[0] as string) ? default : Answer<T>();
         public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) => Answer<T>();
         public T Get<T>(string fieldName) => Answer<T>();

@@ -19,6 +19,8 @@ namespace UnityEngine
 
         public static bool quitRequested;
         public static readonly List<string> openedUrls = new List<string>();
+        /// <summary>The Android packages installed on the device (none unless the host adds them).</summary>
+        public static readonly HashSet<string> installedApps = new HashSet<string>();
 
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 
@@ -32,11 +34,13 @@ namespace UnityEngine
             Physics.Reset();
             Time.Reset();
             Input.Reset();
+            UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.Reset();
             SystemInfo.Reset();
             QualitySettings.Reset();
             SceneManagement.SceneManager.Reset();
             exceptions.Clear();
             openedUrls.Clear();
+            installedApps.Clear();
             scenes.Clear();
             quitRequested = false;
             string path = Environment.GetEnvironmentVariable(DataPathVariable);

@@ -21,6 +21,9 @@ namespace UnityStandardAssets.CrossPlatformInput
             return axes.TryGetValue(name, out value) ? value : 0f;
         }
 
+        // A fresh world (UnityHost.Reset) starts with no virtual axes.
+        internal static void Reset() => axes.Clear();
+
         // FOR THE HOST AND TESTS (nothing in the game calls it): sets a virtual axis, as a touch
         // control of the real plug-in would.
         public static void SetAxisValue(string name, float value)
