@@ -23,6 +23,8 @@ public static class GameScenes
         UnityHost.RegisterScene("SplashScreen", BuildSplashScreen);
         UnityHost.RegisterScene("CarGarage", BuildCarGarage);
         UnityHost.RegisterScene("TopMenu", () => UnityHost.Build("TopMenu", typeof(TopMenu)));
+        UnityHost.RegisterScene("TopMenu_Buttons", () => UnityHost.Build("TopMenu_Buttons", typeof(TopMenu_Buttons)));
+        UnityHost.RegisterScene("MainMenu", () => BuildMainMenu());
         SceneManager.LoadScene("SplashScreen");
     }
 
@@ -219,5 +221,35 @@ public static class GameScenes
         menu.camera = camera.GetComponent<Camera>();
         menu.cameraRotate = camera.GetComponent<CameraRotate>();
         menu.graffitiMenu = graffiti.GetComponent<GraffitiMenu>();
+    }
+
+    /// <summary>The garage's main menu: the car's stats, the upgrade-complete window, the screenshot, the exit and no-coins windows.</summary>
+    public static MainMenu BuildMainMenu()
+    {
+        GameObject go = UnityHost.Build("MainMenu", typeof(MainMenu), typeof(UpgradeMenuPanel), typeof(UpgradeCompleteManager), typeof(ScreenShot));
+        MainMenu menu = go.GetComponent<MainMenu>();
+        menu.carStatPanel = go.GetComponent<UpgradeMenuPanel>();
+        menu.carStatPanel.maxBarWidth = 400;
+        menu.upgradeManager = go.GetComponent<UpgradeCompleteManager>();
+        GameObject done = UnityHost.Prefab("UpgradeCompletedWindow", typeof(UpgradeCompletedWindow));
+        done.tag = "UpgradeCompleteWindow";
+        done.GetComponent<UpgradeCompletedWindow>().description.persianText = "ارتقا X انجام شد";
+        menu.upgradeManager.upgradeCompletedWindow = done;
+        menu.screenShot = go.GetComponent<ScreenShot>();
+        menu.closeGameWindow = UnityHost.Prefab("CloseGameWindow", typeof(ExitGame));
+        menu.noCoinWindow = NoCoinWindow();
+        menu.downMenuAnim.Play("Active");
+        menu.freeCameraAnim.Play("MainMenu_FreeCamera_FadeOut");
+        return menu;
+    }
+
+    public static GameObject NoCoinWindow()
+    {
+        GameObject window = UnityHost.Prefab("NoCoinWindow", typeof(NoCoins));
+        NoCoins texts = window.GetComponent<NoCoins>();
+        texts.txtHeader.persianText = "X کم است";
+        texts.description.persianText = "X کافی نداری";
+        texts.txtBtnText.persianText = "خرید X";
+        return window;
     }
 }

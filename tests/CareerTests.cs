@@ -89,7 +89,6 @@ public class CareerTests : GameTest
         UnityHost.RunFrames(2);
     }
 
-    static bool Loaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
 
     static CareerPin Pin(CareerBase c) => c.GetComponentInChildren<CareerPin>();
 

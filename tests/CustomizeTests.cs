@@ -28,7 +28,6 @@ public class CustomizeTests : GameTest
     static string[] Parts(ArrayList rows)
         => rows.Cast<ArrayList>().Select(r => Security.Decrypt((string)r[3]) + " " + r[2] + " " + Security.Decrypt((string)r[5]) + " " + Security.Decrypt((string)r[6])).ToArray();
 
-    static bool Loaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
     static int Silver => StaticValues.silverCoinNo;
     static int Gold => StaticValues.goldCoinNo;
 

@@ -14,26 +14,10 @@ using GameServer = server::GameServer;
 /// runs in-process on a free port and the game is pointed at it (as in OnlineStartTests); the gift
 /// button, the daily menu and the windows are built here with the inspector fields their code reads.
 /// </summary>
-public class DailyBonusTests : GameTest, IDisposable
+public class DailyBonusTests : ServerTest
 {
-    readonly GameServer.Server server = GameServer.Server.Start(0);
-    readonly string previousUrl = Environment.GetEnvironmentVariable(GameScenes.ServerUrlVariable);
 
-    public DailyBonusTests() => Environment.SetEnvironmentVariable(GameScenes.ServerUrlVariable, server.Url);
 
-    void IDisposable.Dispose()
-    {
-        Environment.SetEnvironmentVariable(GameScenes.ServerUrlVariable, previousUrl);
-        server.Dispose();
-        Dispose();
-    }
-
-    /// <summary>Requests are real HTTP: frames go at about the player's pace until the condition holds.</summary>
-    static bool RunReal(Func<bool> condition) => UnityHost.RunUntil(() => { if (condition()) return true; Thread.Sleep(2); return false; }, 30);
-
-    static string Stored(string key) => ExecDbQuery.GetString("G", key, "");
-
-    static bool Loaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
 
     static void BuildSelectGameModeMenu()
     {
@@ -229,12 +213,6 @@ public class DailyBonusTests : GameTest, IDisposable
     void StartInGarage()
     {
         StartGame();
-        UnityHost.RegisterScene("MainMenu", () =>
-        {
-            MainMenu menu = UnityHost.Build("MainMenu", typeof(MainMenu), typeof(UpgradeMenuPanel), typeof(UpgradeCompleteManager)).GetComponent<MainMenu>();
-            menu.carStatPanel = menu.GetComponent<UpgradeMenuPanel>();
-            menu.upgradeManager = menu.GetComponent<UpgradeCompleteManager>();
-        });
         // Registered before the garage (the first start registers while the splash screen shows).
         Assert.True(RunReal(() => server.Users.Count == 1 && StaticValues.userId == server.Users[0].Id.ToString()));
         EnterGarage();

@@ -45,6 +45,11 @@ public abstract class GameTest : IDisposable
 
     protected static void NoErrors() => Assert.Empty(UnityHost.exceptions);
 
+    protected static bool Loaded(string scene) => UnityEngine.SceneManagement.SceneManager.GetSceneByName(scene).isLoaded;
+
+    /// <summary>A value the game keeps in table G.</summary>
+    protected static string Stored(string key) => ExecDbQuery.GetString("G", key, "");
+
     static Dictionary<FieldInfo, object> initialStatics;
 
     /// <summary>
@@ -89,7 +94,7 @@ public abstract class GameTest : IDisposable
         return copy;
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         Environment.SetEnvironmentVariable(UnityHost.DataPathVariable, null);
         Environment.SetEnvironmentVariable(GameScenes.ServerUrlVariable, null);

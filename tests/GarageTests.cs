@@ -14,7 +14,6 @@ public class GarageTests : GameTest
 {
     MainMenu Menu => MainMenu.instance;
     static GameObject Blocker => GameManager.blockClickManager.clickBlocker;
-    static string Stored(string key) => ExecDbQuery.GetString("G", key, "");
 
     static Car StoredCar(int id)
     {
@@ -23,28 +22,7 @@ public class GarageTests : GameTest
         return car;
     }
 
-    static GameObject NoCoinWindow()
-    {
-        GameObject window = UnityHost.Prefab("NoCoinWindow", typeof(NoCoins));
-        NoCoins texts = window.GetComponent<NoCoins>();
-        texts.txtHeader.persianText = texts.description.persianText = texts.txtBtnText.persianText = "X";
-        return window;
-    }
-
-    void BuildMainMenu()
-    {
-        GameObject go = UnityHost.Build("MainMenu", typeof(MainMenu), typeof(UpgradeMenuPanel), typeof(UpgradeCompleteManager), typeof(ScreenShot));
-        MainMenu menu = go.GetComponent<MainMenu>();
-        menu.carStatPanel = go.GetComponent<UpgradeMenuPanel>();
-        menu.carStatPanel.maxBarWidth = 400;
-        menu.upgradeManager = go.GetComponent<UpgradeCompleteManager>();
-        menu.screenShot = go.GetComponent<ScreenShot>();
-        menu.screenShot.androidStoragePath = Path.Combine(dataPath, "Pictures");
-        menu.closeGameWindow = UnityHost.Prefab("CloseGameWindow", typeof(ExitGame));
-        menu.noCoinWindow = NoCoinWindow();
-        menu.downMenuAnim.Play("Active");
-        menu.freeCameraAnim.Play("MainMenu_FreeCamera_FadeOut");
-    }
+    void BuildMainMenu() => GameScenes.BuildMainMenu().screenShot.androidStoragePath = Path.Combine(dataPath, "Pictures");
 
     static void BuildMissionMenu()
     {
@@ -73,7 +51,6 @@ public class GarageTests : GameTest
     /// <summary>The scenes the garage and its buttons open.</summary>
     void RegisterScenes()
     {
-        UnityHost.RegisterScene("TopMenu_Buttons", () => UnityHost.Build("TopMenu_Buttons", typeof(TopMenu_Buttons)));
         UnityHost.RegisterScene("MainMenu", BuildMainMenu);
         UnityHost.RegisterScene("MissionMenu", BuildMissionMenu);
         UnityHost.RegisterScene("SettingMenu", () => UnityHost.Build("SettingMenu", typeof(SettingMenu)));

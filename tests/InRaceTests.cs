@@ -13,7 +13,6 @@ using Lesson = InGameTutorial.TrainingType;
 
 public class InRaceTests : GameTest
 {
-    static bool Loaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
 
     static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
@@ -100,11 +99,10 @@ public class InRaceTests : GameTest
 
     /// <summary>
     /// What the finish scenes hold: the finish menu with its score board (rows from the score item
-    /// prefab, the level-up window prefab, the gift window for double cash) and the top buttons.
+    /// prefab, the level-up window prefab, the gift window for double cash).
     /// </summary>
     static void RegisterFinish()
     {
-        UnityHost.RegisterScene("TopMenu_Buttons", () => UnityHost.Build<TopMenu_Buttons>());
         UnityHost.RegisterScene("FinishGameMenu", () =>
         {
             GameObject root = UnityHost.Build("FinishGameMenu", typeof(FinishGameMenu), typeof(FinishGameBoard));

@@ -14,7 +14,7 @@ public class MissionTests : GameTest
 
     static MissionBase[] Missions => GameManager.missionManager.GetCurrentMissions();
     static MissionMenu Menu => UnityEngine.Object.FindObjectOfType<MissionMenu>();
-    static string Stored(string key) => ExecDbQuery.GetString("H", key, "none");
+    new static string Stored(string key) => ExecDbQuery.GetString("H", key, "none");
 
     /// <summary>The mission menu scene: three boxes with every field the menu draws, bars 20-300 px wide.</summary>
     static void BuildMissionMenu()

@@ -10,23 +10,8 @@ using GameServer = server::GameServer;
 /// The startup's online tasks against the server stand-in (started here on a free port, the game
 /// pointed at it through its setting), and the cloud save through the saved-games stand-in.
 /// </summary>
-public class OnlineStartTests : GameTest, IDisposable
+public class OnlineStartTests : ServerTest
 {
-    readonly GameServer.Server server = GameServer.Server.Start(0);
-    readonly string previousUrl = Environment.GetEnvironmentVariable(GameScenes.ServerUrlVariable);
-
-    public OnlineStartTests() => Environment.SetEnvironmentVariable(GameScenes.ServerUrlVariable, server.Url);
-
-    void IDisposable.Dispose()
-    {
-        Environment.SetEnvironmentVariable(GameScenes.ServerUrlVariable, previousUrl);
-        server.Dispose();
-        Dispose();
-    }
-
-    /// <summary>Requests are real HTTP: frames go at about the player's pace until the condition holds.</summary>
-    static bool RunReal(Func<bool> condition) => UnityHost.RunUntil(() => { if (condition()) return true; Thread.Sleep(2); return false; }, 30);
-
     [Fact]
     public void J02_TheFirstStartRegistersAndTheServersNotificationPrizeAndSqlReachThePlayer()
     {
@@ -50,13 +35,6 @@ public class OnlineStartTests : GameTest, IDisposable
         notification.GetComponent<NotificationWindow>().notificationWithoutUrl.SetActive(false);
         GameManager.resourceManager.notificationWindow = notification;
         GameManager.resourceManager.prizeWindow = UnityHost.Prefab("PrizeWindow", typeof(PrizeWindow));
-        // The garage's main menu: the notification and prize tasks wait for the first menu.
-        UnityHost.RegisterScene("MainMenu", () =>
-        {
-            MainMenu menu = UnityHost.Build("MainMenu", typeof(MainMenu), typeof(UpgradeMenuPanel), typeof(UpgradeCompleteManager)).GetComponent<MainMenu>();
-            menu.carStatPanel = menu.GetComponent<UpgradeMenuPanel>();
-            menu.upgradeManager = menu.GetComponent<UpgradeCompleteManager>();
-        });
         EnterGarage();
 
         // The windows show one at a time, in the order the replies come; the player closes each.

@@ -15,31 +15,16 @@ using GameServer = server::GameServer;
 /// The player is registered on the server from the first start. These tests register the menus'
 /// scenes with the inspector fields their code reads.
 /// </summary>
-public class OnlineTests : GameTest, IDisposable
+public class OnlineTests : ServerTest
 {
-    readonly GameServer.Server server = GameServer.Server.Start(0);
-    readonly string previousUrl = Environment.GetEnvironmentVariable(GameScenes.ServerUrlVariable);
     DateTime now = new DateTime(2024, 5, 1, 12, 0, 0);
 
     public OnlineTests()
     {
-        Environment.SetEnvironmentVariable(GameScenes.ServerUrlVariable, server.Url);
         server.Clock = () => now;
     }
 
-    void IDisposable.Dispose()
-    {
-        Environment.SetEnvironmentVariable(GameScenes.ServerUrlVariable, previousUrl);
-        server.Dispose();
-        Dispose();
-    }
-
-    /// <summary>Requests are real HTTP: frames go at about the player's pace until the condition holds.</summary>
-    static bool RunReal(Func<bool> condition) => UnityHost.RunUntil(() => { if (condition()) return true; Thread.Sleep(2); return false; }, 30);
-
-    static string Stored(string key) => ExecDbQuery.GetString("G", key, "");
     static string N(int value) => value.ToString("N0");
-    static bool Loaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
 
     string[] Requests(string command)
     {

@@ -71,7 +71,6 @@ public class RaceSetupTests : GameTest
         return e;
     }
 
-    static bool Loaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
 
     [Fact]
     public void LockedModesCannotBeChosenAndTheDirectionIsRemembered()

@@ -257,7 +257,6 @@ public class RaceTests : GameTest
         NoErrors();
     }
 
-    static bool Loaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
 
     /// <summary>Drives into an oncoming car: a hard hit, whatever the speed.</summary>
     static void HitAnOncomingCar()

@@ -7,32 +7,15 @@ using Xunit;
 
 /// <summary>
 /// J22-J24, upgrades. The garage's upgrade button (MainMenu.btnUpgradeMenu_Click) opens the
-/// "UpgradeMenu" scene; the test registers what that scene holds, and the part of the "MainMenu"
-/// scene these jobs use: MainMenu with its car stat panel and the UpgradeCompleteManager it enables.
+/// "UpgradeMenu" scene; the test registers what that scene holds (the garage's MainMenu, with its
+/// car stat panel and the UpgradeCompleteManager it enables, comes with the start).
 /// </summary>
 public class UpgradeTests : GameTest
 {
-    static void BuildMainMenu()
-    {
-        GameObject go = UnityHost.Build("MainMenu", typeof(MainMenu), typeof(UpgradeMenuPanel), typeof(UpgradeCompleteManager));
-        MainMenu menu = go.GetComponent<MainMenu>();
-        menu.carStatPanel = go.GetComponent<UpgradeMenuPanel>();
-        menu.upgradeManager = go.GetComponent<UpgradeCompleteManager>();
-        GameObject done = UnityHost.Prefab("UpgradeCompletedWindow", typeof(UpgradeCompletedWindow));
-        done.tag = "UpgradeCompleteWindow";
-        done.GetComponent<UpgradeCompletedWindow>().description.persianText = "ارتقا X انجام شد";
-        menu.upgradeManager.upgradeCompletedWindow = done;
-    }
-
     static void BuildUpgradeMenu()
     {
         UpgradeMenu menu = UnityHost.Build<UpgradeMenu>();
-        GameObject noCoins = UnityHost.Prefab("NoCoinWindow", typeof(NoCoins));
-        NoCoins texts = noCoins.GetComponent<NoCoins>();
-        texts.txtHeader.persianText = "X کم است";
-        texts.description.persianText = "X کافی نداری";
-        texts.txtBtnText.persianText = "خرید X";
-        menu.noCoinWindow = noCoins;
+        menu.noCoinWindow = GameScenes.NoCoinWindow();
         menu.levelUpWindow = UnityHost.Prefab("LevelUpWindow", typeof(LevelUp));
         menu.delayUpgradeWindow = UnityHost.Prefab("DelayUpgradeWindow", typeof(DelayUpgradeWindow));
         foreach (Upgrade.UpgradeType type in Enum.GetValues(typeof(Upgrade.UpgradeType)))
@@ -53,7 +36,6 @@ public class UpgradeTests : GameTest
     void StartInGarage()
     {
         StartGame();
-        UnityHost.RegisterScene("MainMenu", BuildMainMenu);
         UnityHost.RegisterScene("UpgradeMenu", BuildUpgradeMenu);
         EnterGarage();
         Assert.True(UnityHost.RunUntil(() => MainMenu.instance != null, 5));
