@@ -3,6 +3,7 @@
 // code reads and blank art. The start (Program) and the tests use it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -25,6 +26,7 @@ public static class GameScenes
         UnityHost.RegisterScene("TopMenu", () => UnityHost.Build("TopMenu", typeof(TopMenu)));
         UnityHost.RegisterScene("TopMenu_Buttons", () => UnityHost.Build("TopMenu_Buttons", typeof(TopMenu_Buttons)));
         UnityHost.RegisterScene("MainMenu", () => BuildMainMenu());
+        UnityHost.RegisterScene("MissionMenu", BuildMissionMenu);
         SceneManager.LoadScene("SplashScreen");
     }
 
@@ -241,6 +243,27 @@ public static class GameScenes
         menu.downMenuAnim.Play("Active");
         menu.freeCameraAnim.Play("MainMenu_FreeCamera_FadeOut");
         return menu;
+    }
+
+    /// <summary>The mission menu scene: three boxes with every field the menu draws, bars 20-300 px wide.</summary>
+    public static void BuildMissionMenu()
+    {
+        MissionMenu menu = UnityHost.Build<MissionMenu>("MissionMenu");
+        menu.missionIcons = Enumerable.Range(0, 14).Select(i => new Sprite { name = "Icon" + i }).ToArray();
+        menu.maxBarWidth = 300;
+        menu.minBarWidth = 20;
+        menu.barHeight = 10;
+        menu.noCoinWindow = NoCoinWindow();
+        menu.items = Enumerable.Range(0, 3).Select(i =>
+        {
+            GameObject box = GameScenes.Child(menu.gameObject, "Mission" + i);
+            var item = new MissionMenu.MissionBoxItem();
+            foreach (var f in typeof(MissionMenu.MissionBoxItem).GetFields())
+                f.SetValue(item, f.FieldType == typeof(GameObject) ? GameScenes.Child(box, f.Name)
+                    : (object)GameScenes.Child(box, f.Name, "Untagged", f.FieldType).GetComponent(f.FieldType));
+            item.itemAnim.Play("missionItemInit");
+            return item;
+        }).ToArray();
     }
 
     public static GameObject NoCoinWindow()

@@ -24,21 +24,6 @@ public class GarageTests : GameTest
 
     void BuildMainMenu() => GameScenes.BuildMainMenu().screenShot.androidStoragePath = Path.Combine(dataPath, "Pictures");
 
-    static void BuildMissionMenu()
-    {
-        MissionMenu menu = UnityHost.Build<MissionMenu>("MissionMenu");
-        menu.missionIcons = new Sprite[30];
-        menu.items = Enumerable.Range(0, 3).Select(i =>
-        {
-            GameObject box = GameScenes.Child(menu.gameObject, "Mission" + i);
-            var item = new MissionMenu.MissionBoxItem();
-            foreach (var f in typeof(MissionMenu.MissionBoxItem).GetFields())
-                f.SetValue(item, f.FieldType == typeof(GameObject) ? GameScenes.Child(box, f.Name)
-                    : (object)GameScenes.Child(box, f.Name, "Untagged", f.FieldType).GetComponent(f.FieldType));
-            return item;
-        }).ToArray();
-    }
-
     static void BuildLeaderBoardMenu()
     {
         GameObject go = UnityHost.Build("LeaderBoardMenu", typeof(LeaderBoardMenu), typeof(LeaderBoardController), typeof(LeaderBoardItem));
@@ -52,7 +37,6 @@ public class GarageTests : GameTest
     void RegisterScenes()
     {
         UnityHost.RegisterScene("MainMenu", BuildMainMenu);
-        UnityHost.RegisterScene("MissionMenu", BuildMissionMenu);
         UnityHost.RegisterScene("SettingMenu", () => UnityHost.Build("SettingMenu", typeof(SettingMenu)));
         UnityHost.RegisterScene("ProfileMenu", () => UnityHost.Build("ProfileMenu", typeof(ProfileMenu)));
         UnityHost.RegisterScene("LeaderBoardMenu", BuildLeaderBoardMenu);

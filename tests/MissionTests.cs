@@ -16,29 +16,6 @@ public class MissionTests : GameTest
     static MissionMenu Menu => UnityEngine.Object.FindObjectOfType<MissionMenu>();
     new static string Stored(string key) => ExecDbQuery.GetString("H", key, "none");
 
-    /// <summary>The mission menu scene: three boxes with every field the menu draws, bars 20-300 px wide.</summary>
-    static void BuildMissionMenu()
-    {
-        MissionMenu menu = UnityHost.Build<MissionMenu>("MissionMenu");
-        menu.missionIcons = Enumerable.Range(0, 14).Select(i => new Sprite { name = "Icon" + i }).ToArray();
-        menu.maxBarWidth = 300;
-        menu.minBarWidth = 20;
-        menu.barHeight = 10;
-        menu.noCoinWindow = UnityHost.Prefab("NoCoinWindow", typeof(NoCoins));
-        NoCoins texts = menu.noCoinWindow.GetComponent<NoCoins>();
-        texts.txtHeader.persianText = texts.description.persianText = texts.txtBtnText.persianText = "X";
-        menu.items = Enumerable.Range(0, 3).Select(i =>
-        {
-            GameObject box = GameScenes.Child(menu.gameObject, "Mission" + i);
-            var item = new MissionMenu.MissionBoxItem();
-            foreach (var f in typeof(MissionMenu.MissionBoxItem).GetFields())
-                f.SetValue(item, f.FieldType == typeof(GameObject) ? GameScenes.Child(box, f.Name)
-                    : (object)GameScenes.Child(box, f.Name, "Untagged", f.FieldType).GetComponent(f.FieldType));
-            item.itemAnim.Play("missionItemInit");
-            return item;
-        }).ToArray();
-    }
-
     MissionMenu OpenMissionMenu()
     {
         // As the garage's mission button (TopMenu_Buttons) and the pause menu open it.
@@ -50,7 +27,6 @@ public class MissionTests : GameTest
     void StartInGarage(Action beforeOk = null)
     {
         StartGame();
-        UnityHost.RegisterScene("MissionMenu", BuildMissionMenu);
         Assert.True(UnityHost.RunUntil(() => Splash != null && Splash.messageBox.activeSelf, 60));
         beforeOk?.Invoke();
         EnterGarage();
@@ -91,7 +67,7 @@ public class MissionTests : GameTest
         StaticValues.UpdateData("b12", "2");
         menu.btnSkipMission_Click(2);
         UnityHost.RunFrames(2);
-        Assert.Equal("سکه", UnityEngine.Object.FindObjectOfType<NoCoins>().txtHeader.text);
+        Assert.Equal("سکه کم است", UnityEngine.Object.FindObjectOfType<NoCoins>().txtHeader.text);
         Assert.Equal(2, (int)StaticValues.goldCoinNo);
         Assert.Equal(4995, (int)StaticValues.silverCoinNo);
         Assert.False(Missions[2].IsMissionCompleted());
