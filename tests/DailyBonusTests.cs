@@ -86,17 +86,7 @@ public class DailyBonusTests : ServerTest
         UnityHost.RegisterScene("DailyBonusMenu", BuildDailyBonusMenu);
         UnityHost.RegisterScene("FinishGameMenu", BuildFinishGameMenu);
         // Today's mission: 50 m in a minute with the second car, on map 1 by day.
-        GameObject mission = UnityHost.Prefab("Daily", typeof(CareerDistance));
-        CareerDistance career = mission.GetComponent<CareerDistance>();
-        career.isDailyBonusCareer = true;
-        career.careerTime = 60;
-        career.neededDistance = 0.05f;
-        career.map = SceneLoading.Map.map1;
-        career.light = SceneLoading.Light.day;
-        career.careerDescription = "Drive 50 m in 60 s";
-        GameManager.dailyBonusManager.dailyBonusMissions = new List<DailyBonusManager.DailyBonusMissionDef> { new DailyBonusManager.DailyBonusMissionDef {
-            missionName = "Daily", mission = new AssetLoader { name = "Daily", asset = mission },
-            car = new DailyBonusManager.DailyBonusCar { carId = 2, colors = new List<int> { 1 }, windows = new List<int> { 14 }, intriorColors = new List<int> { 1 } } } };
+        RaceHost.SetDailyMission(0.05f).careerDescription = "Drive 50 m in 60 s";
 
         // A new player's first gift is due: the server's time and prizes reach the time manager.
         DailyBonusTimeManager time = GameManager.dailyBonusManager.timeManager;

@@ -47,6 +47,25 @@ public static class RaceHost
     /// <summary>The player's race car (tagged "PlayerCar" by SceneLoader).</summary>
     public static GameObject Car => GameObject.FindGameObjectWithTag("PlayerCar");
 
+    /// <summary>
+    /// Today's daily-bonus mission, as DailyBonusManager's list holds it: a distance stage on map 1 by
+    /// day, one minute long, with the second car.
+    /// </summary>
+    public static CareerDistance SetDailyMission(float neededDistance)
+    {
+        GameObject daily = UnityHost.Prefab("Daily", typeof(CareerDistance));
+        CareerDistance career = daily.GetComponent<CareerDistance>();
+        career.isDailyBonusCareer = true;
+        career.careerTime = 60;
+        career.neededDistance = neededDistance;
+        career.map = SceneLoading.Map.map1;
+        career.light = SceneLoading.Light.day;
+        GameManager.dailyBonusManager.dailyBonusMissions = new System.Collections.Generic.List<DailyBonusManager.DailyBonusMissionDef> { new DailyBonusManager.DailyBonusMissionDef {
+            missionName = "Daily", mission = new AssetLoader { name = "Daily", asset = daily },
+            car = new DailyBonusManager.DailyBonusCar { carId = 2, colors = new() { 1 }, windows = new() { 14 }, intriorColors = new() { 1 } } } };
+        return career;
+    }
+
     public static void Register()
     {
         UnityHost.RegisterScene("SceneLoading", BuildSceneLoading);

@@ -235,16 +235,7 @@ public class RaceSetupTests : GameTest
         Assert.True(Loaded("CarGarage") && Loaded("BackgroundMenu"));
         Assert.True(career == null);
 
-        GameObject daily = UnityHost.Prefab("Daily", typeof(CareerDistance));
-        CareerDistance dailyCareer = daily.GetComponent<CareerDistance>();
-        dailyCareer.isDailyBonusCareer = true;
-        dailyCareer.careerTime = 60;
-        dailyCareer.neededDistance = 1;
-        dailyCareer.map = SceneLoading.Map.map1;
-        dailyCareer.light = SceneLoading.Light.day;
-        GameManager.dailyBonusManager.dailyBonusMissions = new System.Collections.Generic.List<DailyBonusManager.DailyBonusMissionDef> { new DailyBonusManager.DailyBonusMissionDef {
-            missionName = "Daily", mission = new AssetLoader { name = "Daily", asset = daily },
-            car = new DailyBonusManager.DailyBonusCar { carId = 2, colors = new() { 1 }, windows = new() { 14 }, intriorColors = new() { 1 } } } };
+        RaceHost.SetDailyMission(1);
         DailyBonusManager.DailyBonusMission mission = GameManager.dailyBonusManager.GetActiveDailyBonusMission();
         RaceHost.StartRace(StaticValues.GameMode.dailyBonus);
         Assert.Equal("Alpha Sedan(Clone)", RaceHost.Car.name);
