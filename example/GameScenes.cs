@@ -95,6 +95,8 @@ public static class GameScenes
         rm.blockWindow.tag = "BlockWindow";
         rm.appReviewWindow = UnityHost.Prefab("AppReviewWindow", typeof(AppReviewWindow));
         rm.continueGameAfterTimeUp = UnityHost.Prefab("ContinueGameAfterTimeUp", typeof(ContinueGameAfterTimeUp)); // a career race's time up
+        rm.continueGameAfterCrash = UnityHost.Prefab("ContinueGameAfterCrash", typeof(ContinueGameAfterCrash)); // an endless race's crash
+        rm.continueGameAfterCrash.GetComponent<ContinueGameAfterCrash>().txtDescription.persianText = "X"; // X: where the price goes
         foreach (string car in CarNames)
         {
             string full = Company + " " + car;

@@ -23,8 +23,7 @@ public class CareerComboCount : CareerBase {
     }
 
     /// <summary>
-    /// Shadows the base method, which OnEnable still calls, so Start calls it again to set the
-    /// remaining count.
+    /// Loads the base data, then sets the remaining count.
     /// </summary>
     protected override void LoadCareerData() {
         base.LoadCareerData();

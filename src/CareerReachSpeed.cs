@@ -49,7 +49,7 @@ public class CareerReachSpeed : CareerBase {
                 careerState = CareerState.completed;
             }
         }
-        else {
+        else if (playerScore.driveTrain != null) {
             // The remaining value is taken fresh each frame, so slowing down raises it again until
             // the goal is met.
             remainSpeed = (float)neededSpeed - playerScore.driveTrain.GetSpeed() * 3.6f;

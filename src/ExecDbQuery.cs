@@ -306,7 +306,7 @@ public static class ExecDbQuery
 
     internal static void UpdateCarODO(float totalDistance)
     {
-        string query = "Update A set v='" + Literal(Security.Encrypt((SharedMenuData.GetSelectedCar().odoMeter + totalDistance).ToString())) + "' where a=" + SharedMenuData.GetSelectedCar().id;
+        string query = "Update A set v='" + Literal(Security.Encrypt((SharedMenuData.ingameCar.odoMeter + totalDistance).ToString())) + "' where a=" + SharedMenuData.ingameCar.id;
         dbAccess.ExecQuery(query, false);
     }
 

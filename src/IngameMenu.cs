@@ -427,6 +427,10 @@ public class IngameMenu : BaseMenu {
 		{
 			HandlePowerUpEnabled();
 		}
+		else
+		{
+			scorePowerUpTimerAnimObject.SetActive(false);
+		}
 
 		if (playerScore.oppositeLineTime > 0)
 		{
@@ -586,7 +590,14 @@ public class IngameMenu : BaseMenu {
 		lastComboCount = (int) playerScore.comboCount;
 	}
 
+	/// <summary>
+	/// Shows the running power-up's score factor and its timer's fill, e.g. half full with 2.5 s of
+	/// 5 left.
+	/// </summary>
 	private void HandlePowerUpEnabled() {
+		scorePowerUpTimerAnimObject.SetActive(true);
+		txtScorePowerUp.text = "×" + (int)playerScore.doubleScore_PowerUp;
+		scorePowerUpTimerAnim.SetFloat("Time", playerScore.powerUp.remainPowerUpTime / playerScore.powerUp.powerUpTime);
 	}
 
 	public void AddNearMissScore(bool isRightNearMiss, float nearMissTime)

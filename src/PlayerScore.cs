@@ -121,7 +121,7 @@ public class PlayerScore : MonoBehaviour
             yield return null;
         }
         driveTrain = SceneLoader.instance.playerDriveTrain;
-        hornController = playerPos.transform.root.GetComponent<PlayerHornController>();
+        hornController = driveTrain.GetComponent<PlayerHornController>();
 
         // Missions are handed this score object only after driveTrain is set, so they never see it
         // unassigned.
@@ -155,7 +155,7 @@ public class PlayerScore : MonoBehaviour
         if (driveTrain == null)
         {
             driveTrain = SceneLoader.instance.playerDriveTrain;
-            hornController = playerPos.transform.root.GetComponent<PlayerHornController>();
+            hornController = driveTrain.GetComponent<PlayerHornController>();
         }
 
         // Distance in kilometres, taken from the z position alone, e.g. z = 2500 gives 2.5.

@@ -213,9 +213,9 @@ public class SelectGameMode : BaseMenu
             {
                 dailyBonusGlow.SetActive(false);
             }
-            // Any gift state ordered after WaitForNextGift is treated as "still contacting the
-            // server". While the daily bonus mode is selected, the next button is disabled in that
-            // state.
+            // Any gift state ordered after TimerOn (SendGiftReceived, GetGiftData) is treated as
+            // "still contacting the server". While the daily bonus mode is selected, the next
+            // button is disabled in that state.
             if (timeManager.giftState > DailyBonusTimeManager.GiftState.TimerOn)
             {
                 connectingToServer.SetActive(true);

@@ -1346,9 +1346,9 @@ public class StaticValues {
 
     /// <summary>
     /// This returns the stored best score for the current mode and direction. For career mode it
-    /// depends on the active career's states: highScore when lastCareerState is above pass, 0 when
-    /// only careerState is above pass, and positive infinity otherwise. Free ride, tutorial,
-    /// random, or career with no active career return 0.
+    /// depends on the active career's states: highScore when lastCareerState is above failed, 0
+    /// when only careerState is above failed, and positive infinity otherwise. Free ride,
+    /// tutorial, random, or career with no active career return 0.
     /// </summary>
     public static float GetLastMaxRecord()
     { 

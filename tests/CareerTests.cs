@@ -98,6 +98,7 @@ public class CareerTests : GameTest
         Garage(careerNumber: 1);
         int power = (int)Mathf.Round(SharedMenuData.GetSelectedCar().GetCarPower());
         CareerReachSpeed passed = Stage<CareerReachSpeed>(1, power - 5, SceneLoading.Map.map2, SceneLoading.Light.night);
+        passed.neededSpeed = 150;
         CareerNearMiss next = Stage<CareerNearMiss>(2, power + 5, SceneLoading.Map.map1, SceneLoading.Light.random);
         next.neededNearMiss = 8;
         CareerDistance locked = Stage<CareerDistance>(3, power + 50, SceneLoading.Map.map3, SceneLoading.Light.day);

@@ -180,6 +180,8 @@ public class DailyBonusTests : ServerTest
         gift.giftWindow.btnOK_Click();
         UnityHost.RunSeconds(0.5f);
         Assert.False(gift.giftWindow.gameObject.activeSelf);
+        Assert.True(gift.txtTimer.gameObject.activeSelf);
+        Assert.InRange(TimerSeconds(gift), 495, 500);
         Assert.Equal((gold + 1).ToString("N0"), SharedMenuData.topMenu.txtGoldCoinNumber.text);
         NoErrors();
 

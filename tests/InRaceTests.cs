@@ -88,11 +88,13 @@ public class InRaceTests : GameTest
         UnityHost.RunSeconds(2);
         IngameMenu.instance.btnPause_Clicked();
         Assert.True(UnityHost.RunUntil(() => PauseGameMenuAnim.instance != null, 1));
+        driven += PlayerScore.instance.totalDistance;
         PauseGameMenuAnim.instance.btnMissions_Click();
         PauseGameMenuAnim.instance.btnSetting_Click();
         Assert.True(UnityHost.RunUntil(() => Loaded("MissionMenu") && Loaded("SettingMenu"), 1));
         PauseGameMenuAnim.instance.btnGarage_Clicked();
         Assert.True(UnityHost.RunUntil(() => Loaded("CarGarage") && SharedMenuData.selectedCar.activeSelf, 10));
+        Assert.Equal(driven, float.Parse(Security.Decrypt((string)((System.Collections.ArrayList)ExecDbQuery.LoadCar(1)[0])[21])), 4);
         Assert.Equal(1f, Time.timeScale);
         NoErrors();
     }

@@ -170,6 +170,9 @@ public class RaceTests : GameTest
         Assert.True(UnityHost.RunUntil(() => ahead.lightController.leftSignalLight.activeSelf || ahead.lightController.rightSignalLight.activeSelf, 1));
         Assert.True(UnityHost.RunUntil(() => !ahead.changeLine, 5));
         horn.OnHornUp();
+        UnityHost.RunFrames(1);
+        Assert.Equal(1, PlayerScore.instance.hornNumber);
+        Assert.True(PlayerScore.instance.totalHornTime > 0);
         Assert.Contains(ahead.lineIndex, new[] { 1, 3 });
         Assert.Equal(LaneX(ahead.lineIndex), ahead.transform.position.x, 0.3f);
         Assert.True(UnityHost.RunUntil(() => Car.transform.position.z > ahead.transform.position.z + 10, 10));
@@ -289,9 +292,6 @@ public class RaceTests : GameTest
 
         // Endless: the continue window; its price doubles with each crash.
         Race(Mode.endless, StaticValues.GameModeDirection.twoWay);
-        GameObject window = UnityHost.Prefab("ContinueGameAfterCrash", typeof(ContinueGameAfterCrash));
-        window.GetComponent<ContinueGameAfterCrash>().txtDescription.persianText = "X";
-        GameManager.resourceManager.continueGameAfterCrash = window;
         QuietRoad();
         SteerTo(LaneX(1));
         int gold = StaticValues.goldCoinNo;
@@ -422,7 +422,12 @@ public class RaceTests : GameTest
             else
             {
                 Assert.Equal(4, PointsPerMetre(), 3);
+                IngameMenu hud = IngameMenu.instance;
+                Assert.True(hud.scorePowerUpTimerAnimObject.activeSelf);
+                Assert.Equal("×2", hud.txtScorePowerUp.text);
+                Assert.Equal(Score.powerUp.remainPowerUpTime / 5, hud.scorePowerUpTimerAnim.GetFloat("Time"), 1);
                 Assert.True(UnityHost.RunUntil(() => Score.powerUp == null, 6));
+                Assert.False(hud.scorePowerUpTimerAnimObject.activeSelf);
                 Assert.Equal(2, PointsPerMetre(), 3);
             }
             // Its time up, it is taken back and goes away.

@@ -1,6 +1,7 @@
 // Stand-in for the Tapsell Unity SDK (video ads; global namespace as the game uses it).
 // This is a stand-in: an ad is always offered, and showing an ad reports it watched to the end.
 using System;
+using UnityEngine;
 
 public class TapsellAd
 {
@@ -53,7 +54,8 @@ public static class Tapsell
     {
     }
 
-    // Offers a new ad at once through onAdAvailableAction; the other callbacks are never called.
+    // Offers a new ad through onAdAvailableAction on the next frame, as a real SDK answers a request
+    // later; the other callbacks are never called.
     public static void requestAd(string zoneId, bool cached, Action<TapsellAd> onAdAvailableAction,
         Action<string> onNoAdAvailableAction, Action<TapsellError> onErrorAction,
         Action<string> onNoNetworkAction, Action<TapsellAd> onExpiringAction)
@@ -64,7 +66,21 @@ public static class Tapsell
         ad.zoneId = zoneId;
         if (onAdAvailableAction != null)
         {
-            onAdAvailableAction(ad);
+            GameObject answer = new GameObject("Tapsell answer");
+            UnityEngine.Object.DontDestroyOnLoad(answer);
+            answer.AddComponent<Answer>().answer = () => onAdAvailableAction(ad);
+        }
+    }
+
+    // The hidden object that answers a request in its first Update, then goes.
+    class Answer : MonoBehaviour
+    {
+        public Action answer;
+
+        void Update()
+        {
+            answer();
+            Destroy(gameObject);
         }
     }
 

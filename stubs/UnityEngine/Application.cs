@@ -74,7 +74,8 @@ namespace UnityEngine
         public static int systemMemorySize { get; set; } = MachineMemory;
         static int MachineMemory => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
         internal static void Reset() => systemMemorySize = MachineMemory;
-        public static string deviceUniqueIdentifier { get; set; } = Environment.MachineName.GetHashCode().ToString("x8") + "0000stand-in";
+        /// <summary>The same on every start of one machine (string.GetHashCode changes with each process).</summary>
+        public static string deviceUniqueIdentifier { get; set; } = Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName)), 0, 4).ToLowerInvariant() + "0000stand-in";
         public static string deviceModel { get; set; } = "Stand-in Device";
         public static string operatingSystem => "Android OS (stand-in)";
     }
