@@ -1,6 +1,6 @@
 // The start: the shortest host, doing the Unity player's part. It loads the boot scene as the
 // device would, runs frames, taps OK on the message box when it shows, and prints what the player
-// sees once the garage is up.
+// sees once the garage is up (or that a first start went into the tutorial).
 using System;
 using System.Threading;
 using UnityEngine;
@@ -19,6 +19,16 @@ public static class Program
         // about the player's pace until the reply stores the id (at most 10 s, as when no server runs).
         UnityHost.RunUntil(() => { Thread.Sleep(5); return StaticValues.userId != "0"; }, 10);
         UnityEngine.Object.FindObjectOfType<SplashScreen>().MessageBoxOk();
+        // A device whose tutorial is not done (a new one) goes into the tutorial's race instead. The
+        // race scenes' content is not the start's, so it tells where the player is and ends there.
+        if (StaticValues.gameMode == StaticValues.GameMode.tutorial)
+        {
+            UnityHost.RunFrames(2);
+            Console.WriteLine("Tutorial: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Console.WriteLine("Player: " + StaticValues.userId);
+            Console.WriteLine("Errors: " + UnityHost.exceptions.Count);
+            return 0;
+        }
         if (!UnityHost.RunUntil(() => SharedMenuData.topMenu != null && SharedMenuData.selectedCar != null, 30))
         {
             Console.Error.WriteLine("The garage did not come up.");

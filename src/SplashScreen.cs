@@ -99,8 +99,11 @@ public class SplashScreen : MonoBehaviour
     public void MessageBoxOk()
     {
         StartCoroutine(CloseMessageBox());
-        // Once this is set, the garage scene takes over.
+        // Once this is set, the garage scene takes over; a start whose tutorial is not done goes on
+        // from it into the tutorial, whose end brings the garage back.
         nextScene.allowSceneActivation = true;
+        if (!StaticValues.tutorialCompleted)
+            LoadTutorial();
     }
     IEnumerator CloseMessageBox()
     {

@@ -32,10 +32,15 @@ public abstract class GameTest : IDisposable
         GameScenes.Start();
     }
 
-    /// <summary>From the splash screen to the garage: the message box shows, OK lets the garage in.</summary>
+    /// <summary>
+    /// From the splash screen to the garage of a player who has done the tutorial (J36 plays it):
+    /// the message box shows, OK lets the garage in.
+    /// </summary>
     protected void EnterGarage()
     {
         Assert.True(UnityHost.RunUntil(() => Splash != null && Splash.messageBox.activeSelf, 60), "the message box shows " + string.Join("\n", UnityHost.exceptions));
+        StaticValues.tutorialCompleted = true;
+        StaticValues.UpdateData("m2", "True");
         Splash.MessageBoxOk();
         Assert.True(UnityHost.RunUntil(() => SharedMenuData.topMenu != null && SharedMenuData.selectedCar != null, 30), "the garage comes up");
         UnityHost.RunFrames(2);

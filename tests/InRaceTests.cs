@@ -307,16 +307,15 @@ public class InRaceTests : GameTest
     [Fact]
     public void J36_TheTutorialTeachesEachLessonInTurnThenAsksForTheProfileAndIsDoneForGood()
     {
+        // A new device: OK on the splash screen's message box starts the tutorial.
         StartGame();
-        EnterGarage();
         RaceHost.Register();
         RegisterTutorial();
+        Assert.True(UnityHost.RunUntil(() => Splash != null && Splash.messageBox.activeSelf, 60));
         UnityEngine.Random.InitState(36);
-        // What the splash screen's tutorial start sets, then the tutorial's map.
-        StaticValues.gameMode = StaticValues.GameMode.tutorial;
-        (StaticValues.mapName, StaticValues.light, StaticValues.weather) = (SceneLoading.Map.map1, SceneLoading.Light.day, SceneLoading.Weather.normal);
-        SceneManager.LoadScene("map1-day-normal");
+        Splash.MessageBoxOk();
         Assert.True(UnityHost.RunUntil(() => Find<InGameTutorial>() != null && IngameMenu.instance != null, 5));
+        Assert.Equal(StaticValues.GameMode.tutorial, StaticValues.gameMode);
         InGameTutorial tutorial = Find<InGameTutorial>();
         Assert.Equal("Alpha Turbo(Clone)", RaceHost.Car.name);
         Assert.False(IngameMenu.instance.pauseGameObject.activeSelf);
@@ -400,9 +399,17 @@ public class InRaceTests : GameTest
         UnityHost.RunFrames(1);
         Assert.True(editor.submitBtn.interactable);
         editor.SubmitBtn_Clicked();
-        Until(() => Loaded("CarGarage") && SharedMenuData.selectedCar.activeSelf);
+        Until(() => Loaded("CarGarage") && SharedMenuData.selectedCar != null && SharedMenuData.selectedCar.activeSelf);
         Assert.Equal(("True", "Racer 7"), (ExecDbQuery.GetString("G", "m2", ""), ExecDbQuery.GetString("G", "b1", "")));
         Assert.Equal(StaticValues.GameMode.random, StaticValues.gameMode);
+        NoErrors();
+
+        // A second start on this device goes to the garage.
+        StartGame();
+        Assert.True(UnityHost.RunUntil(() => Splash != null && Splash.messageBox.activeSelf, 60));
+        Splash.MessageBoxOk();
+        Assert.True(UnityHost.RunUntil(() => SharedMenuData.topMenu != null && SharedMenuData.selectedCar != null, 30));
+        Assert.True(Find<InGameTutorial>() == null);
         NoErrors();
     }
 

@@ -17,9 +17,7 @@ public class StartTests : GameTest
         Assert.False(SceneManager.GetSceneByName("CarGarage").isLoaded);
         Assert.NotNull(GameObject.Find("CarsParent"));
 
-        Splash.MessageBoxOk();
-        Assert.True(UnityHost.RunUntil(() => SharedMenuData.topMenu != null && SharedMenuData.selectedCar != null, 30));
-        UnityHost.RunFrames(2);
+        EnterGarage();
         Assert.Equal(5000.ToString("N0"), SharedMenuData.topMenu.txtSilverCoinNumber.text);
         Assert.Equal("Alpha Coupe", SharedMenuData.selectedCar.name);
         Assert.Same(GameObject.Find("CarsParent").transform, SharedMenuData.selectedCar.transform.parent);
