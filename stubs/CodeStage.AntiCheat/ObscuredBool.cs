@@ -5,7 +5,7 @@ using System;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
-    public struct ObscuredBool : IEquatable<ObscuredBool>
+    public struct ObscuredBool
     {
         private bool hiddenValue;
 
@@ -22,25 +22,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static implicit operator bool(ObscuredBool value)
         {
             return value.hiddenValue;
-        }
-
-        public override bool Equals(object obj)
-        {
-            if (obj is ObscuredBool)
-            {
-                return Equals((ObscuredBool)obj);
-            }
-            return false;
-        }
-
-        public bool Equals(ObscuredBool obj)
-        {
-            return hiddenValue == obj.hiddenValue;
-        }
-
-        public override int GetHashCode()
-        {
-            return hiddenValue.GetHashCode();
         }
 
         public override string ToString()

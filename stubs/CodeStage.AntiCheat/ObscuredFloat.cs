@@ -5,7 +5,7 @@ using System;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
-    public struct ObscuredFloat : IEquatable<ObscuredFloat>, IFormattable
+    public struct ObscuredFloat
     {
         private float hiddenValue;
 
@@ -30,35 +30,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return new ObscuredFloat((int)value);
         }
 
-        public static ObscuredFloat operator ++(ObscuredFloat input)
-        {
-            return new ObscuredFloat(input.hiddenValue + 1f);
-        }
-
-        public static ObscuredFloat operator --(ObscuredFloat input)
-        {
-            return new ObscuredFloat(input.hiddenValue - 1f);
-        }
-
-        public override bool Equals(object obj)
-        {
-            if (obj is ObscuredFloat)
-            {
-                return Equals((ObscuredFloat)obj);
-            }
-            return false;
-        }
-
-        public bool Equals(ObscuredFloat obj)
-        {
-            return hiddenValue.Equals(obj.hiddenValue);
-        }
-
-        public override int GetHashCode()
-        {
-            return hiddenValue.GetHashCode();
-        }
-
         public override string ToString()
         {
             return hiddenValue.ToString();
@@ -67,11 +38,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public string ToString(string format)
         {
             return hiddenValue.ToString(format);
-        }
-
-        public string ToString(string format, IFormatProvider provider)
-        {
-            return hiddenValue.ToString(format, provider);
         }
     }
 }

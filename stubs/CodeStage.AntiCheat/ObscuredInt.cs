@@ -5,7 +5,7 @@ using System;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
-    public struct ObscuredInt : IEquatable<ObscuredInt>, IFormattable
+    public struct ObscuredInt
     {
         private int hiddenValue;
 
@@ -34,35 +34,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return new ObscuredInt(input.hiddenValue - 1);
         }
 
-        public static bool operator ==(ObscuredInt a, ObscuredInt b)
-        {
-            return a.hiddenValue == b.hiddenValue;
-        }
-
-        public static bool operator !=(ObscuredInt a, ObscuredInt b)
-        {
-            return a.hiddenValue != b.hiddenValue;
-        }
-
-        public override bool Equals(object obj)
-        {
-            if (obj is ObscuredInt)
-            {
-                return Equals((ObscuredInt)obj);
-            }
-            return false;
-        }
-
-        public bool Equals(ObscuredInt obj)
-        {
-            return hiddenValue == obj.hiddenValue;
-        }
-
-        public override int GetHashCode()
-        {
-            return hiddenValue.GetHashCode();
-        }
-
         public override string ToString()
         {
             return hiddenValue.ToString();
@@ -71,11 +42,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public string ToString(string format)
         {
             return hiddenValue.ToString(format);
-        }
-
-        public string ToString(string format, IFormatProvider provider)
-        {
-            return hiddenValue.ToString(format, provider);
         }
     }
 }
