@@ -4,14 +4,6 @@ namespace Soomla.Store
 {
     public interface IStoreAssets
     {
-        int GetVersion();
-
-        VirtualCurrency[] GetCurrencies();
-
-        VirtualGood[] GetGoods();
-
         VirtualCurrencyPack[] GetCurrencyPacks();
-
-        VirtualCategory[] GetCategories();
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for Soomla Store's StoreInventory (Soomla.Store): buying catalogue items.
 // This is a stand-in: nothing is paid. BuyItem answers that the purchase was cancelled, unless a
 // test has called PayNextPurchase, which makes the next BuyItem report a market purchase.
-using System;
 using System.Collections.Generic;
 
 namespace Soomla.Store
@@ -13,12 +12,6 @@ namespace Soomla.Store
         public static void BuyItem(string itemId)
         {
             PurchasableVirtualItem pvi = SoomlaStore.FindItem(itemId);
-            if (pvi == null)
-            {
-                throw new ArgumentException("Soomla stand-in: no catalogue item with id '" + itemId
-                    + "' (was SoomlaStore.Initialize called?)");
-            }
-
             StoreEvents.RaiseMarketPurchaseStarted(pvi);
 
             string token = nextPurchaseToken;

@@ -54,28 +54,16 @@ namespace Soomla.Store
     {
     }
 
-    public abstract class VirtualGood : PurchasableVirtualItem
+    public abstract class VirtualGood
     {
-        protected VirtualGood(string name, string description, string itemId, PurchaseType purchaseType)
-            : base(name, description, itemId, purchaseType)
-        {
-        }
     }
 
     public class EquippableVG : VirtualGood
     {
-        protected EquippableVG(string name, string description, string itemId, PurchaseType purchaseType)
-            : base(name, description, itemId, purchaseType)
-        {
-        }
     }
 
     public class UpgradeVG : VirtualGood
     {
-        protected UpgradeVG(string name, string description, string itemId, PurchaseType purchaseType)
-            : base(name, description, itemId, purchaseType)
-        {
-        }
     }
 
     public class VirtualCategory
