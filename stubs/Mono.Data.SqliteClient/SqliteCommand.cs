@@ -127,17 +127,7 @@ namespace Mono.Data.SqliteClient
                     var table = new DataTable();
                     for (int i = 0; i < reader.FieldCount; i++)
                     {
-                        string name = reader.GetName(i);
-                        if (string.IsNullOrEmpty(name))
-                        {
-                            name = "column" + i;
-                        }
-                        string unique = name;
-                        for (int n = 1; table.Columns.Contains(unique); n++)
-                        {
-                            unique = name + "_" + n;
-                        }
-                        table.Columns.Add(unique, typeof(object));
+                        table.Columns.Add(reader.GetName(i), typeof(object));
                     }
                     while (reader.Read())
                     {

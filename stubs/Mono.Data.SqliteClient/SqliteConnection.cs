@@ -107,37 +107,11 @@ namespace Mono.Data.SqliteClient
             throw new NotSupportedException("SqliteConnection.ChangeDatabase");
         }
 
-        // "URI=file:<path>[,version=3]" -> <path>; the path is relative to the current directory.
+        // "URI=file:<path>" (the only form the game sends) -> <path>; the path is relative to the
+        // current directory.
         private static string ParseDataSource(string cs)
         {
-            if (cs == null)
-            {
-                throw new ArgumentException("No connection string.");
-            }
-            foreach (string part in cs.Split(','))
-            {
-                string p = part.Trim();
-                int eq = p.IndexOf('=');
-                if (eq < 0)
-                {
-                    continue;
-                }
-                string key = p.Substring(0, eq).Trim();
-                string value = p.Substring(eq + 1).Trim();
-                if (key.Equals("URI", StringComparison.OrdinalIgnoreCase))
-                {
-                    if (value.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
-                    {
-                        return value.Substring("file://".Length);
-                    }
-                    if (value.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
-                    {
-                        return value.Substring("file:".Length);
-                    }
-                    return value;
-                }
-            }
-            throw new ArgumentException("Connection string has no URI=file:<path>: " + cs);
+            return cs.Substring("URI=file:".Length);
         }
     }
 }
