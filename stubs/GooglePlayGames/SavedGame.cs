@@ -9,8 +9,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
     public enum SavedGameRequestStatus
     {
         Success = 1,
-        InternalError = -2,
-        BadInputError = -4
+        InternalError = -2
     }
 
     public enum ConflictResolutionStrategy

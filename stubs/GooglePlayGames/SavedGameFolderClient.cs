@@ -6,7 +6,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Text.RegularExpressions;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
 
@@ -14,9 +13,6 @@ namespace GooglePlayGames
 {
     internal class SavedGameFolderClient : ISavedGameClient
     {
-        // The plug-in accepts up to 100 characters of [a-zA-Z0-9-._~].
-        private static readonly Regex ValidFilename = new Regex("^[a-zA-Z0-9\\-._~]{1,100}$");
-
         // The folder saved games are kept in.
         internal static string Folder
         {
@@ -40,12 +36,7 @@ namespace GooglePlayGames
         public void ReadBinaryData(ISavedGameMetadata metadata,
             Action<SavedGameRequestStatus, byte[]> completedCallback)
         {
-            FolderMetadata game = metadata as FolderMetadata;
-            if (game == null || !game.IsOpen)
-            {
-                completedCallback(SavedGameRequestStatus.BadInputError, null);
-                return;
-            }
+            FolderMetadata game = (FolderMetadata)metadata;
             string dataPath = DataPath(game.Filename);
             byte[] data = File.Exists(dataPath) ? File.ReadAllBytes(dataPath) : new byte[0];
             completedCallback(SavedGameRequestStatus.Success, data);
@@ -54,13 +45,7 @@ namespace GooglePlayGames
         public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata,
             byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
-            FolderMetadata game = metadata as FolderMetadata;
-            if (game == null || !game.IsOpen || updateForMetadata == null || updatedBinaryData == null)
-            {
-                callback(SavedGameRequestStatus.BadInputError, null);
-                return;
-            }
-
+            FolderMetadata game = (FolderMetadata)metadata;
             TimeSpan playedTime = updateForMetadata.UpdatedPlayedTime ?? game.TotalTimePlayed;
             string description = updateForMetadata.UpdatedDescription ?? game.Description;
 
@@ -68,18 +53,12 @@ namespace GooglePlayGames
             File.WriteAllBytes(DataPath(game.Filename), updatedBinaryData);
             WriteMeta(game.Filename, playedTime, description);
 
-            // A committed saved game is closed: it must be opened again to be used.
-            game.IsOpen = false;
-            callback(SavedGameRequestStatus.Success, new FolderMetadata(game.Filename, playedTime, description, false));
+            callback(SavedGameRequestStatus.Success, new FolderMetadata(game.Filename, playedTime, description));
         }
 
         public void Delete(ISavedGameMetadata metadata)
         {
-            FolderMetadata game = metadata as FolderMetadata;
-            if (game == null)
-            {
-                return;
-            }
+            FolderMetadata game = (FolderMetadata)metadata;
             File.Delete(DataPath(game.Filename));
             File.Delete(MetaPath(game.Filename));
         }
@@ -92,12 +71,6 @@ namespace GooglePlayGames
                 callback(SavedGameRequestStatus.InternalError, null);
                 return;
             }
-            if (filename == null || !ValidFilename.IsMatch(filename))
-            {
-                callback(SavedGameRequestStatus.BadInputError, null);
-                return;
-            }
-
             Directory.CreateDirectory(Folder);
             if (!File.Exists(DataPath(filename)))
             {
@@ -108,7 +81,7 @@ namespace GooglePlayGames
             TimeSpan playedTime = TimeSpan.Zero;
             string description = string.Empty;
             ReadMeta(filename, out playedTime, out description);
-            callback(SavedGameRequestStatus.Success, new FolderMetadata(filename, playedTime, description, true));
+            callback(SavedGameRequestStatus.Success, new FolderMetadata(filename, playedTime, description));
         }
 
         private static string DataPath(string filename)
@@ -152,17 +125,15 @@ namespace GooglePlayGames
 
         private class FolderMetadata : ISavedGameMetadata
         {
-            internal FolderMetadata(string filename, TimeSpan totalTimePlayed, string description, bool isOpen)
+            internal FolderMetadata(string filename, TimeSpan totalTimePlayed, string description)
             {
                 Filename = filename;
                 TotalTimePlayed = totalTimePlayed;
                 Description = description;
-                IsOpen = isOpen;
             }
 
             internal string Filename { get; private set; }
             internal string Description { get; private set; }
-            internal bool IsOpen { get; set; }
 
             public TimeSpan TotalTimePlayed { get; private set; }
         }
