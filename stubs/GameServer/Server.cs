@@ -2,8 +2,10 @@
 // InternetManager, InternetTaskExecuter and CoinStore send (Security.Encrypt of "Cmd,f1,f2,...";
 // CreateClub's is plain) in the reply formats their parsers read (encrypted; GetNotification's is
 // plain). It keeps what it is sent (users, records, analytics, clubs) and answers from that; what
-// an operator would put on it (notification, prizes, SQL, packs, gift timing, paid purchases) is
-// public state with empty defaults, set by the host. Nothing else is canned.
+// an operator would put on it is public state the host sets: there is no notification ("NONE"),
+// prize, SQL, pack, offer or paid purchase until the host sets one; the gift schedule has defaults
+// (a gift every 24 hours from day 1 of 15, key base 1, coin bases 500 and 1000), and the boards
+// show the top 10. Nothing else is canned.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -20,14 +22,14 @@ namespace GameServer
     public class User
     {
         public int Id;
-        public string StringId, DeviceId, DeviceModel, MemorySize;
+        public string StringId, DeviceId;
         /// <summary>From UpdateAnalytic and ClubLogin.</summary>
-        public string Name = "", PictureName = "none", Details = "";
-        public int Level = 1, Mission, OwnedCars, ClubId;
+        public string Name = "";
+        public int Level = 1, ClubId;
         /// <summary>The last UpdateAnalytic's fields ([0] the user id, [1] the name, ...).</summary>
         public string[] Analytics;
-        /// <summary>Operator flags for GetAnalytic: the account is blocked / the kept analytics go back to the device once.</summary>
-        public bool Blocked, PushAnalytics;
+        /// <summary>Operator flag for GetAnalytic: the account is blocked (the kept analytics go back to the device).</summary>
+        public bool Blocked;
         /// <summary>Bests as UpdateRecords sends them: endless one way, endless two way, time trial one way, time trial two way, near-miss combo, distance.</summary>
         public int[] Records = new int[6];
         /// <summary>The "today" bests sent on each server day, in the same order.</summary>
@@ -217,9 +219,6 @@ namespace GameServer
 
         static int Int(string[] f, int i) => int.TryParse(Field(f, i), NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : 0;
 
-        /// <summary>The fields from i on, commas kept (player details hold commas).</summary>
-        static string Rest(string[] f, int i) => i < f.Length ? string.Join(",", f, i, f.Length - i) : "";
-
         /// <summary>'*' and '#' separate rows in the board replies.</summary>
         static string Clean(string s) => s.Replace('*', ' ').Replace('#', ' ');
 
@@ -229,7 +228,7 @@ namespace GameServer
             User user = Users.Find(u => u.DeviceId == Field(f, 1));
             if (user == null)
             {
-                user = new User { Id = Users.Count + 1, DeviceId = Field(f, 1), DeviceModel = Field(f, 2), MemorySize = Field(f, 3), NextGift = Clock(), DailyIndex = GiftFirstDailyIndex };
+                user = new User { Id = Users.Count + 1, DeviceId = Field(f, 1), NextGift = Clock(), DailyIndex = GiftFirstDailyIndex };
                 user.StringId = "P" + user.Id.ToString("D6");
                 Users.Add(user);
             }
@@ -247,13 +246,12 @@ namespace GameServer
 
         /// <summary>
         /// "OK" leaves the device's data as it is; the kept analytics go back only when the operator
-        /// blocked the account or asked for it (nothing kept yet: "OK").
+        /// blocked the account (nothing kept yet: "OK").
         /// </summary>
         string GetAnalytic(User user)
         {
-            if (!(user.Blocked || user.PushAnalytics) || user.Analytics == null || user.Analytics.Length < 23)
+            if (!user.Blocked || user.Analytics == null || user.Analytics.Length < 23)
                 return "OK";
-            user.PushAnalytics = false;
             return string.Join(",", AnalyticOrder.Select(i => i < 0 ? user.Blocked.ToString() : user.Analytics[i]));
         }
 
@@ -262,8 +260,6 @@ namespace GameServer
             user.Analytics = f.Skip(1).ToArray();
             user.Name = Clean(Field(f, 2));
             user.Level = Int(f, 10);
-            user.Mission = Int(f, 11);
-            user.OwnedCars = Int(f, 18);
             return "OK";
         }
 
@@ -351,11 +347,7 @@ namespace GameServer
         string ClubLogin(User user, string[] f)
         {
             user.Name = Clean(Field(f, 2));
-            user.PictureName = Field(f, 3);
-            user.OwnedCars = Int(f, 4);
             user.Level = Int(f, 5);
-            user.Mission = Int(f, 6);
-            user.Details = Rest(f, 7);
             return user.ClubId != 0 ? user.ClubId.ToString() : "NONE";
         }
 
@@ -365,7 +357,6 @@ namespace GameServer
             if (user.ClubId != 0) return "FAIL";
             Club club = new Club { Id = Clubs.Count + 1, AdminId = user.Id, Name = Clean(Field(f, 2)), Description = Clean(Field(f, 3)),
                 LogoId = Int(f, 4), MinLevel = Int(f, 5), IsPublic = bool.TryParse(Field(f, 6), out bool isPublic) && isPublic };
-            user.Details = Rest(f, 7);
             club.Members.Add(user.Id);
             Clubs.Add(club);
             user.ClubId = club.Id;
