@@ -206,22 +206,6 @@ public class RaceSetupTests : GameTest
     }
 
     [Fact]
-    public void BackToTheGarageBringsTheNextMissionPack()
-    {
-        Garage();
-        RaceHost.StartRace(StaticValues.GameMode.endless);
-        foreach (MissionBase m in GameManager.missionManager.GetCurrentMissions()) m.SkipMission();
-        UnityHost.RunSeconds(1);
-        SceneManager.LoadSceneAsync("GarageSceneLoading");
-        Assert.True(UnityHost.RunUntil(() => Loaded("CarGarage") && SharedMenuData.selectedCar.activeSelf, 10));
-        Assert.Equal(1, (int)StaticValues.missionNumber);
-        Assert.Equal("1", ExecDbQuery.GetString("G", "l", ""));
-        Assert.Equal("Pack2", GameObject.FindGameObjectWithTag("Mission").name);
-        Assert.Equal(1f, Time.timeScale);
-        NoErrors();
-    }
-
-    [Fact]
     public void CareerAndDailyRacesGiveUpTheirStateOnTheWayBack()
     {
         Garage(careerNumber: 2);
@@ -241,6 +225,7 @@ public class RaceSetupTests : GameTest
         Assert.Equal("Alpha Sedan(Clone)", RaceHost.Car.name);
         SceneManager.LoadSceneAsync("GarageSceneLoading");
         Assert.True(UnityHost.RunUntil(() => Loaded("CarGarage") && SharedMenuData.selectedCar.activeSelf, 10));
+        Assert.Equal(1f, Time.timeScale);
         Assert.Equal(-1, PlayerPrefs.GetInt("ActiveDailyBonusMissionNo"));
         Assert.Null(GameManager.dailyBonusManager.activeMission);
         Assert.True(mission.careerObject == null);

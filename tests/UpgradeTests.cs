@@ -121,6 +121,10 @@ public class UpgradeTests : GameTest
         Assert.Equal("2", Row(1)[0]);
         Assert.Equal("200  K m h", MainMenu.instance.carStatPanel.speedAmount.text);
 
+        // The wait outlasts a restart of the game.
+        StartInGarage();
+        UnityHost.RunSeconds(3);
+        Assert.Equal("False", Row(1)[3]);
         UnbiasedTime.Instance.offset = TimeSpan.FromMinutes(15);
         Assert.True(UnityHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<UpgradeCompletedWindow>() != null, 3));
         UnityHost.RunFrames(2);
@@ -162,20 +166,6 @@ public class UpgradeTests : GameTest
         Assert.Equal("0.49 G", steering.txtCurrentValue.text);
         Assert.Null(UnityEngine.Object.FindObjectOfType<DelayUpgradeWindow>());
         Assert.Single(Pushwoosh.Instance.LocalNotifications, n => n.Seconds < 1000);
-        NoErrors();
-    }
-
-    [Fact]
-    public void AnUpgradeThatWaitedWhileTheGameWasClosedCompletesAtTheNextStart()
-    {
-        OpenUpgradeMenu();
-        Buy(Item(Upgrade.UpgradeType.maxSpeed), 3);
-        StartInGarage();
-        UnityHost.RunSeconds(3);
-        Assert.Equal("False", Row(1)[3]);
-        UnbiasedTime.Instance.offset = TimeSpan.FromMinutes(15);
-        Assert.True(UnityHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<UpgradeCompletedWindow>() != null, 3));
-        Assert.Equal(new[] { "3", "3200", "True" }, Row(1).Where((v, i) => i != 2));
         NoErrors();
     }
 }
