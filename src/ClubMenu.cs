@@ -52,7 +52,15 @@ public class ClubMenu : MonoBehaviour {
         GameManager.internetTaskExecuter.ClubLogin<string>(response =>
         {
             if (response.Successful && !response.Body.Equals("NONE"))
-                GameManager.internetTaskExecuter.GetClubInfo<string>(response.Body, info => { if (info.Successful) myClubScript.SetMyClubData(info.Body); });
+            {
+                GameManager.internetTaskExecuter.GetClubInfo<string>(response.Body, info =>
+                {
+                    if (info.Successful)
+                    {
+                        myClubScript.SetMyClubData(info.Body);
+                    }
+                });
+            }
         });
     }
 	
@@ -140,7 +148,13 @@ public class ClubMenu : MonoBehaviour {
             itemBoard.RefreshItems();
             // The clubInfo tab is made visible before switching to it.
             btnClubItem_Click((int)ClubItem.clubInfo);
-            GameManager.internetTaskExecuter.GetClubInfo<string>(clubId, response => { if (response.Successful) myClubScript.SetMyClubData(response.Body); });
+            GameManager.internetTaskExecuter.GetClubInfo<string>(clubId, response =>
+            {
+                if (response.Successful)
+                {
+                    myClubScript.SetMyClubData(response.Body);
+                }
+            });
         }
     }
 }

@@ -94,7 +94,9 @@ public class OpponentCreator : MonoBehaviour
             playerPos = GameObject.FindGameObjectWithTag("PlayerPosition").transform;
         }
 
-        if (StaticValues.gameMode != StaticValues.GameMode.freeRide) SharedMenuData.freeRideTraphicSpeed = 1;
+        if (StaticValues.gameMode != StaticValues.GameMode.freeRide) {
+            SharedMenuData.freeRideTraphicSpeed = 1;
+        }
 
         if (StaticValues.gameMode == StaticValues.GameMode.career) {
             leftSideDensity = SharedMenuData.activeCareer.leftSideDensity;

@@ -61,7 +61,8 @@ public class PowerUpCreator : MonoBehaviour
     }
 
     /// <summary>
-    /// Lane centres are where OpponentCreator puts its cars: x = 2.3 + 3 × lane, 0.42 more for lanes 2 and 3.
+    /// Lane centres are where OpponentCreator puts its cars: x = 2.3 + 3 * lane, 0.42 more for
+    /// lanes 2 and 3.
     /// </summary>
     void CreatePowerUp()
     {
