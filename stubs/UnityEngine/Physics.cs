@@ -13,8 +13,6 @@ namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
     public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
-    public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
-    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
 
     [Flags]
     public enum RigidbodyConstraints
@@ -53,20 +51,12 @@ namespace UnityEngine
     {
         internal Vector3 force, acceleration;
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
         public float mass { get; set; } = 1;
         public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public bool detectCollisions { get; set; } = true;
-        public float maxAngularVelocity { get; set; } = 7;
         public RigidbodyConstraints constraints { get; set; }
         public CollisionDetectionMode collisionDetectionMode { get; set; }
-        public RigidbodyInterpolation interpolation { get; set; }
         public Vector3 centerOfMass { get; set; }
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
         public void AddForce(Vector3 f) => AddForce(f, ForceMode.Force);
         public void AddForce(Vector3 f, ForceMode mode)
@@ -79,12 +69,6 @@ namespace UnityEngine
                 case ForceMode.VelocityChange: velocity += f; break;
             }
         }
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
-        public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(f), mode);
-        public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion r) => transform.rotation = r;
-        public void Sleep() { velocity = Vector3.zero; }
-        public void WakeUp() { }
 
         internal void Integrate(float dt)
         {
@@ -132,19 +116,6 @@ namespace UnityEngine
         internal override bool IsBox => true;
     }
 
-    public class MeshCollider : Collider
-    {
-        public override Bounds bounds => BoxBounds(Vector3.zero, Vector3.one);
-        internal override bool IsBox => true;
-    }
-
-    public struct WheelHit
-    {
-        public Vector3 point, normal;
-        public Collider collider;
-        public float force, forwardSlip, sidewaysSlip;
-    }
-
     public class WheelCollider : Collider
     {
         public float radius { get; set; } = 0.5f;
@@ -152,24 +123,10 @@ namespace UnityEngine
         public float motorTorque { get; set; }
         public float brakeTorque { get; set; }
         public float steerAngle { get; set; }
-        public float mass { get; set; } = 20;
-        public Vector3 center { get; set; }
         public float rpm { get; internal set; }
 
         /// <summary>A wheel on a body stands on the (implicit) road.</summary>
         public bool isGrounded => enabled && gameObject.activeInHierarchy && attachedRigidbody != null;
-
-        public bool GetGroundHit(out WheelHit hit)
-        {
-            hit = new WheelHit { point = transform.position - Vector3.up * radius, normal = Vector3.up };
-            return isGrounded;
-        }
-
-        public void GetWorldPose(out Vector3 pos, out Quaternion quat)
-        {
-            pos = transform.position;
-            quat = transform.rotation * Quaternion.Euler(0, steerAngle, 0);
-        }
 
         Vector3 Forward => (transform.rotation * Quaternion.Euler(0, steerAngle, 0)) * Vector3.forward;
 
@@ -218,8 +175,6 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~4;
-        public const int AllLayers = -1;
-        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
         public static bool queriesHitTriggers { get; set; } = true;
 
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
@@ -276,22 +231,10 @@ namespace UnityEngine
             hitInfo = hits.FirstOrDefault();
             return hits.Count > 0;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-            => Raycast(origin, direction, out _, maxDistance, layerMask);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-            => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-            => Cast(origin, Vector3.zero, direction, maxDistance, layerMask).ToArray();
 
         /// <summary>The box swept along the direction; boxes overlapping it at the start are hit at distance 0.</summary>
         public static RaycastHit[] BoxCastAll(Vector3 center, Vector3 halfExtents, Vector3 direction, Quaternion orientation, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
             => Cast(center, RotatedExtents(orientation, halfExtents), direction, maxDistance, layerMask).ToArray();
-        public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hitInfo, Quaternion orientation, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            var hits = Cast(center, RotatedExtents(orientation, halfExtents), direction, maxDistance, layerMask);
-            hitInfo = hits.FirstOrDefault();
-            return hits.Count > 0;
-        }
 
         /// <summary>One fixed step: wheels push, bodies move, then overlap messages.</summary>
         internal static void Step()
