@@ -162,16 +162,6 @@ namespace UnityEngine
             if (c != null && c.owner == owner) Finish(c);
         }
 
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in running.Where(c => c.owner == owner && c.root == routine).ToList()) Finish(c);
-        }
-
-        internal static void StopByName(MonoBehaviour owner, string name)
-        {
-            foreach (Coroutine c in running.Where(c => c.owner == owner && c.root.GetType().Name.Contains("<" + name + ">")).ToList()) Finish(c);
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine c in running.Where(c => c.owner == owner).ToList()) Finish(c);
@@ -182,23 +172,18 @@ namespace UnityEngine
 
     internal static class Invokes
     {
-        class Pending { public MonoBehaviour owner; public string method; public float at; public float repeat; }
+        class Pending { public MonoBehaviour owner; public string method; public float at; }
         static readonly List<Pending> pending = new List<Pending>();
 
-        internal static void Add(MonoBehaviour owner, string method, float time, float repeat)
-            => pending.Add(new Pending { owner = owner, method = method, at = Time.time + time, repeat = repeat });
-
-        internal static void Cancel(MonoBehaviour owner, string method)
-            => pending.RemoveAll(p => p.owner == owner && (method == null || p.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => pending.Any(p => p.owner == owner && p.method == method);
+        internal static void Add(MonoBehaviour owner, string method, float time)
+            => pending.Add(new Pending { owner = owner, method = method, at = Time.time + time });
 
         internal static void Run()
         {
             foreach (Pending p in pending.Where(p => p.at <= Time.time).ToList())
             {
-                if (p.owner.destroyed) { pending.Remove(p); continue; }
-                if (p.repeat > 0) p.at += p.repeat; else pending.Remove(p);
+                pending.Remove(p);
+                if (p.owner.destroyed) continue;
                 Lifecycle.Call(p.owner, p.method);
             }
         }

@@ -45,7 +45,6 @@ namespace UnityEngine.SceneManagement
         public bool isLoaded => data != null && data.isLoaded;
         public int handle => data?.handle ?? 0;
         public int buildIndex => data == null ? -1 : SceneManager.BuildIndexOf(data.name);
-        public string path => data == null ? null : SceneManager.PathOf(data.name);
         public bool IsValid() => data != null;
         public GameObject[] GetRootGameObjects()
         {
@@ -53,8 +52,6 @@ namespace UnityEngine.SceneManagement
             return Runtime.LiveObjects().Where(g => g.transform.parent == null && g.ownScene == d).ToArray();
         }
         public int rootCount => GetRootGameObjects().Length;
-        public static bool operator ==(Scene a, Scene b) => a.data == b.data;
-        public static bool operator !=(Scene a, Scene b) => a.data != b.data;
         public override bool Equals(object o) => o is Scene s && s.data == data;
         public override int GetHashCode() => handle;
     }
@@ -87,7 +84,6 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        internal static string PathOf(string name) => BuildList.FirstOrDefault(p => Path.GetFileNameWithoutExtension(p) == name);
         internal static int BuildIndexOf(string name) => BuildList.FindIndex(p => Path.GetFileNameWithoutExtension(p) == name);
 
         internal static SceneData SceneForNewObjects
@@ -148,7 +144,6 @@ namespace UnityEngine.SceneManagement
             var op = new AsyncOperation { readyFrame = Time.frameCount };
             pending.Add((op, () => Load(sceneName, mode), true));
         }
-        public static void LoadScene(int buildIndex) => LoadScene(Path.GetFileNameWithoutExtension(BuildList[buildIndex]));
 
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
@@ -177,7 +172,6 @@ namespace UnityEngine.SceneManagement
             Unload(d);
             return true;
         }
-        public static bool UnloadScene(Scene scene) => scene.data != null && UnloadScene(scene.name);
 
         /// <summary>Runs the loads and unloads that are due; an async load waits at 0.9 for allowSceneActivation, and later ones wait behind it.</summary>
         internal static void ProcessPending()
