@@ -12,12 +12,8 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args)
             => methodName == "getLaunchIntentForPackage" && !UnityHost.installedApps.Contains(args[0] as string) ? default : Answer<T>();
-        public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) => Answer<T>();
-        public T Get<T>(string fieldName) => Answer<T>();
-        public void Set<T>(string fieldName, T value) { }
         public T GetStatic<T>(string fieldName) => Answer<T>();
-        public void SetStatic<T>(string fieldName, T value) { }
         public void Dispose() { }
 
         static T Answer<T>() => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("java.lang.Object") : default;

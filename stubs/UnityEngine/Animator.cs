@@ -11,39 +11,28 @@ namespace UnityEngine
     {
         internal string stateName;
         public bool IsName(string name) => stateName == name || stateName != null && stateName.EndsWith("." + name);
-        public int shortNameHash => (stateName ?? "").GetHashCode();
-        public float normalizedTime { get; internal set; }
-        public float length => 1;
     }
 
     public struct AnimatorTransitionInfo
     {
         internal string userName;
         public bool IsUserName(string name) => userName == name;
-        public bool IsName(string name) => userName == name;
-        public float normalizedTime => 0;
     }
 
     public class Animator : Behaviour
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         internal readonly List<string> triggers = new List<string>();
         string state = "";
         string transition;
 
         public float speed { get; set; } = 1;
-        public bool applyRootMotion { get; set; }
 
         public void SetTrigger(string name) { if (!triggers.Contains(name)) triggers.Add(name); }
-        public void ResetTrigger(string name) => triggers.Remove(name);
         public void SetFloat(string name, float value) => floats[name] = value;
         public void SetInteger(string name, int value) => ints[name] = value;
-        public void SetBool(string name, bool value) => bools[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0;
         public int GetInteger(string name) => ints.TryGetValue(name, out int v) ? v : 0;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
 
         /// <summary>Whether the trigger was set and not yet consumed (a host reads what the game asked for).</summary>
         public bool IsTriggerSet(string name) => triggers.Contains(name);
@@ -52,11 +41,6 @@ namespace UnityEngine
         public bool ConsumeTrigger(string name) => triggers.Remove(name);
 
         public void Play(string stateName) { state = stateName; transition = null; }
-        public void Play(string stateName, int layer) => Play(stateName);
-        public void Play(string stateName, int layer, float normalizedTime) => Play(stateName);
-
-        /// <summary>The host puts the animator in a transition with this user name (null: none).</summary>
-        public void SetTransition(string userName) => transition = userName;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { stateName = state };
         public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) => new AnimatorTransitionInfo { userName = transition };

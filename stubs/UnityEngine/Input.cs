@@ -7,20 +7,13 @@ namespace UnityEngine
 {
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        A = 97, D = 100, S = 115, W = 119, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        Mouse0 = 323, Mouse1 = 324
-    }
+    public enum KeyCode { Escape = 27, Mouse0 = 323 }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -28,17 +21,14 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly Dictionary<KeyCode, int> downSince = new Dictionary<KeyCode, int>();
-        static readonly Dictionary<KeyCode, int> upAt = new Dictionary<KeyCode, int>();
         static List<Touch> touchList = new List<Touch>();
 
         public static Vector3 acceleration { get; set; }
         public static Vector3 mousePosition { get; set; }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool anyKey => downSince.Count > 0;
 
         internal static void Reset()
         {
-            axes.Clear(); downSince.Clear(); upAt.Clear(); touchList.Clear();
+            axes.Clear(); downSince.Clear(); touchList.Clear();
             acceleration = Vector3.zero; mousePosition = Vector3.zero;
         }
 
@@ -47,20 +37,15 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool down)
         {
             if (down && !downSince.ContainsKey(key)) downSince[key] = Time.frameCount + 1;
-            if (!down && downSince.Remove(key)) upAt[key] = Time.frameCount + 1;
+            if (!down) downSince.Remove(key);
         }
         public static void SetTouches(params Touch[] touches) => touchList = touches.ToList();
 
         // ---- read by the game ----
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-        public static bool GetButton(string buttonName) => GetAxis(buttonName) != 0;
         public static bool GetKey(KeyCode key) => downSince.ContainsKey(key);
         public static bool GetKeyDown(KeyCode key) => downSince.TryGetValue(key, out int f) && f == Time.frameCount;
-        public static bool GetKeyUp(KeyCode key) => upAt.TryGetValue(key, out int f) && f == Time.frameCount;
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static int touchCount => touchList.Count;
         public static Touch[] touches => touchList.ToArray();
         public static Touch GetTouch(int index) => touchList[index];

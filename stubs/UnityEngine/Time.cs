@@ -10,14 +10,11 @@ namespace UnityEngine
 
         public static float time => inFixedStep ? fixedTimeValue : frameTime;
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
-        public static float fixedTime => fixedTimeValue;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float unscaledTime => unscaled;
         public static float unscaledDeltaTime => unscaledDelta;
         public static float realtimeSinceStartup => unscaled;
-        public static float smoothDeltaTime => frameDelta;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float timeSinceLevelLoad => frameTime - levelLoadTime;
         public static int frameCount => frames;
 

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value));
-        public void AddField(string fieldName, int value) => AddField(fieldName, value.ToString());
     }
 
     public class WWW : IDisposable
@@ -52,7 +51,6 @@ namespace UnityEngine
         }
 
         public bool isDone => task.IsCompleted;
-        public float progress => isDone ? 1 : 0;
         public string error => isDone ? errorText : null;
         public byte[] bytes => isDone ? data : new byte[0];
         public string text => isDone ? System.Text.Encoding.UTF8.GetString(data) : "";
