@@ -31,6 +31,7 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { if (!triggers.Contains(name)) triggers.Add(name); }
         public void SetFloat(string name, float value) => floats[name] = value;
+        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0;
         public void SetInteger(string name, int value) => ints[name] = value;
         public int GetInteger(string name) => ints.TryGetValue(name, out int v) ? v : 0;
 
