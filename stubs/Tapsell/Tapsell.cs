@@ -12,13 +12,11 @@ public class TapsellAd
 public class TapsellError
 {
     public string error;
-    public string zoneId;
 }
 
 public class TapsellAdFinishedResult
 {
     public string adId;
-    public string zoneId;
     public bool completed;
     public bool rewarded;
 }

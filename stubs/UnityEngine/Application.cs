@@ -66,7 +66,6 @@ namespace UnityEngine
         /// <summary>The same on every start of one machine (string.GetHashCode changes with each process).</summary>
         public static string deviceUniqueIdentifier { get; set; } = Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName)), 0, 4).ToLowerInvariant() + "0000stand-in";
         public static string deviceModel { get; set; } = "Stand-in Device";
-        public static string operatingSystem => "Android OS (stand-in)";
     }
 
     public static class QualitySettings
@@ -74,7 +73,6 @@ namespace UnityEngine
         static int level;
         internal static void Reset() => level = 0;
         public static void SetQualityLevel(int index) => level = index;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = index;
         public static int GetQualityLevel() => level;
     }
 
@@ -111,14 +109,12 @@ namespace UnityEngine
         readonly byte[] data;
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text => System.Text.Encoding.UTF8.GetString(data);
-        public byte[] bytes => data;
     }
 
     /// <summary>Loads from the Resources folder beside the assembly; a path names a file without its extension.</summary>
     public static class Resources
     {
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type type)
         {
             string full = Path.Combine(AppContext.BaseDirectory, "Resources", path);
@@ -154,7 +150,6 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser : IUserProfile
     {
         void Authenticate(Action<bool> callback);
-        bool authenticated { get; }
     }
 
     internal class LocalUser : ILocalUser

@@ -27,7 +27,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() => instanceId;
 
         internal static bool IsAlive(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
 
@@ -86,10 +85,6 @@ namespace UnityEngine
             => (T)Runtime.Clone(original, parent, null, null, worldPositionStays);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
             => (T)Runtime.Clone(original, null, position, rotation, true);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => (T)Runtime.Clone(original, parent, position, rotation, true);
-        public static Object Instantiate(Object original) => Runtime.Clone(original, null, null, null, false);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Runtime.Clone(original, null, position, rotation, true);
 
         /// <summary>Copies the serialized state of an asset (material, sprite, clip) for Instantiate.</summary>
         internal virtual Object CloneAsset()

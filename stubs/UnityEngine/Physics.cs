@@ -38,7 +38,6 @@ namespace UnityEngine
             names.Add(layerName);
             return names.Count - 1;
         }
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Count ? names[layer] : "";
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;
@@ -108,13 +107,6 @@ namespace UnityEngine
         internal override bool IsBox => true;
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public override Bounds bounds => BoxBounds(center, Vector3.one * radius * 2);
-        internal override bool IsBox => true;
-    }
 
     public class WheelCollider : Collider
     {
@@ -151,7 +143,6 @@ namespace UnityEngine
         public float distance;
         public Collider collider { get; set; }
         public Transform transform => collider == null ? null : collider.attachedRigidbody != null ? collider.attachedRigidbody.transform : collider.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
 
     public struct ContactPoint
@@ -168,8 +159,6 @@ namespace UnityEngine
         public Rigidbody rigidbody => collider.attachedRigidbody;
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
         public Transform transform => gameObject.transform;
-        public ContactPoint GetContact(int index) => contacts[index];
-        public int contactCount => contacts.Length;
     }
 
     public static class Physics

@@ -96,8 +96,6 @@ namespace UnityEngine
         public float time { get; set; } = 5;
         public float startWidth { get; set; } = 1;
         public float endWidth { get; set; } = 1;
-        public bool emitting { get; set; } = true;
-        public void Clear() { }
     }
 
     public class LineRenderer : Renderer { }
@@ -110,19 +108,15 @@ namespace UnityEngine
     public class ParticleSystemRenderer : Renderer
     {
         public float velocityScale { get; set; }
-        public float lengthScale { get; set; }
     }
 
     public class Projector : Behaviour
     {
-        public Material material { get; set; }
-        public float orthographicSize { get; set; } = 10;
     }
 
     public class Cloth : Component
     {
         public bool enabled { get; set; } = true;
-        public Vector3 externalAcceleration { get; set; }
         public Vector3 randomAcceleration { get; set; }
         public float stretchingStiffness { get; set; } = 1;
         public float bendingStiffness { get; set; } = 1;

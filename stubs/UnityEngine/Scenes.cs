@@ -18,7 +18,6 @@ namespace UnityEngine
         public bool isDone => done;
         public float progress => progressValue;
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Complete() { done = true; progressValue = 1; completed?.Invoke(this); }
     }
@@ -44,14 +43,12 @@ namespace UnityEngine.SceneManagement
         public string name => data?.name;
         public bool isLoaded => data != null && data.isLoaded;
         public int handle => data?.handle ?? 0;
-        public int buildIndex => data == null ? -1 : SceneManager.BuildIndexOf(data.name);
         public bool IsValid() => data != null;
         public GameObject[] GetRootGameObjects()
         {
             SceneData d = data;
             return Runtime.LiveObjects().Where(g => g.transform.parent == null && g.ownScene == d).ToArray();
         }
-        public int rootCount => GetRootGameObjects().Length;
         public override bool Equals(object o) => o is Scene s && s.data == data;
         public override int GetHashCode() => handle;
     }
@@ -228,6 +225,5 @@ namespace UnityEngine.SceneManagement
     {
         public static string GetScenePathByBuildIndex(int buildIndex)
             => buildIndex >= 0 && buildIndex < SceneManager.BuildList.Count ? SceneManager.BuildList[buildIndex] : "";
-        public static int GetBuildIndexByScenePath(string scenePath) => SceneManager.BuildList.IndexOf(scenePath);
     }
 }

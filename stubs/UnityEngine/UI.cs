@@ -14,7 +14,6 @@ namespace UnityEngine.Events
     public class UnityEvent
     {
         [NonSerialized] readonly List<UnityAction> listeners = new List<UnityAction>();
-        public void AddListener(UnityAction call) => listeners.Add(call);
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 
@@ -45,7 +44,6 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject { get; set; }
-        public float distance;
     }
 
     public interface IEventSystemHandler { }
@@ -104,8 +102,6 @@ namespace UnityEngine.UI
     public class Selectable : EventSystems.UIBehaviour
     {
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
-        public virtual void Select() { }
     }
 
     public class Button : Selectable
@@ -134,7 +130,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-        public float normalizedValue { get => Mathf.InverseLerp(minValue, maxValue, value); set => this.value = Mathf.Lerp(minValue, maxValue, value); }
     }
 
     public class Scrollbar : Selectable
@@ -142,7 +137,6 @@ namespace UnityEngine.UI
         [Serializable] public class ScrollEvent : Events.UnityEvent<float> { }
         float current;
         public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
-        public float size { get; set; } = 0.2f;
         public float value
         {
             get => current;
@@ -159,7 +153,6 @@ namespace UnityEngine.UI
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public int characterLimit { get; set; }
         public bool isFocused { get; private set; }
-        public Text textComponent { get; set; }
         public string text
         {
             get => current;
@@ -172,9 +165,8 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-        public override void Select() => isFocused = true;
+        public void Select() => isFocused = true;
         public void ActivateInputField() => isFocused = true;
-        public void DeactivateInputField() => isFocused = false;
     }
 
     public class ScrollRect : EventSystems.UIBehaviour
