@@ -55,6 +55,16 @@ public abstract class GameTest : IDisposable
     /// <summary>A value the game keeps in table G.</summary>
     protected static string Stored(string key) => ExecDbQuery.GetString("G", key, "");
 
+    /// <summary>The leaderboard menu's scene: its scripts on the root, the row prefab for the boards.</summary>
+    protected static void BuildLeaderBoardMenu()
+    {
+        GameObject go = UnityHost.Build("LeaderBoardMenu", typeof(LeaderBoardMenu), typeof(LeaderBoardController), typeof(LeaderBoardItem));
+        LeaderBoardMenu menu = go.GetComponent<LeaderBoardMenu>();
+        menu.leaderBoardController = go.GetComponent<LeaderBoardController>();
+        menu.leaderBoardController.itemPrefab = UnityHost.Prefab("LeaderBoardRow", typeof(LeaderBoardItem));
+        menu.playerScore = go.GetComponent<LeaderBoardItem>();
+    }
+
     static Dictionary<FieldInfo, object> initialStatics;
 
     /// <summary>

@@ -24,15 +24,6 @@ public class GarageTests : GameTest
 
     void BuildMainMenu() => GameScenes.BuildMainMenu().screenShot.androidStoragePath = Path.Combine(dataPath, "Pictures");
 
-    static void BuildLeaderBoardMenu()
-    {
-        GameObject go = UnityHost.Build("LeaderBoardMenu", typeof(LeaderBoardMenu), typeof(LeaderBoardController), typeof(LeaderBoardItem));
-        LeaderBoardMenu menu = go.GetComponent<LeaderBoardMenu>();
-        menu.leaderBoardController = go.GetComponent<LeaderBoardController>();
-        menu.leaderBoardController.itemPrefab = UnityHost.Prefab("LeaderBoardRow", typeof(LeaderBoardItem));
-        menu.playerScore = go.GetComponent<LeaderBoardItem>();
-    }
-
     /// <summary>The scenes the garage and its buttons open.</summary>
     void RegisterScenes()
     {

@@ -36,7 +36,7 @@ public class OnlineTests : ServerTest
     {
         StartGame();
         UnityHost.RegisterScene("StoreMenu", BuildStore);
-        UnityHost.RegisterScene("LeaderBoardMenu", BuildLeaderBoard);
+        UnityHost.RegisterScene("LeaderBoardMenu", BuildLeaderBoardMenu);
         UnityHost.RegisterScene("ClubMenu", BuildClubMenu);
         UnityHost.RegisterScene("ProfileMenu", () => UnityHost.Build<ProfileMenu>().editProfileWindow = EditProfileWindow());
         UnityHost.RegisterScene("CreateAccountMenu", () => UnityHost.Build<CreateAccountMenu>());
@@ -62,15 +62,6 @@ public class OnlineTests : ServerTest
         store.StoreItems = new[] { "CoinPack1", "KeyPack1" }.Select(id => { StoreItem item = UnityHost.Build<StoreItem>(id); item.id = id; return item; }).ToList();
         foreach (GameObject popup in new[] { store.waitMenu, store.purchaseOkMenu, store.purchaseNotOkMenu, store.canNotConnectWindow }) popup.SetActive(false);
         foreach (string key in PrizeKeys) UnityHost.Build<SocialNetworkPrizeEnabler>("New prize " + key).key = key;
-    }
-
-    static void BuildLeaderBoard()
-    {
-        GameObject go = UnityHost.Build("LeaderBoardMenu", typeof(LeaderBoardMenu), typeof(LeaderBoardController), typeof(LeaderBoardItem));
-        LeaderBoardMenu menu = go.GetComponent<LeaderBoardMenu>();
-        menu.leaderBoardController = go.GetComponent<LeaderBoardController>();
-        menu.leaderBoardController.itemPrefab = UnityHost.Prefab("LeaderBoardRow", typeof(LeaderBoardItem));
-        menu.playerScore = go.GetComponent<LeaderBoardItem>();
     }
 
     /// <summary>The menu's scripts sit on its root; the panels are its children; the boards fill their panels.</summary>
