@@ -27,6 +27,7 @@ public static class GameScenes
         UnityHost.RegisterScene("TopMenu_Buttons", () => UnityHost.Build("TopMenu_Buttons", typeof(TopMenu_Buttons)));
         UnityHost.RegisterScene("MainMenu", () => BuildMainMenu());
         UnityHost.RegisterScene("MissionMenu", BuildMissionMenu);
+        RaceScenes.Register();
         SceneManager.LoadScene("SplashScreen");
     }
 

@@ -1,7 +1,8 @@
 // The start: the shortest host, doing the Unity player's part. It loads the boot scene as the
 // device would, runs frames, taps OK on the message box when it shows, and prints what the player
-// sees once the garage is up (or that a first start went into the tutorial).
+// sees once the garage is up (or, on a first start, the tutorial's first lesson).
 using System;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 
@@ -19,12 +20,18 @@ public static class Program
         // about the player's pace until the reply stores the id (at most 10 s, as when no server runs).
         UnityHost.RunUntil(() => { Thread.Sleep(5); return StaticValues.userId != "0"; }, 10);
         UnityEngine.Object.FindObjectOfType<SplashScreen>().MessageBoxOk();
-        // A device whose tutorial is not done (a new one) goes into the tutorial's race instead. The
-        // race scenes' content is not the start's, so it tells where the player is and ends there.
+        // A device whose tutorial is not done (a new one) goes into the tutorial's race instead: it
+        // prints the first lesson once it shows (its text where the scene gives one).
         if (StaticValues.gameMode == StaticValues.GameMode.tutorial)
         {
-            UnityHost.RunFrames(2);
-            Console.WriteLine("Tutorial: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            InGameTutorial.TrainParam lesson = null;
+            if (!UnityHost.RunUntil(() => (lesson = UnityEngine.Object.FindObjectOfType<InGameTutorial>()?.trains.FirstOrDefault(t => t.UIGameObject.activeSelf)) != null, 30))
+            {
+                Console.Error.WriteLine("The tutorial did not start.");
+                return 1;
+            }
+            string text = lesson.descriptionAnim.GetComponentInChildren<PersianText>().persianText;
+            Console.WriteLine("Lesson: " + lesson.trainType + (string.IsNullOrEmpty(text) ? "" : " - " + text));
             Console.WriteLine("Player: " + StaticValues.userId);
             Console.WriteLine("Errors: " + UnityHost.exceptions.Count);
             return 0;

@@ -23,10 +23,9 @@ public class CareerTests : GameTest
         StaticValues.UpdateData("m5", careerNumber.ToString());
         StaticValues.LoadData();
         StaticValues.weather = SceneLoading.Weather.normal; // as the garage's start button (MainMenu.StartRace) leaves it
-        RaceHost.Register();
         foreach (SceneLoading.Map map in new[] { SceneLoading.Map.map1, SceneLoading.Map.map2, SceneLoading.Map.map3 })
             foreach (SceneLoading.Light light in new[] { SceneLoading.Light.day, SceneLoading.Light.night })
-                UnityHost.RegisterScene(RaceHost.SceneName(map, light), () => { RaceHost.BuildRaceScene(); BuildFlagBar(); });
+                UnityHost.RegisterScene(RaceScenes.SceneName(map, light), () => { RaceScenes.BuildRaceScene(); BuildFlagBar(); });
         UnityHost.RegisterScene("BackgroundMenu", () => UnityHost.Build<BackgroundMenu>());
         UnityHost.RegisterScene("CareerMenu", () => UnityHost.Build<CareerMenu>().layerMask = 1 << PinLayer);
         GameObject pins = UnityHost.Build("CareerPinManager", typeof(CareerPinManager));

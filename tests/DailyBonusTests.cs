@@ -81,7 +81,6 @@ public class DailyBonusTests : ServerTest
         EnterGarage();
         StaticValues.UpdateData("m5", "2");
         StaticValues.LoadData();
-        RaceHost.Register();
         UnityHost.RegisterScene("SelectGameModeMenu", BuildSelectGameModeMenu);
         UnityHost.RegisterScene("DailyBonusMenu", BuildDailyBonusMenu);
         UnityHost.RegisterScene("FinishGameMenu", BuildFinishGameMenu);

@@ -1,11 +1,10 @@
 // In the race (J33 pause and views, J34 finish, J36 tutorial, J38 acceleration bench). The race's
-// scenes come from RaceHost; the pause, finish, tutorial and bench scenes are built here.
+// and tutorial scenes come from example/RaceScenes.cs; the pause, finish and bench scenes are built here.
 extern alias server;
 using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 using GameServer = server::GameServer;
@@ -28,7 +27,6 @@ public class InRaceTests : GameTest
     {
         StartGame();
         EnterGarage();
-        RaceHost.Register();
         UnityHost.RegisterScene("PauseGameMenu", () => UnityHost.Build<PauseGameMenuAnim>());
         RaceHost.StartRace(StaticValues.GameMode.endless);
         UnityHost.RunSeconds(2);
@@ -135,7 +133,6 @@ public class InRaceTests : GameTest
         EnterGarage();
         StaticValues.UpdateData("b6", "1000");  // one more xp is a level
         StaticValues.LoadData();
-        RaceHost.Register();
         RegisterFinish();
         Pedals(gas: 1);
         RaceHost.StartRace(StaticValues.GameMode.timeTrail);
@@ -209,7 +206,6 @@ public class InRaceTests : GameTest
         EnterGarage();
         StaticValues.UpdateData("b6", "1000");
         StaticValues.LoadData();
-        RaceHost.Register();
         RegisterFinish();
         GameManager.lockManager.itemUnlockedWindow = UnityHost.Prefab("ItemUnlockedWindow", typeof(ItemUnlockedWindow));
         // The first career stage, as the career menu hands it on: 50 m in a minute.
@@ -259,58 +255,11 @@ public class InRaceTests : GameTest
         NoErrors();
     }
 
-    /// <summary>
-    /// The tutorial's scenes: its map, whose level object also holds the traffic (InGameTutorial
-    /// finds it there) and whose chase camera holds the closing animation; and "Tutorial", the
-    /// lessons in their chain (the view lesson runs twice), the ending panel and the profile editor.
-    /// </summary>
-    static void RegisterTutorial()
-    {
-        UnityHost.RegisterScene(RaceHost.SceneName(SceneLoading.Map.map1, SceneLoading.Light.day), () =>
-        {
-            RaceHost.BuildRaceScene();
-            GameObject[] roots = SceneManager.GetSceneByName(RaceHost.SceneName(SceneLoading.Map.map1, SceneLoading.Light.day)).GetRootGameObjects();
-            OpponentCreator traffic = roots.Select(g => g.GetComponent<OpponentCreator>()).First(c => c != null);
-            OpponentCreator moved = roots.First(g => g.CompareTag("LevelController")).AddComponent<OpponentCreator>();
-            (moved.playerPos, moved.opponentCars) = (traffic.playerPos, traffic.opponentCars);
-            UnityEngine.Object.DestroyImmediate(traffic);
-            GameScenes.Child(roots.First(g => g.name == "Camera3rd"), "ChaseAnim", "Untagged", typeof(Animator));
-        });
-        UnityHost.RegisterScene("Tutorial", () =>
-        {
-            InGameTutorial tutorial = UnityHost.Build<InGameTutorial>();
-            var chain = new (Lesson type, Lesson next)[] { (Lesson.Gas, Lesson.Brake), (Lesson.Brake, Lesson.Steering), (Lesson.Steering, Lesson.ChangeView),
-                (Lesson.ChangeView, Lesson.ChangeView), (Lesson.HighSpeed, Lesson.NearMiss), (Lesson.NearMiss, Lesson.TrainingFinished), (Lesson.TrainingFinished, Lesson.TrainingFinished) };
-            tutorial.trains = chain.Select(c =>
-            {
-                GameObject lesson = GameScenes.Child(tutorial.gameObject, c.type.ToString()), ui = GameScenes.Child(lesson, "UI");
-                GameScenes.Child(GameScenes.Child(ui, "background", "Untagged", typeof(Image)), "Image", "Untagged", typeof(Image));
-                GameObject description = GameScenes.Child(tutorial.gameObject, c.type + "Description", "Untagged", typeof(Animator));
-                GameScenes.Child(description, "Text", "Untagged", typeof(PersianText));
-                var train = new InGameTutorial.TrainParam { trainType = c.type, nextTrainType = c.next, gameObject = lesson, UIGameObject = ui, waitBeforeNextTraining = 1,
-                    uiAnim = ui.AddComponent<Animator>(), descriptionAnim = description.GetComponent<Animator>(), tick = GameScenes.Child(lesson, "Tick") };
-                foreach (GameObject off in new[] { lesson, ui, train.tick }) off.SetActive(false);
-                return train;
-            }).ToArray();
-            tutorial.blockChangeView.SetActive(false);
-            GameObject editor = UnityHost.Prefab("EditProfileWindow", typeof(EditProfile));
-            GameObject pictures = GameScenes.Child(editor, "Pictures", "Untagged", typeof(ScrollRect), typeof(HorizontalScrollSnap), typeof(ProfilePictureManager));
-            pictures.GetComponent<ScrollRect>().content = (RectTransform)GameScenes.Child(pictures, "Content").transform;
-            ProfilePictureManager ppm = editor.GetComponent<EditProfile>().ppm = pictures.GetComponent<ProfilePictureManager>();
-            ppm.profilePictureMenu = pictures;
-            ppm.profilePictureItemPrefab = UnityHost.Prefab("ProfilePicture", typeof(Image), typeof(ProfilePictureItem));
-            GameScenes.Child(ppm.profilePictureItemPrefab, "itemPicture", "Untagged", typeof(Image));
-            tutorial.editProfile = editor;
-        });
-    }
-
     [Fact]
     public void J36_TheTutorialTeachesEachLessonInTurnThenAsksForTheProfileAndIsDoneForGood()
     {
         // A new device: OK on the splash screen's message box starts the tutorial.
         StartGame();
-        RaceHost.Register();
-        RegisterTutorial();
         Assert.True(UnityHost.RunUntil(() => Splash != null && Splash.messageBox.activeSelf, 60));
         UnityEngine.Random.InitState(36);
         Splash.MessageBoxOk();

@@ -1,6 +1,6 @@
 // Missions (J41 the mission menu and skip, J42 progress during races and the next pack). The pack
 // comes from the boot scene (GameScenes.MissionPack: 0.5 km in total, 3 near misses and 1500 points
-// in one race; skip 5 silver, the score 5 gold); the race scenes from RaceHost.
+// in one race; skip 5 silver, the score 5 gold); the race scenes from RaceScenes.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -121,7 +121,6 @@ public class MissionTests : GameTest
     public void MissionsCountDuringRacesKeepTheirProgressAndBringTheNextPack()
     {
         StartInGarage();
-        RaceHost.Register();
         UnityHost.RegisterScene("PauseGameMenu", () => UnityHost.Build<PauseGameMenuAnim>());
         MissionBase distance = Missions[0], nearMiss = Missions[1], points = Missions[2];
 

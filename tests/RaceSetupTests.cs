@@ -1,5 +1,5 @@
 // Race setup (J25 game mode, J26 map and light, J27 race loading, J35 back to the garage). The mode
-// and map menus' scenes are built here; the loading and race scenes come from RaceHost.
+// and map menus' scenes are built here; the loading and race scenes come from RaceScenes.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -15,7 +15,6 @@ public class RaceSetupTests : GameTest
         EnterGarage();
         StaticValues.UpdateData("m5", careerNumber.ToString());
         StaticValues.LoadData();
-        RaceHost.Register();
         UnityHost.RegisterScene("BackgroundMenu", () => UnityHost.Build<BackgroundMenu>());
         UnityHost.RegisterScene("SelectGameModeMenu", BuildSelectGameModeMenu);
         UnityHost.RegisterScene("SelectMapMenu", BuildSelectMapMenu);

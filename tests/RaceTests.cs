@@ -23,9 +23,8 @@ public class RaceTests : GameTest
     {
         StartGame();
         EnterGarage();
-        RaceHost.Register();
         if (addToScene != null)
-            UnityHost.RegisterScene(RaceHost.SceneName(SceneLoading.Map.map1, SceneLoading.Light.day), () => { RaceHost.BuildRaceScene(); addToScene(); });
+            UnityHost.RegisterScene(RaceScenes.SceneName(SceneLoading.Map.map1, SceneLoading.Light.day), () => { RaceScenes.BuildRaceScene(); addToScene(); });
         return RaceHost.StartRace(mode, direction);
     }
 
@@ -354,7 +353,7 @@ public class RaceTests : GameTest
     [Fact]
     public void TimeTrialCountsDownNearMissesAddTimeAndTimeUpEndsTheRun()
     {
-        Race(Mode.timeTrail, addToScene: () => RaceHost.Level.GetComponent<PlayerScore>().timeTrailTime = 30);
+        Race(Mode.timeTrail, addToScene: () => RaceScenes.Level.GetComponent<PlayerScore>().timeTrailTime = 30);
         QuietRoad();
         SteerTo(LaneX(2));
         float left = Score.timeTrailTime;
