@@ -278,4 +278,25 @@ public static class GameScenes
         texts.txtBtnText.persianText = "خرید X";
         return window;
     }
+
+    /// <summary>A ProfilePictureManager on a scroll view with its snap, and its picture item prefab.</summary>
+    public static ProfilePictureManager PictureScroller(GameObject scroller)
+    {
+        scroller.AddComponent<UnityEngine.UI.ScrollRect>().content = (RectTransform)Child(scroller, "Content").transform;
+        scroller.AddComponent<HorizontalScrollSnap>();
+        ProfilePictureManager ppm = scroller.AddComponent<ProfilePictureManager>();
+        ppm.profilePictureMenu = scroller;
+        ppm.selectedColor = Color.yellow;
+        ppm.profilePictureItemPrefab = UnityHost.Prefab("ProfilePicture", typeof(UnityEngine.UI.Image), typeof(ProfilePictureItem));
+        Child(ppm.profilePictureItemPrefab, "itemPicture", "Untagged", typeof(UnityEngine.UI.Image));
+        return ppm;
+    }
+
+    /// <summary>The profile editor (the tutorial's and the profile menu's) with its picture scroller.</summary>
+    public static GameObject EditProfileWindow()
+    {
+        GameObject window = UnityHost.Prefab("EditProfileWindow", typeof(EditProfile));
+        window.GetComponent<EditProfile>().ppm = PictureScroller(Child(window, "Pictures"));
+        return window;
+    }
 }

@@ -191,13 +191,6 @@ public static class RaceScenes
             return train;
         }).ToArray();
         tutorial.blockChangeView.SetActive(false);
-        GameObject editor = UnityHost.Prefab("EditProfileWindow", typeof(EditProfile));
-        GameObject pictures = GameScenes.Child(editor, "Pictures", "Untagged", typeof(ScrollRect), typeof(HorizontalScrollSnap), typeof(ProfilePictureManager));
-        pictures.GetComponent<ScrollRect>().content = (RectTransform)GameScenes.Child(pictures, "Content").transform;
-        ProfilePictureManager ppm = editor.GetComponent<EditProfile>().ppm = pictures.GetComponent<ProfilePictureManager>();
-        ppm.profilePictureMenu = pictures;
-        ppm.profilePictureItemPrefab = UnityHost.Prefab("ProfilePicture", typeof(Image), typeof(ProfilePictureItem));
-        GameScenes.Child(ppm.profilePictureItemPrefab, "itemPicture", "Untagged", typeof(Image));
-        tutorial.editProfile = editor;
+        tutorial.editProfile = GameScenes.EditProfileWindow();
     }
 }

@@ -38,7 +38,7 @@ public class OnlineTests : ServerTest
         UnityHost.RegisterScene("StoreMenu", BuildStore);
         UnityHost.RegisterScene("LeaderBoardMenu", BuildLeaderBoardMenu);
         UnityHost.RegisterScene("ClubMenu", BuildClubMenu);
-        UnityHost.RegisterScene("ProfileMenu", () => UnityHost.Build<ProfileMenu>().editProfileWindow = EditProfileWindow());
+        UnityHost.RegisterScene("ProfileMenu", () => UnityHost.Build<ProfileMenu>().editProfileWindow = GameScenes.EditProfileWindow());
         UnityHost.RegisterScene("CreateAccountMenu", () => UnityHost.Build<CreateAccountMenu>());
         EnterGarage();
         Assert.True(RunReal(() => StaticValues.userId == "1"));
@@ -82,7 +82,7 @@ public class OnlineTests : ServerTest
 
         CreateClubPanel create = UnityHost.Build<CreateClubPanel>("CreateClubPanel");
         create.clubLogoPack.SetActive(false);
-        create.ppm = PictureScroller(create.clubLogoPack);
+        create.ppm = GameScenes.PictureScroller(create.clubLogoPack);
         create.noCoinWindow = UnityHost.Prefab("NoCoinWindow", typeof(NoCoins));
         NoCoins texts = create.noCoinWindow.GetComponent<NoCoins>();
         texts.txtHeader.persianText = texts.description.persianText = texts.txtBtnText.persianText = "X";
@@ -90,26 +90,6 @@ public class OnlineTests : ServerTest
         foreach (Transform panel in new[] { search.transform, create.transform }) panel.SetParent(go.transform, false);
         // The club info tab item shows only once a club's info is asked for.
         foreach (GameObject hidden in new[] { menu.clubInfoItem, menu.myClubPanel, menu.chatPanel }) hidden.SetActive(false);
-    }
-
-    /// <summary>A ProfilePictureManager on a scroll view with its snap, and its picture item prefab.</summary>
-    static ProfilePictureManager PictureScroller(GameObject scroller)
-    {
-        scroller.AddComponent<ScrollRect>().content = (RectTransform)GameScenes.Child(scroller, "Content").transform;
-        scroller.AddComponent<HorizontalScrollSnap>();
-        ProfilePictureManager ppm = scroller.AddComponent<ProfilePictureManager>();
-        ppm.profilePictureMenu = scroller;
-        ppm.selectedColor = Color.yellow;
-        ppm.profilePictureItemPrefab = UnityHost.Prefab("ProfilePicture", typeof(Image), typeof(ProfilePictureItem));
-        GameScenes.Child(ppm.profilePictureItemPrefab, "itemPicture", "Untagged", typeof(Image));
-        return ppm;
-    }
-
-    static GameObject EditProfileWindow()
-    {
-        GameObject window = UnityHost.Prefab("EditProfileWindow", typeof(EditProfile));
-        window.GetComponent<EditProfile>().ppm = PictureScroller(GameScenes.Child(window, "Pictures"));
-        return window;
     }
 
     // ---- the jobs ----
