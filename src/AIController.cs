@@ -482,19 +482,19 @@ public class AIController : MonoBehaviour
                         }
                         else
                         {
-                            // Tiered drag and brake are used when the car ahead is faster by more
+                            // Tiered drag and brake are used when the car ahead is slower by more
                             // than 5, 3 or 2. Otherwise only a light 0.1 brake is applied.
-                            if ((hitedOppSpeed) > (driveTrain.currentSpeed + 5f))
+                            if ((driveTrain.currentSpeed) > (hitedOppSpeed + 5f))
                             {
                                 driveTrain.rigidBody.drag = 4f;
                                 tempDriveTrainBrake = 1f;
                             }
-                            else if ((hitedOppSpeed) > (driveTrain.currentSpeed + 3f))
+                            else if ((driveTrain.currentSpeed) > (hitedOppSpeed + 3f))
                             {
                                 driveTrain.rigidBody.drag = 3f;
                                 tempDriveTrainBrake = 0.85f;
                             }
-                            else if ((hitedOppSpeed) > (driveTrain.currentSpeed + 2f))
+                            else if ((driveTrain.currentSpeed) > (hitedOppSpeed + 2f))
                             {
                                 driveTrain.rigidBody.drag = 2f;
                                 tempDriveTrainBrake = 0.55f;

@@ -130,6 +130,7 @@ public class CarAcceleration : MonoBehaviour {
 
             timer = 0;
             started = true;
+            stoped = false;
             speedOver100 = false;
         }
     }

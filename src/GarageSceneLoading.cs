@@ -45,9 +45,9 @@ public class GarageSceneLoading : MonoBehaviour
             !GameManager.lockManager.gameModeUnlocked)
         {
             AsyncOperation op1 = SceneManager.LoadSceneAsync("CarGarage", LoadSceneMode.Additive);
-            // The scene is made active right after the load call.
-            SceneManager.SetActiveScene(SceneManager.GetSceneByName("CarGarage"));
             yield return op1;
+            // The scene is made active once it is loaded.
+            SceneManager.SetActiveScene(SceneManager.GetSceneByName("CarGarage"));
 
             AsyncOperation op2 = SceneManager.LoadSceneAsync("BackgroundMenu", LoadSceneMode.Additive);
             yield return op2;

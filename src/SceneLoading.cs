@@ -190,10 +190,9 @@ public class SceneLoading : MonoBehaviour
     IEnumerator LoadScene()
     {
         var op = SceneManager.LoadSceneAsync(StaticValues.GetSceneName(), LoadSceneMode.Additive);
-        // SetActiveScene is called right after LoadSceneAsync starts, before the scene has
-        // finished loading.
-        SceneManager.SetActiveScene(SceneManager.GetSceneByName(StaticValues.GetSceneName()));
         yield return op;
+        // The race scene is made active once it has finished loading.
+        SceneManager.SetActiveScene(SceneManager.GetSceneByName(StaticValues.GetSceneName()));
         // Ten extra frames let the new scene start up before the loading scene is removed.
         for (int i = 0; i < 10; i++)
         {

@@ -393,6 +393,15 @@ public class InRaceTests : GameTest
         float brakeTime = float.Parse(bench.txtBrakeTime.text), brakeDistance = float.Parse(bench.txtBrakeDistance.text);
         Assert.InRange(brakeTime, 0.8f, 1.1f);  // 0.9 s and 11 m: four brakes and the braking drag
         Assert.InRange(brakeDistance, 9, 13);
+
+        // A new run started while the car still rolls from a stop is timed once a frame.
+        bench.StartTest();
+        UnityHost.RunSeconds(3);
+        bench.ForceStop();
+        UnityHost.RunSeconds(0.2f);
+        bench.StartTest();
+        UnityHost.RunSeconds(1);
+        Assert.InRange(float.Parse(bench.txtTimer2.text), 0.9f, 1.1f);
         NoErrors();
     }
 }

@@ -214,6 +214,9 @@ public class RaceSetupTests : GameTest
         SharedMenuData.activeCareer.SetActiveCareer();
         StaticValues.gameMode = StaticValues.GameMode.career;
         SceneManager.LoadSceneAsync("GarageSceneLoading");
+        Assert.True(UnityHost.RunUntil(() => Loaded("GarageSceneLoading") && Loaded("CarGarage"), 5));
+        UnityHost.RunFrames(1);
+        Assert.Equal("CarGarage", SceneManager.GetActiveScene().name);
         Assert.True(UnityHost.RunUntil(() => Loaded("CareerMenu") && !Loaded("GarageSceneLoading"), 5));
         Assert.True(Loaded("CarGarage") && Loaded("BackgroundMenu"));
         Assert.True(career == null);

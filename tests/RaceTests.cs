@@ -152,10 +152,13 @@ public class RaceTests : GameTest
         Assert.InRange(Car.transform.position.z - first.transform.position.z, 4.4f, 30);
         Assert.InRange(first.transform.position.z - second.transform.position.z, 4.4f, 35);
         Assert.Equal(0, (int)PlayerStrikeDetection.instance.strikeNo);
+        // A faster car that comes within 5 m of the slower first one brakes hard.
+        AIController third = Place(2, first.transform.position.z - Car.transform.position.z - 7);
+        Assert.True(UnityHost.RunUntil(() => third.driveTrain.brakeFactor == 1, 0.2f));
 
         // Left 50 m behind, they go back to the pool.
         Axis("Vertical", 1);
-        Assert.True(UnityHost.RunUntil(() => !first.gameObject.activeSelf && !second.gameObject.activeSelf, 30));
+        Assert.True(UnityHost.RunUntil(() => !first.gameObject.activeSelf && !second.gameObject.activeSelf && !third.gameObject.activeSelf, 30));
         Assert.Empty(OpponentCreator.rightOpponents);
 
         // Coming up at 110 km/h behind a car in the lane, the horn makes it signal and change lane.
