@@ -150,10 +150,10 @@ public class MissionDriveInFixLine : MissionBase
         }
         else
         {
-            // This shows remainDistance, not the distance driven, but the unit follows
-            // neededDistance.
-            temp = remainDescription.Replace("X", remainDistance < 1 ? (remainDistance * 1000).ToString() : remainDistance.ToString().Replace(".", "/"));
-            temp = temp.Replace("K", neededDistance < 1 ? "متر" : "کیلومتر");
+            // The distance driven in the lane, with its own unit.
+            float value = (float)(neededDistance - remainDistance);
+            temp = remainDescription.Replace("X", value < 1 ? (value * 1000).ToString() : value.ToString().Replace(".", "/"));
+            temp = temp.Replace("K", value < 1 ? "متر" : "کیلومتر");
         }
         
         temp = temp.Replace("Z", (canChangeLine ? string.Empty : "به صورت ممتد"));

@@ -116,7 +116,7 @@ public class MissionOppositeLineDistance_PatialSave : MissionBase
 
     public override string GetMissionRemainDescription()
     {
-        float rem = neededDistance - remainDistance;
+        float rem = remainDistance;
         string text = remainDescription.Replace("X", rem < 1 ? (rem * 1000).ToString("F0") : rem.ToString("F2").Replace(".", "/"));
         text = text.Replace("Y", rem < 1 ? "متر" : "کیلومتر");
 
