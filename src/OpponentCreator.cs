@@ -196,6 +196,9 @@ public class OpponentCreator : MonoBehaviour
                     InstantiateSideOpponent(leftOpponents, maxLeftOpponentNo, line, isDefault, defaultDistance);
                     lastLeftInstanceDistance = playerPos.position.z;
                 }
+            } else {
+                // A blocked left side gives up its slot, so the next lane's car still comes.
+                instantLine.Remove(line);
             }
         }
         else
@@ -245,6 +248,11 @@ public class OpponentCreator : MonoBehaviour
 
             CreateOpponent(selectedOppCarNo, lineNumber, instancePos, opponentRotation);
         }
+        else
+        {
+            // A full side gives up its slot, so the other side's cars still come.
+            instantLine.Remove(lineNumber);
+        }
     }
 
     public int GetActiveOpponenetNo() {
@@ -284,7 +292,7 @@ public class OpponentCreator : MonoBehaviour
         }
 
         // Removes the first matching entry, so the other slot for this lane stays for a later
-        // spawn; when the spawn is skipped the slot stays at the front.
+        // spawn; when the spawn is skipped for the spacing the slot stays at the front.
         instantLine.Remove(lineNumber);
 
         tempOpp.SetActive(true);

@@ -200,6 +200,25 @@ public class RaceTests : GameTest
         NoErrors();
     }
 
+    [Fact]
+    public void WithNoRoomForOncomingCarsTheOtherSideStillGetsItsTraffic()
+    {
+        // Free ride on a two-way road at density 0.1: the oncoming side takes no car (5 × 0.1).
+        StartGame();
+        EnterGarage();
+        SharedMenuData.freeRideTraphicDensity = 0.1f;
+        RaceHost.StartRace(Mode.freeRide, StaticValues.GameModeDirection.twoWay);
+        int spawns = 0, count = 0;
+        Assert.True(UnityHost.RunUntil(() =>
+        {
+            if (OpponentCreator.rightOpponents.Count > count) spawns++;
+            count = OpponentCreator.rightOpponents.Count;
+            return spawns > 8;
+        }, 60));
+        Assert.Empty(OpponentCreator.leftOpponents);
+        NoErrors();
+    }
+
     /// <summary>What the score gained per metre in the next frame.</summary>
     static float PointsPerMetre()
     {
