@@ -67,13 +67,13 @@ public class SceneLoader : MonoBehaviour {
 		Transform playerPosTrans = playerCarPosition.transform;
 		Transform carTrans = player.transform;
 
-		// The anchor speeds up toward 8.33 until its z is within 0.01 of the car. Then it is
-		// parented to the car at zero offset.
+		// The anchor speeds up toward 8.33 until the car, coming from behind, is within 0.01 of
+		// it or past it. Then it is parented to the car at zero offset.
 		do{
 			lerpSpeed = Mathf.Lerp(lerpSpeed, 2, 0.65f * Time.fixedDeltaTime);
 			cameraSpeed = Mathf.Lerp(cameraSpeed, 8.33f, lerpSpeed * Time.fixedDeltaTime);
 			playerPosTrans.Translate(playerPosTrans.forward * cameraSpeed * Time.fixedDeltaTime);
-			distance = System.Math.Abs(carTrans.position.z - playerPosTrans.position.z);
+			distance = playerPosTrans.position.z - carTrans.position.z;
 			yield return new WaitForFixedUpdate();
 		} while(distance > 0.01f);
 
