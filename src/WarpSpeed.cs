@@ -35,6 +35,8 @@ public class WarpSpeed : MonoBehaviour
         if (drivetrain == null)
         {
             drivetrain = SceneLoader.instance.playerDriveTrain;
+            // Nothing to follow until the player's car is built.
+            if (drivetrain == null) return;
         }
 
         // The particle stretch follows car speed: speed 20 with speedNormalizer 10 gives a
