@@ -54,7 +54,7 @@ public class TileSnapper : MonoBehaviour {
     }
 
     void StandUpTile() {
-        myTransform.localPosition = Vector3.SmoothDamp(myTransform.localPosition,
+        myTransform.position = Vector3.SmoothDamp(myTransform.position,
             standUpPos, ref speed, snapSpeed);
     }
     void SnapTile() {
