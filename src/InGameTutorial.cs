@@ -434,6 +434,8 @@ public class InGameTutorial : MonoBehaviour {
             if (changeViewNo == 1 && carView == CarViewController.CarView.firstPerson)
             {
                 this.trainType = currentTrain.nextTrainType;
+                selectedTrainType = trainType;
+                currentTrain = GetTrain(trainType);
                 yield return null;
             }
            else  if (changeViewNo == 2 && carView==CarViewController.CarView.thirdPerson)

@@ -76,7 +76,7 @@ public class TireTrail : MonoBehaviour
             if (drivetrain.m_speed > 25 && Mathf.Abs(drivetrain.animateSteer) > 0.9f)//سرعت
             {
                 //Only show when moving in the right direction, -1 for LEFT WHEEL skids, +1 for RIGHT WHEEL skids
-                if (-direction * drivetrain.animateSteer > 0) tr.enabled = true;
+                tr.enabled = -direction * drivetrain.animateSteer > 0;
 
                 RaycastHit hit;
                 if (Physics.Raycast(wheelTransform.position, -Vector3.up, out hit, 0.9f, layerMask))

@@ -68,11 +68,11 @@ public class WheelPositionCurrction : MonoBehaviour {
 				}
 
 			} else {
-				// Without a collider the spin comes from the car's forward velocity, and only when
+				// Without a collider the spin comes from the car's forward speed, and only when
 				// time runs faster than half speed.
 				if(StaticValues.isGameRunning && Time.timeScale>0.5f)
 				{
-					xRot+=rb.velocity.z*2;
+					xRot+=Vector3.Dot(rb.velocity, rb.transform.forward)*2;
 				}
 				Vector3 steer=new Vector3(xRot,dynamicWheelTransform.localEulerAngles.y,0);
 				myTransform.localEulerAngles=steer;
