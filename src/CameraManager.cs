@@ -134,6 +134,9 @@ public class CameraManager : MonoBehaviour
 			yield return null;
 		}
 
+		// One frame more, so a tween that has nothing to do does not clear its handle before
+		// StartCoroutine returns it.
+		yield return null;
 		fovRoutin = null;
 	}
 
@@ -151,6 +154,7 @@ public class CameraManager : MonoBehaviour
 			yield return null;
 		}
 
+		yield return null;
 		lookAtRoutin = null;
 	}
 

@@ -386,6 +386,12 @@ public class CustomizeTests : GameTest
     public void BackUndoesUnpaidPreviewsThenLeavesForTheGarage()
     {
         OpenHub();
+        // The views move at their speeds, and the hub's own view frees the camera after its move.
+        foreach (CameraManager.CameraView view in Find<CameraManager>().cameraViews)
+        {
+            (view.fieldOfViewAnimSpeed, view.lookAtPositionAnimSpeed) = (Vector3.one, new Vector3(0.2f, 0.2f, 0));
+            view.keepCameraLockAfterSetPostion = view.viewName != "CustomizeDefault";
+        }
         Tap(() => Hub.btnCustomizeRim_Click(null), 0.5f);
         Swipe(Find<RimManager>().GetComponent<HorizontalScrollSnap>(), 1);
         Assert.True(Fitted("Alpha Coupe Tire2"));
@@ -393,6 +399,8 @@ public class CustomizeTests : GameTest
         CustomizeTopMenu top = Find<CustomizeTopMenu>();
         Tap(() => top.btnBack_Click(), 0.5f);
         Assert.True(Loaded("CustomizeMenu") && !Loaded("CustomizeRimMenu"));
+        Run(1); // the hub asks again for the view that back has reached
+        Assert.Equal(CameraRotate.CameraState.Free, SharedMenuData.camRotate.cameraState);
         Assert.True(Fitted("Alpha Coupe Tire1") && !Fitted("Alpha Coupe Tire2"));
 
         Tap(() => Hub.btnCustomizeSuspention_Click(null), 0.5f);
