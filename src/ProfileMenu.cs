@@ -73,9 +73,9 @@ public class ProfileMenu : BaseMenu
     public void SetMenu()
     {
         Debug.Log("Profile: " + StaticValues.profilePictureName);
-        // FirstOrDefault returns null when no picture matches the stored name, so GetAsset would
-        // then throw.
-        profilePicture.sprite = SharedMenuData.rm.profilePictures.Where(s => s.name == StaticValues.profilePictureName).FirstOrDefault().GetAsset<Sprite>();
+        // FirstOrDefault returns null when no picture matches the stored name; the picture is then
+        // left empty.
+        profilePicture.sprite = SharedMenuData.rm.profilePictures.Where(s => s.name == StaticValues.profilePictureName).FirstOrDefault()?.GetAsset<Sprite>();
         txtUserName.text = StaticValues.username;
         txtUserId.text = StaticValues.userStringId;
 

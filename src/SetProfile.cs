@@ -48,7 +48,7 @@ public class SetProfile : MonoBehaviour
             s => {
                 return s.name == StaticValues.profilePictureName;
             }).FirstOrDefault();
-        profilePictureBtn.sprite = assetLoader.GetAsset<Sprite>();
+        profilePictureBtn.sprite = assetLoader?.GetAsset<Sprite>();
 
         TimeSpan span = TimeSpan.FromSeconds(StaticValues.GetTotalPlayTime());
         // Only hours, minutes and seconds are shown, without zero padding: 90061 seconds shows as

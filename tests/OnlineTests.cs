@@ -327,7 +327,7 @@ public class OnlineTests : ServerTest
     public void J49_TheProfileShowsTheStatsTheEditedNameAndPictureAndANewAccountIsNamed()
     {
         Garage();
-        foreach (var (key, value) in new[] { ("b8", "1200"), ("c1", "7"), ("c3", "15000"), ("c4", "3725"), ("c7", "12.5") }) StaticValues.UpdateData(key, value);
+        foreach (var (key, value) in new[] { ("b8", "1200"), ("c1", "7"), ("c3", "15000"), ("c4", "3725"), ("c7", "12.5"), ("b3", "") }) StaticValues.UpdateData(key, value); // b3: no picture chosen
         StaticValues.LoadData();
         ProfileMenu menu = Open<ProfileMenu>("ProfileMenu");
         Assert.Equal(new[] { "Player", "P000001", "1", N(StaticValues.silverCoinNo + 1200), "7", N(15000), "01:02:05", 12.5f.ToString("F2") + " KM" },
