@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// Not a MonoBehaviour, so it cannot start its own coroutine; some MonoBehaviour must run
-/// FindGameObjectWithTag.
+/// FindGameObjectWithTag, after which find is true and foundedObject holds the object.
 /// </summary>
 public class GameObjectFinder
 {
@@ -19,14 +19,15 @@ public class GameObjectFinder
         this.tag = tag;
     }
 
-    IEnumerator FindGameObjectWithTag()
+    public IEnumerator FindGameObjectWithTag()
     {
-        // Polls every 0.05 seconds until an object with the tag exists; it never sets find.
+        // Polls every 0.05 seconds until an object with the tag exists, then sets find.
         do
         {
             foundedObject = GameObject.FindGameObjectWithTag(tag);
 
             yield return new WaitForSeconds(0.05f);
         } while (foundedObject == null);
+        find = true;
     }
 }
