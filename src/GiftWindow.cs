@@ -25,6 +25,8 @@ public class GiftWindow : BaseMenu
     public PrizeType prizeType;
     public ObscuredInt prize;
 
+    private string descTemplate;
+
     private void OnEnable()
     {
         SetMenuName("GiftWindow", false);
@@ -70,9 +72,10 @@ public class GiftWindow : BaseMenu
             silverCoinIcon.SetActive(false);
         }
 
-        // The text replaces "X" in its current content. A second call on the same window finds no
-        // "X" and shows the old message.
-        txtDesc.SetPersianText(txtDesc.persianText.Replace("X", message));
+        // The text replaces "X" in the content the window first had, so a second call shows its own
+        // message.
+        if (descTemplate == null) descTemplate = txtDesc.persianText;
+        txtDesc.SetPersianText(descTemplate.Replace("X", message));
 
         gameObject.SetActive(true);
     }
