@@ -86,12 +86,13 @@ public class TouchCamera : MonoBehaviour
 
                     var curPos = transform.position;
                     // Height gained since the last frame is redirected into x and z at a ratio of
-                    // 1:2. It is accumulated in extraX/extraZ, and y is then forced to 0.
+                    // 1:2 through extraX/extraZ, and y is then forced to 0, where the next frame
+                    // measures from.
                     float YFactor = (curPos.y - lastYPos) / 3f;
                     float zFactor = 2f * ((curPos.y - lastYPos) / 3f);
-                    extraX += YFactor;
-                    extraZ += zFactor;
-                    lastYPos = curPos.y;
+                    extraX = YFactor;
+                    extraZ = zFactor;
+                    lastYPos = 0;
 
                     curPos.x = Mathf.Clamp(curPos.x + extraX, X_Range.x, X_Range.y);
                     curPos.y = 0;
