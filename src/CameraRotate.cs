@@ -282,8 +282,10 @@ public class CameraRotate : MonoBehaviour
         position = targetObject.position - (positionQua * Vector3.forward * currentDistance + targetOffset);
         Debug.Log("Position: " + position);
         transform.position = position;
-        // Vector3.Angle is unsigned, so both values fall between 0 and 180.
-        xDeg = Vector3.Angle(Vector3.right, transform.right);
-        yDeg = Vector3.Angle(Vector3.up, transform.up);
+        // Yaw and pitch of the given rotation, as LateUpdate builds Quaternion.Euler(yDeg, xDeg, 0);
+        // eulerAngles runs 0 to 360, so above 180 is read as a turn left or a tilt up, below 0.
+        Vector3 angles = positionQua.eulerAngles;
+        xDeg = angles.y > 180f ? angles.y - 360f : angles.y;
+        yDeg = angles.x > 180f ? angles.x - 360f : angles.x;
     }
 }
