@@ -141,15 +141,18 @@ public class ChangePlate : CustomizeManager
     {
         if (string.IsNullOrEmpty(plateText.text)) return;
         // Walks backwards so removing a character leaves the indices still to be checked in place.
-        for (int i = plateText.text.Length - 1; i >= 0; i--)
+        // The text is set once at the end, because setting it runs this check again.
+        string text = plateText.text;
+        for (int i = text.Length - 1; i >= 0; i--)
         {
-            char c = plateText.text[i];
+            char c = text[i];
 
             // Keeps spaces and any character the pattern matches; all others are removed.
             if (!IsAlphaNumeric(c.ToString()) && c != ' ')
-                plateText.text = plateText.text.Remove(i, 1);
+                text = text.Remove(i, 1);
 
         }
+        plateText.text = text;
 
     }
 

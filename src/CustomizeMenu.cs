@@ -99,9 +99,9 @@ public class CustomizeMenu : BaseMenu
         GameManager.blockClickManager.StartBlockClick_WithTime(.3f);
         GameManager.soundManager.PlayClick1();
         SceneManagerPro.LoadSceneAsync("CustomizeWindowMenu", LoadSceneMode.Additive);
-        // The camera coroutine runs on this component, so it is started before this scene is
-        // unloaded.
-        StartCoroutine(CustomizeWindowHandler());
+        // Started on the shared runner, not on this component, because this scene is unloaded
+        // while the coroutine waits to restore the dampening.
+        SharedMenuData.rm.StartCoroutine(CustomizeWindowHandler());
         SceneManagerPro.UnloadScene("CustomizeMenu");
     }
 
@@ -132,7 +132,7 @@ public class CustomizeMenu : BaseMenu
         GameManager.cameraManager.cameraRotate.tempMinDistance = GameManager.cameraManager.cameraRotate.minDistance;
 
         SceneManagerPro.LoadSceneAsync("CustomizeSuspentionMenu", LoadSceneMode.Additive);
-        StartCoroutine(CustomizeSuspentionHandler());
+        SharedMenuData.rm.StartCoroutine(CustomizeSuspentionHandler());
         SceneManagerPro.UnloadScene("CustomizeMenu");
     }
 

@@ -144,14 +144,14 @@ public class ProfileMenu : BaseMenu
     }
 
     /// <summary>
-    /// Formats seconds as hh:mm:ss; whole days are dropped, so 90,061 seconds (1 day 1 h 1 min 1 s)
-    /// shows "01:01:01".
+    /// Formats seconds as hh:mm:ss; whole days count as hours, so 90,061 seconds (1 day 1 h 1 min
+    /// 1 s) shows "25:01:01".
     /// </summary>
     string SecondsToTimeText(float secondValue)
     {
         TimeSpan t = TimeSpan.FromSeconds(secondValue);
         // Seconds is truncated, so 59.9 shows "00:00:59".
-        return t.Hours.ToString("00") + ":" + t.Minutes.ToString("00") + ":" + t.Seconds.ToString("00");
+        return ((int)t.TotalHours).ToString("00") + ":" + t.Minutes.ToString("00") + ":" + t.Seconds.ToString("00");
     }
 
     void Start()

@@ -52,8 +52,8 @@ public class SetProfile : MonoBehaviour
 
         TimeSpan span = TimeSpan.FromSeconds(StaticValues.GetTotalPlayTime());
         // Only hours, minutes and seconds are shown, without zero padding: 90061 seconds shows as
-        // 1:1:1 because the day is dropped.
-        totalPlayTimeValue.text = span.Hours + ":" + span.Minutes + ":" + span.Seconds;
+        // 25:1:1, the day counted as hours.
+        totalPlayTimeValue.text = (int)span.TotalHours + ":" + span.Minutes + ":" + span.Seconds;
 
         bestOneWayValue.text = StaticValues.endlessScore.oneWay.maxScore.ToString();
         bestTwoWayValue.text = StaticValues.endlessScore.twoWay.maxScore.ToString();
