@@ -48,12 +48,12 @@ public class SetProfile : MonoBehaviour
             s => {
                 return s.name == StaticValues.profilePictureName;
             }).FirstOrDefault();
-        profilePictureBtn.sprite = assetLoader.GetAsset<Sprite>();
+        profilePictureBtn.sprite = assetLoader?.GetAsset<Sprite>();
 
         TimeSpan span = TimeSpan.FromSeconds(StaticValues.GetTotalPlayTime());
         // Only hours, minutes and seconds are shown, without zero padding: 90061 seconds shows as
-        // 1:1:1 because the day is dropped.
-        totalPlayTimeValue.text = span.Hours + ":" + span.Minutes + ":" + span.Seconds;
+        // 25:1:1, the day counted as hours.
+        totalPlayTimeValue.text = (int)span.TotalHours + ":" + span.Minutes + ":" + span.Seconds;
 
         bestOneWayValue.text = StaticValues.endlessScore.oneWay.maxScore.ToString();
         bestTwoWayValue.text = StaticValues.endlessScore.twoWay.maxScore.ToString();
