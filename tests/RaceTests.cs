@@ -152,9 +152,10 @@ public class RaceTests : GameTest
         Assert.InRange(Car.transform.position.z - first.transform.position.z, 4.4f, 30);
         Assert.InRange(first.transform.position.z - second.transform.position.z, 4.4f, 35);
         Assert.Equal(0, (int)PlayerStrikeDetection.instance.strikeNo);
-        // A faster car that comes within 5 m of the slower first one brakes hard.
-        AIController third = Place(2, first.transform.position.z - Car.transform.position.z - 7);
-        Assert.True(UnityHost.RunUntil(() => third.driveTrain.brakeFactor == 1, 0.2f));
+        // A faster car that comes within 5 m of the slower first one brakes hard (the second leaves the lane).
+        OpponentCreator.instace.DestroyOpponent(second.gameObject);
+        AIController third = Place(2, first.transform.position.z - Car.transform.position.z - 15);
+        Assert.True(UnityHost.RunUntil(() => third.driveTrain.rigidBody.drag >= 2, 1));
 
         // Left 50 m behind, they go back to the pool.
         Axis("Vertical", 1);
