@@ -26,7 +26,7 @@ public class DBAccess
             Debug.Log("connecting not allowed");
             return;
         }
-        path = "URI=file:" + "torberix.jam";
+        path = "URI=file:" + path;
 
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {

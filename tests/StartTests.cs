@@ -27,6 +27,10 @@ public class StartTests : GameTest
         EnterGarage();
         Assert.Equal(1234, (int)StaticValues.silverCoinNo);
         Assert.Equal(1234.ToString("N0"), SharedMenuData.topMenu.txtSilverCoinNumber.text);
+        // The database opened is the checked file, whatever the process's folder.
+        Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(dataPath, "elsewhere")).FullName);
+        ExecDbQuery.dbAccess.Close();
+        Assert.Equal("1234", Stored("b7"));
         NoErrors();
     }
 
