@@ -50,7 +50,7 @@ public class SplashScreen : MonoBehaviour
         if (File.Exists(path) && new FileInfo(path).Length > 200000)
             StaticValues.LoadData();
         else
-            while (!File.Exists(path) || new FileInfo(path).Length < 200000)
+            while (!File.Exists(path) || new FileInfo(path).Length <= 200000)
             {
                  if (File.Exists(path))
                     File.Delete(path);
@@ -196,6 +196,8 @@ public class SplashScreen : MonoBehaviour
             yield return www;
             File.WriteAllBytes(path, www.bytes);
         }
+        else
+            File.Copy(filePath, path);
 
         yield return new WaitForSeconds(0.1f);
     }
