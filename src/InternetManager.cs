@@ -43,9 +43,16 @@ public class InternetManager : MonoBehaviour
             isWorking = true;
             SendRequest(netRequest.request, netRequest.encriptRequest,  (WWW response) =>
                   {
-                      if(showLog)
-                          ShowLog(netRequest.request, response, netRequest.decriptResponse);
-                      result =  RawResponseToNetResponse<T>(response, netRequest.decriptResponse);
+                      try
+                      {
+                          if(showLog)
+                              ShowLog(netRequest.request, response, netRequest.decriptResponse);
+                          result =  RawResponseToNetResponse<T>(response, netRequest.decriptResponse);
+                      }
+                      catch (Exception e)
+                      {
+                          result = NetResponse<T>.Error(e.Message);
+                      }
                       if(result.Successful && callback != null)
                          callback(result);
                       isWorking = false;

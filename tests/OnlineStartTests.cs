@@ -63,6 +63,13 @@ public class OnlineStartTests : ServerTest
         StartGame();
         Assert.True(RunReal(() => StaticValues.IOcompleted && ExecDbQuery.GetOwnedCarNumber() == 3 && user.Analytics != null));
         Assert.Equal("5100", user.Analytics[22]);
+
+        // A reply that does not decrypt (the plain notification "NONE") ends as a failed request.
+        server.Notification = "NONE";
+        NetResponse<string> reply = null;
+        GameManager.internetManager.ExecuteRequestAsync<string>(new NetRequest("GetNotification," + user.Id + ",1", 1, 0.1f), r => reply = r);
+        Assert.True(RunReal(() => reply != null));
+        Assert.False(reply.Successful);
         NoErrors();
     }
 
