@@ -29,10 +29,10 @@ public class GameDetailsManager : MonoBehaviour
 		StringBuilder individualCarDetails = new StringBuilder (string.Empty);
 		StringBuilder ownedCarDetails = new StringBuilder ();			// IsActually OwnedCar  Not Mater Selected Or Not
 
-		// The list persists across calls and is never cleared, so a second call appends every
-		// owned car again.
+		// The list persists across calls; clearing it lists every owned car once per call.
 		if (registeredOwnedCarDetails == null)
 			registeredOwnedCarDetails = new List<string>();
+		registeredOwnedCarDetails.Clear();
 
 		foreach (Car single in tcars) 
 		{

@@ -70,6 +70,13 @@ public class GarageTests : GameTest
         Assert.Equal(180 / 3.6f / 111.11f * 400, stats.speedAmountBar.sizeDelta.x, 1);
         Assert.Equal(230 / 3.6f / 111.11f * 400 - 7, stats.maxSpeedBar.sizeDelta.x, 1);
         Assert.False(Blocker.activeSelf);
+
+        // The player details (key o) list each owned car once, however often they are gathered.
+        UnityHost.Build<GameDetailsManager>().gameObject.SetActive(true);
+        UnityHost.RunFrames(1);
+        GameDetailsManager.instance.StartGatheringData();
+        GameDetailsManager.instance.StartGatheringData();
+        Assert.Equal(ExecDbQuery.GetOwnedCarNumber(), Stored("o").Split('@').Length);
         NoErrors();
     }
 
