@@ -148,9 +148,9 @@ public class CreateClubPanel : MonoBehaviour
 			creatingClub.clubName = txtClubName.text;
 			creatingClub.clubDescription = txtDescription.text;
 			int imgId=0;
-			// Expects a logo name with an underscore before the numeric id; with no image chosen
-			// or no underscore this throws.
-			int.TryParse (clubImageName.Split ('_') [1], out imgId);
+			// Takes the numeric id after the logo name's last underscore; with no image chosen (or
+			// no id) it stays 0.
+			int.TryParse (clubImageName.Split ('_').Last (), out imgId);
 			creatingClub.logoId = imgId;
 			creatingClub.isPublic = isPublic;
 			int minLvl = 0;

@@ -541,7 +541,7 @@ public class InternetTaskExecuter : MonoBehaviour {
     public void CreateClub<T>(CreateClubPanel.CreateClubData data , Action<NetResponse <T>> callback) where T : class
     {
         string request = "CreateClub" + "," + StaticValues.userId + ","
-                         + data.clubName + ","  + data.clubDescription + ","
+                         + data.clubName.Replace(',', ' ') + ","  + data.clubDescription.Replace(',', ' ') + ","
                          + data.logoId + "," + data.minLevel + "," + data.isPublic + ","
                          + StaticValues.playerDetails;
 

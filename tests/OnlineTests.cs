@@ -263,7 +263,7 @@ public class OnlineTests : ServerTest
         create.txtClubName_ChangeFinished();
         Assert.Equal("RoadKings", create.txtClubName.text);
         Assert.True(create.btnCreateClub.interactable);
-        create.txtDescription.text = "Fast friends";
+        create.txtDescription.text = "Fast,friends";
         create.btnLevelUp_Click();
         create.btnLevelUp_Click();
         create.btnPrivate_Click();
@@ -284,6 +284,12 @@ public class OnlineTests : ServerTest
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<NoCoins>());
         Assert.Single(Requests("CreateClub"));
         Assert.Equal("5", Stored("b12"));
+        // With no logo picked, the club is asked for with logo 0 (the server refuses a second club).
+        StaticValues.UpdateData("b12", "10");
+        create.clubImageName = "";
+        create.btnCreateClub_Click();
+        Assert.True(RunReal(() => Requests("CreateClub").Length == 2));
+        Assert.StartsWith("CreateClub,1,RoadKings,Fast friends,0,2,False,", Requests("CreateClub")[1]);
 
         // Search finds it; its info lists the founder as admin.
         menu.btnClubItem_Click((int)ClubMenu.ClubItem.searchClub);
