@@ -141,7 +141,7 @@ public class CreateAccountMenu : MonoBehaviour {
 
         // Matches when any single character belongs to the class, so one matching character is
         // enough.
-        Regex reg = new Regex(@"[0-9A-Za-z!-+_.{}~`<>()?[]|\/@-]+");
+        Regex reg = new Regex(@"[0-9A-Za-z!-+_.{}~`<>()?[\]|\/@-]+");
 
 
         res = reg.IsMatch(str);

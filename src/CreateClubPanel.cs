@@ -133,7 +133,7 @@ public class CreateClubPanel : MonoBehaviour
 	public static bool IsAlphaNumeric(string str)
 	{
 		bool value = false;
-		var regex = new Regex(@"[0-9A-Za-z\s!-+_.{}~`<>()?[]|\/@-]+");
+		var regex = new Regex(@"[0-9A-Za-z\s!-+_.{}~`<>()?[\]|\/@-]+");
 		value = regex.IsMatch(str);
 		return value;
 	}

@@ -92,7 +92,7 @@ public class EditProfile : BaseMenu
         bool isIt = false;
 
         // Matches when any part of the string fits; it does not require the whole string to match.
-        Regex r = new Regex("[0-9A-Za-z!-+_.{}~`<>()?[]|\\/@-]+");
+        Regex r = new Regex("[0-9A-Za-z!-+_.{}~`<>()?[\\]|\\/@-]+");
         isIt = r.IsMatch(str);
 
         return isIt;

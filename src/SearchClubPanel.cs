@@ -55,7 +55,7 @@ public class SearchClubPanel : MonoBehaviour
     bool IsAlphaNumeric(string str)
     {
         bool isValid = false;     
-        Regex CheckPersian = new Regex(@"[0-9A-Za-z\s!-+_.{}~`<>()?[]|\/@-]+");
+        Regex CheckPersian = new Regex(@"[0-9A-Za-z\s!-+_.{}~`<>()?[\]|\/@-]+");
         isValid = CheckPersian.IsMatch(str);
         return isValid;
     }

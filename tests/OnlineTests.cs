@@ -259,7 +259,10 @@ public class OnlineTests : ServerTest
         menu.btnClubItem_Click((int)ClubMenu.ClubItem.createClub);
         CreateClubPanel create = menu.createClubPanel.GetComponent<CreateClubPanel>();
         Assert.True(create.gameObject.activeSelf && !menu.searchClubPanel.activeSelf && menu.createClubItemBorder.activeSelf);
-        create.txtClubName.text = "Road-Kings";
+        create.txtClubName.text = "a-b@c|d/e";
+        create.ValidateName();
+        Assert.Equal("a-b@c|d/e", create.txtClubName.text);
+        create.txtClubName.text = "Road,Kings";
         create.txtClubName_ChangeFinished();
         Assert.Equal("RoadKings", create.txtClubName.text);
         Assert.True(create.btnCreateClub.interactable);
@@ -369,6 +372,9 @@ public class OnlineTests : ServerTest
         account.insertName.text = "1234";
         UnityHost.RunFrames(1);
         Assert.False(account.submitBtn.interactable);
+        account.insertName.text = "Sara-";
+        account.ValidateName();
+        Assert.Equal("Sara-", account.insertName.text);
         account.insertName.text = "Sara";
         UnityHost.RunFrames(1);
         Assert.True(account.submitBtn.interactable);
