@@ -153,12 +153,9 @@ public class LeaderBoardMenu : BaseMenu {
 		{
 			GameManager.internetTaskExecuter.UpdateRecords<string>(response => 
 			{
-				if(response.Successful == true)
+				if(response.Successful == true && response.Body.Equals("OK"))
 				{
-					if(response.Body.Equals("OK"))
-					{
-						callback(true);
-					}
+					callback(true);
 				}
 				else
 				{
