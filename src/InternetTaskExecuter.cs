@@ -84,6 +84,7 @@ public class InternetTaskExecuter : MonoBehaviour {
             Debug.Log("Expiring");
             tapsellVideoState = TapsellVideoState.noVideoAvailable;
             videoId = String.Empty;
+            StartCoroutine(ExecuteCheckVideoAvailability());
         });
     }
     
