@@ -29,7 +29,7 @@ public class BlockWindow : BaseMenu {
 
     public void ChatInMail()
     {
-        Application.OpenURL("mailto:support@game.example?subject: حل مشکل بلاک شدن اکانت &body:");
+        Application.OpenURL("mailto:support@game.example?subject=" + System.Uri.EscapeDataString("حل مشکل بلاک شدن اکانت") + "&body=");
     }
 
     public void ExitGame()

@@ -67,9 +67,9 @@ public class CloudSave : MonoBehaviour {
     }
 
     private void OpenSavedGameForWrite(string filename) {
-        // writting is only set once the open succeeds, so two quick calls can both get past this
-        // check.
+        // Set before the async open, so a second call waits until the first save ends.
         if (!authenticated || writting) { return; }
+        writting = true;
 
         ISavedGameClient saveGame = PlayGamesPlatform.Instance.SavedGame;
         saveGame.OpenWithManualConflictResolution(filename, DataSource.ReadCacheOrNetwork, true, OnSavedGameConfilicted, OnSavedGameOpenedForWrite);

@@ -683,8 +683,12 @@ public class CoinStore : BaseMenu
         {
             Debug.Log("exception" + ex.Message);
         }
+        up.Dispose();
+        ca.Dispose();
+        packageManager.Dispose();
         if (launchIntent == null)
             return false;
+        launchIntent.Dispose();
         return true;
     }
     private bool checkPackageAppIsPresent(string package)

@@ -61,8 +61,10 @@ public class DBAccess
                 }
                 rows.Add(list);
             }
+            dataReader.Close();
             return rows;
         }
+        dataReader.Close();
         return null;
     }
 

@@ -142,6 +142,7 @@ public class InternetManager : MonoBehaviour
             yield return null;
 
         callback(result);
+        result.Dispose();
 
     }
 
@@ -179,7 +180,7 @@ public class InternetManager : MonoBehaviour
             
         }
         else  
-            netResponse = NetResponse<T>.Error( response.text);
+            netResponse = NetResponse<T>.Error( response.error);
        
         return netResponse;
 

@@ -244,6 +244,7 @@ public class LeaderBoardMenu : BaseMenu {
 		//check to show leaderBoard items or no record text
 		if(!leaderBoardResult.Equals("NONE"))
 		{
+			noRecord.SetActive(false);
 			//get all and player's record
 			string[] s = leaderBoardResult.Split('#');
 			string[] results = s[0].Split ('*');
@@ -269,7 +270,7 @@ public class LeaderBoardMenu : BaseMenu {
 		else
 		{
 			//show no record text
-
+			noRecord.SetActive(true);
 			//if last list filled, delete all items
 			if(leaderBoardController.boardItems.Count > 0)
 			{
