@@ -26,7 +26,7 @@ public class DBAccess
             Debug.Log("connecting not allowed");
             return;
         }
-        path = "URI=file:" + "torberix.jam";
+        path = "URI=file:" + path;
 
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
@@ -61,8 +61,10 @@ public class DBAccess
                 }
                 rows.Add(list);
             }
+            dataReader.Close();
             return rows;
         }
+        dataReader.Close();
         return null;
     }
 
