@@ -384,39 +384,39 @@ public class AIController : MonoBehaviour
 
     private RaycastHit CalculateHitDistance()
     {
-        RaycastHit centerFrontHit = new RaycastHit();
+        RaycastHit nearestHit = new RaycastHit();
         RaycastHit rayHit = new RaycastHit();
         // Assigns the field, not a local. When no sensor hits, the returned default hit has
         // distance 0, which callers treat as "nothing ahead".
         hitDistance = -1f;
         if (!isHittedByPlayer)
         {
-            hitDistance = Raycast(maxRaycastDistance, centerFrontSensor, out centerFrontHit);
+            hitDistance = Raycast(maxRaycastDistance, centerFrontSensor, out nearestHit);
 
-            float lhsHitDistance = Raycast(maxRaycastDistance, leftFrontSensor, out rayHit);
+            float sideHitDistance = Raycast(maxRaycastDistance, leftFrontSensor, out rayHit);
             // The nearest of the three front rays wins. A negative result means that ray hit
             // nothing.
-            if (lhsHitDistance >= 0f)
+            if (sideHitDistance >= 0f)
             {
-                if (lhsHitDistance < hitDistance || hitDistance < 0f)
+                if (sideHitDistance < hitDistance || hitDistance < 0f)
                 {
-                    hitDistance = lhsHitDistance;
-                    centerFrontHit = rayHit;
+                    hitDistance = sideHitDistance;
+                    nearestHit = rayHit;
                 }
             }
 
-            lhsHitDistance = Raycast(maxRaycastDistance, rightFrontSensor, out rayHit);
-            if (lhsHitDistance >= 0f)
+            sideHitDistance = Raycast(maxRaycastDistance, rightFrontSensor, out rayHit);
+            if (sideHitDistance >= 0f)
             {
-                if (lhsHitDistance < hitDistance || hitDistance < 0f)
+                if (sideHitDistance < hitDistance || hitDistance < 0f)
                 {
-                    hitDistance = lhsHitDistance;
-                    centerFrontHit = rayHit;
+                    hitDistance = sideHitDistance;
+                    nearestHit = rayHit;
                 }
             }
         }
 
-        return centerFrontHit;
+        return nearestHit;
     }
 
     private void HandleOpponentMovement(float hitDistance, float hitedOppSpeed, bool isHandlingSteer, bool isPlayer)
@@ -907,8 +907,8 @@ public class AIController : MonoBehaviour
         }
         if (lockChangeLineBrake)
         {
-            RaycastHit hits = CalculateHitDistance();
-            float hitDistance = hits.distance;
+            RaycastHit hit = CalculateHitDistance();
+            float hitDistance = hit.distance;
             // Any front sensor hit hands control back to HandleOpponentMove on the next tick.
             if (hitDistance > 0f)
             {
@@ -1036,8 +1036,8 @@ public class AIController : MonoBehaviour
                 }
             }
 
-            RaycastHit[] hits2 = CheckOpponentSide(leftSideSensor, (sideColliderSize / 2f) + extraSideColliderSize);
-            if ((hits2 == null || hits2.Length == 0))
+            RaycastHit[] leftHits = CheckOpponentSide(leftSideSensor, (sideColliderSize / 2f) + extraSideColliderSize);
+            if ((leftHits == null || leftHits.Length == 0))
             {
                 valideLines.Add(0);
             }
@@ -1053,8 +1053,8 @@ public class AIController : MonoBehaviour
                 }
             }
 
-            RaycastHit[] hits2 = CheckOpponentSide(rightSideSensor, (sideColliderSize / 2f) + extraSideColliderSize);
-            if ((hits2 == null || hits2.Length == 0))
+            RaycastHit[] rightHits = CheckOpponentSide(rightSideSensor, (sideColliderSize / 2f) + extraSideColliderSize);
+            if ((rightHits == null || rightHits.Length == 0))
             {
                 valideLines.Add(3);
             }
@@ -1075,8 +1075,7 @@ public class AIController : MonoBehaviour
     {
         // A cast distance of 0 with half extents (1.25, 0.1, rayDistance) acts as an overlap test
         // of a box 2.5 wide and 2 × rayDistance long around the sensor.
-        RaycastHit[] hits = Physics.BoxCastAll(rayPosition.position, new Vector3(1.25f, 0.1f, rayDistance), rayPosition.forward, oppTransform.rotation, 0f, raycastlayerMask);
-        return hits;
+        return Physics.BoxCastAll(rayPosition.position, new Vector3(1.25f, 0.1f, rayDistance), rayPosition.forward, oppTransform.rotation, 0f, raycastlayerMask);
     }
 
     public void setChangeLine()

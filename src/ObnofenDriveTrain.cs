@@ -136,10 +136,10 @@ public class ObnofenDriveTrain : MonoBehaviour
             {
                 rigidBody.AddForce(-myTransform.forward * brakeFactor * brakeForce, ForceMode.VelocityChange);
             }
-            Vector3 vel2 = rigidBody.velocity;
-            vel2.z = Mathf.Clamp(vel2.z, -maxSpeedForward, 0);
-            currentSpeed = vel2.z;
-            rigidBody.velocity = vel2;
+            Vector3 vel = rigidBody.velocity;
+            vel.z = Mathf.Clamp(vel.z, -maxSpeedForward, 0);
+            currentSpeed = vel.z;
+            rigidBody.velocity = vel;
         }
         else
         {
@@ -147,10 +147,10 @@ public class ObnofenDriveTrain : MonoBehaviour
             {
                 rigidBody.AddForce(-myTransform.forward * brakeFactor * brakeForce, ForceMode.VelocityChange);
             }
-            Vector3 vel2 = rigidBody.velocity;
-            vel2.z = Mathf.Clamp(vel2.z, 0, maxSpeedForward);
-            currentSpeed = vel2.z;
-            rigidBody.velocity = vel2;
+            Vector3 vel = rigidBody.velocity;
+            vel.z = Mathf.Clamp(vel.z, 0, maxSpeedForward);
+            currentSpeed = vel.z;
+            rigidBody.velocity = vel;
         }
     }
 

@@ -134,9 +134,9 @@ public class OpponentCreator : MonoBehaviour
     {
         // No traffic is spawned until a car tagged PlayerCar exists and its drivetrain is cached.
         if (!playerDrivetrain) {
-            GameObject p = GameObject.FindGameObjectWithTag("PlayerCar");
-            if (p) {
-                playerDrivetrain = p.GetComponent<CarDriveTrain>();
+            GameObject playerCar = GameObject.FindGameObjectWithTag("PlayerCar");
+            if (playerCar) {
+                playerDrivetrain = playerCar.GetComponent<CarDriveTrain>();
             }
             return;
         }
