@@ -8,7 +8,7 @@ using System.Collections;
 public class CameraMoveStrike : MonoBehaviour {
     private float speed;
     private float timeMult;
-    private float tempSpeed;
+    private float targetSpeed;
     private Vector3 playerForward = new Vector3(0, 0, 1);
     private float damp = 2.5f;
     public bool inited;
@@ -27,7 +27,7 @@ public class CameraMoveStrike : MonoBehaviour {
         speed = startSpeed;
         // Keeps the current speed when the target is 0 and the car is already slower than 15, so a
         // slow crash does not stall the camera at once.
-        tempSpeed = ((finalSpeed == 0 && speed < 15) ? speed : finalSpeed);
+        targetSpeed = ((finalSpeed == 0 && speed < 15) ? speed : finalSpeed);
         inited = true;
         startTime = Time.time;
     }
@@ -37,7 +37,7 @@ public class CameraMoveStrike : MonoBehaviour {
     /// </summary>
     void FixedUpdate() {
         if (inited) {
-            speed = Mathf.Lerp(speed, tempSpeed, damp * Time.fixedDeltaTime);
+            speed = Mathf.Lerp(speed, targetSpeed, damp * Time.fixedDeltaTime);
             transform.Translate(playerForward * Time.fixedDeltaTime * speed);
 
             // After 2 seconds of game time the move stops and time is slowed to 1/1000, which
@@ -67,7 +67,7 @@ public class CameraMoveStrike : MonoBehaviour {
             // With a zero target, the target is only applied after 1 second of real time, measured
             // through timeMult.
             if (finalSpeed == 0 && (Time.time - startTime) * timeMult > 1) {
-                tempSpeed = finalSpeed;
+                targetSpeed = finalSpeed;
             } 
             yield return new WaitForSeconds(0.02f * Time.timeScale);
         } while (finalSpeed > 0 ? (Time.time - startTime) * timeMult < 2f : (speed > 0));

@@ -26,7 +26,7 @@ public class CarAcceleration : MonoBehaviour {
 
     GameObject car;
     bool speedOver100, stoped;
-    float brakeDistance;
+    float brakeStartZ;
     float distance;
 
     float brakeTimer;
@@ -66,7 +66,7 @@ public class CarAcceleration : MonoBehaviour {
             // back to 100.
             if (speed <= 100 && speedOver100)
             {
-                brakeDistance = playerPos.transform.position.z;
+                brakeStartZ = playerPos.transform.position.z;
                 speedOver100 = false;
             }
 
@@ -75,7 +75,7 @@ public class CarAcceleration : MonoBehaviour {
             if (speed <= 100 && speed > 0)
             {
                 brakeTimer += Time.deltaTime;
-                distance = playerPos.transform.position.z - brakeDistance;
+                distance = playerPos.transform.position.z - brakeStartZ;
                 txtBrakeTime.text = brakeTimer.ToString("F2");
                 txtBrakeDistance.text = distance.ToString("F1");
             }
@@ -142,7 +142,7 @@ public class CarAcceleration : MonoBehaviour {
     {
         driveTrain.brakeFactor = 1;
         driveTrain.powerFactor = 0;
-        brakeDistance = playerPos.transform.position.z;
+        brakeStartZ = playerPos.transform.position.z;
 
         distance = 0;
         brakeTimer = 0;

@@ -113,8 +113,7 @@ public class CarDriveTrain : MonoBehaviour
     {
         if (!initialized) Init();
 
-        var velocity = (myTransform.forward * (speed));
-        m_rigidBody.velocity = velocity;
+        m_rigidBody.velocity = myTransform.forward * speed;
     }
 
     public void SetSpeed(float speed)

@@ -34,9 +34,9 @@ public class KeyboardUserController : CarController
         // During the countdown before the timer starts, input is ignored only while lifeNo is 0.
         if (instanciateTime + CareerManager.instance.timeBeforeTimerStart > Time.time && (int)PlayerStrikeDetection.instance.lifeNo == 0)
             return;
-        // The horizontal axis drives steering even though the local is named accelerate.
-        float accelerate = Input.GetAxis("Horizontal");
-        driveTrain.steerFactor = accelerate;
+        // The horizontal axis drives steering.
+        float steer = Input.GetAxis("Horizontal");
+        driveTrain.steerFactor = steer;
 
         driveTrain.powerFactor = Input.GetAxis("Vertical");
 

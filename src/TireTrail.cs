@@ -37,8 +37,8 @@ public class TireTrail : MonoBehaviour
         myTransform = transform;
 
         tr.enabled = false;
-        WheelPositionCurrction[] arr = this.transform.root.GetComponentsInChildren<WheelPositionCurrction>();
-        foreach (var item in arr)
+        WheelPositionCurrction[] wheelPositionCorrections = this.transform.root.GetComponentsInChildren<WheelPositionCurrction>();
+        foreach (var item in wheelPositionCorrections)
         {
             // The wheel transform's tag is used as the name of the WheelPositionCurrction object
             // to follow.

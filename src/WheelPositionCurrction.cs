@@ -85,16 +85,16 @@ public class WheelPositionCurrction : MonoBehaviour {
 
 	void Init()
 	{
-		Transform[] wheelParent = transform.root.GetComponentsInChildren<Transform> ();
-		foreach (Transform child1 in wheelParent) {
-			if (child1.tag == "Wheels") {
-				Transform[] childs1 = child1.GetComponentsInChildren<Transform> ();
-				foreach (Transform child2 in childs1) {
+		Transform[] carTransforms = transform.root.GetComponentsInChildren<Transform> ();
+		foreach (Transform wheelsParent in carTransforms) {
+			if (wheelsParent.tag == "Wheels") {
+				Transform[] wheelsChildren = wheelsParent.GetComponentsInChildren<Transform> ();
+				foreach (Transform child in wheelsChildren) {
 					// A child under a "Wheels"-tagged object is matched when its tag equals this
 					// object's name, so names and tags must agree.
-					if (child2.tag == transform.name) {
-						wc = child2.GetComponent<WheelCollider> ();
-						dynamicWheelTransform=child2.FindChild("temp_model");
+					if (child.tag == transform.name) {
+						wc = child.GetComponent<WheelCollider> ();
+						dynamicWheelTransform=child.FindChild("temp_model");
 					}
 				}
 			}
