@@ -453,9 +453,7 @@ public class FinishGameBoard : BaseBoard
     /// </summary>
     private int GetTotalCash()
     {
-        int totalCash = 0;
-        totalCash = int.Parse(txtTotalCash.text);
-        return totalCash;
+        return int.Parse(txtTotalCash.text);
     }
 
     #endregion Pubic Methods

@@ -200,17 +200,17 @@ public class InGameTutorial : MonoBehaviour {
         //Inout manu
         SceneManagerPro.UnloadScene("InGameMenu");
         //steer car
-        float xPos;
+        float lineNumber;
         do
         {
-            xPos = playerScore.CalculateOrginalLineNumber();            
+            lineNumber = playerScore.CalculateOrginalLineNumber();            
             // Steers toward the lane band between 1.26 and 1.88, then brakes fully and waits for a
             // stop.
-            if (xPos < 1.26f)
+            if (lineNumber < 1.26f)
             {
                 driveTrain.steerFactor = 0.5f;
             }
-            else if (xPos > 1.88f)
+            else if (lineNumber > 1.88f)
             {
                 driveTrain.steerFactor = -0.5f;
             }
@@ -220,7 +220,7 @@ public class InGameTutorial : MonoBehaviour {
 
 
 
-        } while (xPos < 1.26f || xPos > 1.88f);
+        } while (lineNumber < 1.26f || lineNumber > 1.88f);
 
 
         // The race is over, so CarDriveTrain's floor speed no longer keeps the car from stopping.

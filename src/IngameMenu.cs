@@ -513,8 +513,7 @@ public class IngameMenu : BaseMenu {
 
 		if (isCareerWithRemainValue)
 		{
-			string txt = SharedMenuData.activeCareer.GetRemainValue().ToString("F0");
-			txtCareerValue.SetPersianText(txt);
+			txtCareerValue.SetPersianText(SharedMenuData.activeCareer.GetRemainValue().ToString("F0"));
 		}
 	}
 

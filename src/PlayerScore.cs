@@ -509,15 +509,15 @@ public class PlayerScore : MonoBehaviour
     }
 
     /// <summary>
-    /// The parameter is the isLeft flag and is compared against the stored field of the same name.
+    /// The parameter is the isLeft flag and is compared against the stored nearMissDirection.
     /// A double needs two misses on opposite sides within doubleTimeInterval (0.2 s).
     /// </summary>
-    int CheckDoubleNearMiss(bool nearMissDirection, float nearMissTime)
+    int CheckDoubleNearMiss(bool isLeftNearMiss, float nearMissTime)
     {
         int doubleMP = 1;
         if (nearMissTime < lastNearMissTime + doubleTimeInterval)
         {
-            int tempDirection = nearMissDirection == true ? 1 : -1;
+            int tempDirection = isLeftNearMiss == true ? 1 : -1;
             // A stored direction of 0 means no near miss has happened yet, so the first miss can
             // never be a double.
             if (this.nearMissDirection != 0 && this.nearMissDirection != tempDirection)
@@ -777,11 +777,11 @@ public class PlayerScore : MonoBehaviour
     /// </summary>
     public int CalculateLineNumber()
     {
-        float playerZ = playerPos.position.x;
+        float playerX = playerPos.position.x;
         float lineNumber = 0;
 
-        playerZ -= 2.3f;
-        lineNumber = playerZ / 3;
+        playerX -= 2.3f;
+        lineNumber = playerX / 3;
 
         if (lineNumber < 0.22f)
         {
@@ -807,11 +807,11 @@ public class PlayerScore : MonoBehaviour
     /// </summary>
     public float CalculateOrginalLineNumber()
     {
-        float playerZ = playerPos.position.x;
+        float playerX = playerPos.position.x;
         float lineNumber = 0;
 
-        playerZ -= 2.3f;
-        lineNumber = playerZ / 3;
+        playerX -= 2.3f;
+        lineNumber = playerX / 3;
         return lineNumber;
     }
 }
