@@ -44,16 +44,13 @@ public class GarageSceneLoading : MonoBehaviour
             !SharedMenuData.topMenuName.Equals("PauseGameMenu") &&
             !GameManager.lockManager.gameModeUnlocked)
         {
-            AsyncOperation op1 = SceneManager.LoadSceneAsync("CarGarage", LoadSceneMode.Additive);
-            yield return op1;
+            yield return SceneManager.LoadSceneAsync("CarGarage", LoadSceneMode.Additive);
             // The scene is made active once it is loaded.
             SceneManager.SetActiveScene(SceneManager.GetSceneByName("CarGarage"));
 
-            AsyncOperation op2 = SceneManager.LoadSceneAsync("BackgroundMenu", LoadSceneMode.Additive);
-            yield return op2;
+            yield return SceneManager.LoadSceneAsync("BackgroundMenu", LoadSceneMode.Additive);
 
-            AsyncOperation op3 = SceneManager.LoadSceneAsync("CareerMenu", LoadSceneMode.Additive);
-            yield return op3;
+            yield return SceneManager.LoadSceneAsync("CareerMenu", LoadSceneMode.Additive);
 
             yield return new WaitForSeconds(0.1f);
 

@@ -41,9 +41,9 @@ public class LevelController : MonoBehaviour
     private void Awake()
     {
         instance = this;
-        // Restores the last chosen view from PlayerPrefs, defaulting to 3 on first run; runs in
-        // Awake so Start sees it.
-        carView = (CarViewController.CarView)(PlayerPrefs.GetInt("CarView", 3));
+        // Restores the last chosen view from PlayerPrefs, defaulting to third person on first run;
+        // runs in Awake so Start sees it.
+        carView = (CarViewController.CarView)(PlayerPrefs.GetInt("CarView", (int)CarViewController.CarView.thirdPerson));
     }
 
     void Start()
@@ -87,10 +87,10 @@ public class LevelController : MonoBehaviour
         // no CarViewController in its children, the loop repeats without yielding.
         while (carViewController == null)
         {
-            GameObject temp = GameObject.FindGameObjectWithTag("PlayerCar");
-            if (temp)
+            GameObject playerCar = GameObject.FindGameObjectWithTag("PlayerCar");
+            if (playerCar)
             {
-                carViewController = temp.GetComponentInChildren<CarViewController>();
+                carViewController = playerCar.GetComponentInChildren<CarViewController>();
             }
             else
                 yield return new WaitForSeconds(0.1f);

@@ -2,27 +2,27 @@ using UnityEngine;
 
 public class Move : MonoBehaviour
 {
-	float t;
+	float lastSampleTime;
 	
-	int n, n1;
+	int lastFrameCount, framesPerSecond;
 	
 	void Start()
 	{
-		t = 0;
+		lastSampleTime = 0;
 	}
 	
 	void OnGUI()
 	{
 		// Once a second, shows the frames counted since the last sample.
-		if (t + 1 < Time.time)
+		if (lastSampleTime + 1 < Time.time)
 		{
-			t = Time.time;
+			lastSampleTime = Time.time;
 			
-			int a = n;
-			n = Time.frameCount;
-			n1 = n - a;
+			int previousFrameCount = lastFrameCount;
+			lastFrameCount = Time.frameCount;
+			framesPerSecond = lastFrameCount - previousFrameCount;
 		}
 		GUI.skin.label.fontSize = Screen.height/15;
-		GUI.Label (new Rect(Screen.width/2,Screen.height/8, 400, 400),n1.ToString());
+		GUI.Label (new Rect(Screen.width/2,Screen.height/8, 400, 400),framesPerSecond.ToString());
 	}
 }

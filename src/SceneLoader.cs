@@ -9,7 +9,7 @@ public class SceneLoader : MonoBehaviour {
 	public static SceneLoader instance = null;
 	public GameObject player;
 	public CarDriveTrain playerDriveTrain;
-	GameObject temp;
+	GameObject carPosObject;
 
 	Car playerCar;
 
@@ -42,8 +42,8 @@ public class SceneLoader : MonoBehaviour {
 		pos.x = defaultXPos;
 		playerCarPosition.transform.position = pos;
 		pos.z -= 10;
-		temp = new GameObject("CarPos");
-		BuildCar(temp,pos,playerCarPosition.transform.rotation);
+		carPosObject = new GameObject("CarPos");
+		BuildCar(carPosObject,pos,playerCarPosition.transform.rotation);
 		Vector3 currPos = playerCarPosition.transform.position;
 		// The anchor starts YDistance above the car, and the Y coroutine lowers it toward the
 		// car's height.
@@ -152,9 +152,9 @@ public class SceneLoader : MonoBehaviour {
 		// reused.
 		carPos.z -= 1000;
 		carPos.y -= 10000;
-		if (temp == null)
-			temp = new GameObject("tempPos");
-		BuildCar(temp, carPos, Quaternion.Euler(Vector3.zero),false);
+		if (carPosObject == null)
+			carPosObject = new GameObject("tempPos");
+		BuildCar(carPosObject, carPos, Quaternion.Euler(Vector3.zero),false);
 
 		PlayerStrikeDetection.instance.lifeNo = lifeNo;
 		PlayerStrikeDetection.instance.strikeNo = strikeNo;
@@ -169,7 +169,7 @@ public class SceneLoader : MonoBehaviour {
 		PlayerStrikeDetection.instance.ExecuteReturnPlayerTaskOnNewCar(needWait);
 	}
 
-	void BuildCar(GameObject playerCarPosition,Vector3 position,Quaternion rotation,bool reloadCar = true){
+	void BuildCar(GameObject carPosObject,Vector3 position,Quaternion rotation,bool reloadCar = true){
 		if (StaticValues.gameMode == StaticValues.GameMode.dailyBonus) {
 			playerCar = GameManager.dailyBonusManager.activeMission.car;
 		} else {
@@ -187,7 +187,7 @@ public class SceneLoader : MonoBehaviour {
 			}
 		}
 		SharedMenuData.ingameCar = playerCar;
-		player = playerCar.InstanciateRaceCar(playerCarPosition, position, rotation);
+		player = playerCar.InstanciateRaceCar(carPosObject, position, rotation);
 		SceneManager.MoveGameObjectToScene (player, SceneManager.GetSceneByName (StaticValues.GetSceneName ()));
 		player.tag = "PlayerCar";
 		playerCar.SetPlate (player,false);
@@ -205,8 +205,8 @@ public class SceneLoader : MonoBehaviour {
     {
 	    if (player != null)
 		    Destroy(player);
-		if (temp != null)
-			Destroy(temp);
+		if (carPosObject != null)
+			Destroy(carPosObject);
     }
     /// <summary>
     /// Copies public fields only, while properties and non-public fields keep their defaults.

@@ -189,8 +189,7 @@ public class SceneLoading : MonoBehaviour
 		
     IEnumerator LoadScene()
     {
-        var op = SceneManager.LoadSceneAsync(StaticValues.GetSceneName(), LoadSceneMode.Additive);
-        yield return op;
+        yield return SceneManager.LoadSceneAsync(StaticValues.GetSceneName(), LoadSceneMode.Additive);
         // The race scene is made active once it has finished loading.
         SceneManager.SetActiveScene(SceneManager.GetSceneByName(StaticValues.GetSceneName()));
         // Ten extra frames let the new scene start up before the loading scene is removed.
