@@ -143,11 +143,11 @@ public class ContinueGameAfterCrash : BaseMenu
 		strikeDetector.SetCarCrashed();
 		if (needWait)
 		{
-			var _cameraMove = LevelController.instance.cameraMove;
-			if (_cameraMove)
+			var cameraMove = LevelController.instance.cameraMove;
+			if (cameraMove)
 			{
 				// Waits for the camera move to finish before restoring normal time.
-				while (_cameraMove.inited)
+				while (cameraMove.inited)
 				{
 					yield return null;
 				}
@@ -162,6 +162,6 @@ public class ContinueGameAfterCrash : BaseMenu
         GameManager.blockClickManager.StartBlockClick_WithTime(0.2f);
         SharedMenuData.gameSoundController.PlayClick2();
 		panelAnim.SetTrigger("deactive");
-        yield return new WaitForSecondsRealtime(0.25f);
+        yield return new WaitForSecondsRealtime(ConstantData.MENUWINDOW_CLOSING_ANIMATION_TIME);
     }
 }

@@ -194,10 +194,10 @@ public class ContinueGameAfterTimeUp : BaseMenu
 		activeCareer.SetCareerFinished();
 		if (needWait)
 		{
-			var _cameraMove = LevelController.instance.cameraMove;
-			if (_cameraMove)
+			var cameraMove = LevelController.instance.cameraMove;
+			if (cameraMove)
 			{
-				while (_cameraMove.inited)
+				while (cameraMove.inited)
 				{
 					yield return null;
 				}
@@ -212,6 +212,6 @@ public class ContinueGameAfterTimeUp : BaseMenu
         GameManager.blockClickManager.StartBlockClick_WithTime(0.2f);
         SharedMenuData.gameSoundController.PlayClick2();
         panelAnim.SetTrigger("deactive");
-        yield return new WaitForSecondsRealtime(0.25f);
+        yield return new WaitForSecondsRealtime(ConstantData.MENUWINDOW_CLOSING_ANIMATION_TIME);
     }
 }

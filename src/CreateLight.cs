@@ -26,8 +26,8 @@ public class CreateLight : MonoBehaviour
 				pos.z += z;
 				z += lightDistance;
 
-				GameObject g = (GameObject)Instantiate (l, pos, l.transform.localRotation);
-				g.transform.parent = (Transform)go.transform;
+				GameObject g = Instantiate (l, pos, l.transform.localRotation);
+				g.transform.parent = go.transform;
 			}
 			created = true;
 		}

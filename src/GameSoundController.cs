@@ -67,11 +67,11 @@ public class GameSoundController : MonoBehaviour {
 				menuAudioSource.clip = null;
 			}
 		} else {
-            // A musicOn value of 0 means music is allowed; any other value keeps the music silent.
-            if ((int)StaticValues.musicOn == 0)
+            // A musicOn value of on means music is allowed; any other value keeps the music silent.
+            if (StaticValues.musicOn == Setting.onOrOff.on)
             {
                 // Eases toward musicVolume by 5% of the gap each frame.
-                menuAudioSource.volume = Mathf.Lerp(menuAudioSource.volume, (float)this.musicVolume, BackgroundMusicFadeSpeed);
+                menuAudioSource.volume = Mathf.Lerp(menuAudioSource.volume, this.musicVolume, BackgroundMusicFadeSpeed);
             }
             else
             {
@@ -355,13 +355,13 @@ public class GameSoundController : MonoBehaviour {
 		asource.spatialBlend = 0;
 		go.transform.position = nearMissPosition;
 		asource.Play ();
-		// Base 0.2, plus 0.1 each when carSound and musicOn are 0, for a top of 0.4.
+		// Base 0.2, plus 0.1 each when carSound and musicOn are on, for a top of 0.4.
 		asource.volume = 0.2f;
 
-		if ((int)StaticValues.carSound == 0) {
+		if (StaticValues.carSound == Setting.onOrOff.on) {
 			asource.volume += 0.1f;
 		}
-		if ((int)StaticValues.musicOn == 0) {
+		if (StaticValues.musicOn == Setting.onOrOff.on) {
 			asource.volume += 0.1f;
 		}
 		GameObject.Destroy (go, 2);

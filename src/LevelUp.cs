@@ -76,6 +76,6 @@ public class LevelUp : BaseMenu
     {
         SharedMenuData.topMenuName = SharedMenuData.previousMenuName;
         panelAnim.SetTrigger("deactive");
-        DestroyPro.Destroy(mainWindow, ((float)ConstantData.MENUWINDOW_CLOSING_ANIMATION_TIME));
+        DestroyPro.Destroy(mainWindow, ConstantData.MENUWINDOW_CLOSING_ANIMATION_TIME);
     }
 }
