@@ -86,11 +86,11 @@ public class CareerFlagCreator : MonoBehaviour
         if (isCareerMode)
         {
             // Progress made so far; with 1000 needed and 250 remaining this is 750.
-            float remainValue = neededValue - career.GetRemainValue();
+            float passedValue = neededValue - career.GetRemainValue();
             Vector3 v = carRect.anchoredPosition;
             // 750 of 1000 on a 400 bar puts the car at 302, the +2 shifting it right; neededValue
             // of zero divides by zero here.
-            v.x = remainValue / neededValue * maxBarSize + 2;
+            v.x = passedValue / neededValue * maxBarSize + 2;
             carRect.anchoredPosition = v;
 
 

@@ -133,18 +133,18 @@ public class DailyBonusManager : MonoBehaviour {
         int index = (dailyIndex + indexFromToday) % 3;
 
         //THE INDEX FOR MULTIPLYING
-        int index2 = dailyIndex + indexFromToday;
+        int dayNumber = dailyIndex + indexFromToday;
 
         //do not reset daily counter 
-        if (index2 > 15) { index2 = 13 + (index2 % 3); }
+        if (dayNumber > 15) { dayNumber = 13 + (dayNumber % 3); }
 
         // Worked number: day 7 with dailyMax 15 gives ((6 % 15) / 3) + 1 = 3, so three times the
         // base prize; dailyMax of zero throws.
-        int maxTime = (((index2 - 1) % data.dailyMax) / 3) + 1;
+        int multiplier = (((dayNumber - 1) % data.dailyMax) / 3) + 1;
 
         if (index == 0) { prize.prizeType = PrizeType.Key; } else { prize.prizeType = PrizeType.Coin; }
 
-        prize.prize = prizes[index] * maxTime;
+        prize.prize = prizes[index] * multiplier;
         // Key prizes get one extra key on top of the multiplied base.
         if (prize.prizeType == PrizeType.Key) { prize.prize += 1; }
 

@@ -118,10 +118,10 @@ public class MissionOppositeLineDistance : MissionBase
             text = "در D در لاین مخالف رانندگی نکردی";
         else
         {
-            float rem = neededDistance - remainDistance;
+            float value = neededDistance - remainDistance;
             // Done distance, e.g. 0.25 shows 250 metres and 1.5 shows 1/50 kilometres.
-            text = remainDescription.Replace("X", rem < 1 ? (rem * 1000).ToString("F0") : rem.ToString("F2").Replace(".", "/"));
-            text = text.Replace("Y", rem < 1 ? "متر" : "کیلومتر");
+            text = remainDescription.Replace("X", value < 1 ? (value * 1000).ToString("F0") : value.ToString("F2").Replace(".", "/"));
+            text = text.Replace("Y", value < 1 ? "متر" : "کیلومتر");
         }
         text = text.Replace("D", dataSetted ? "این دست" : "دست قبل");
 
