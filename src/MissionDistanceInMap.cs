@@ -119,35 +119,35 @@ public class MissionDistanceInMap : MissionBase
     {
         // Under 1 the value is shown in metres, e.g. 0.5 becomes 500; otherwise in kilometres with
         // "/" as the decimal mark.
-        string temp = description.Replace("X", neededDistance < 1 ? (neededDistance * 1000).ToString() : neededDistance.ToString().Replace(".", "/"));
-        temp = temp.Replace("Y", neededDistance < 1 ? "متر" : "کیلومتر");
-        temp = temp.Replace("Z", SceneLoading.GetMapName(mapName));
+        string text = description.Replace("X", neededDistance < 1 ? (neededDistance * 1000).ToString() : neededDistance.ToString().Replace(".", "/"));
+        text = text.Replace("Y", neededDistance < 1 ? "متر" : "کیلومتر");
+        text = text.Replace("Z", SceneLoading.GetMapName(mapName));
 
-        return temp;
+        return text;
     }
 
     public override string GetMissionRemainDescription()
     {
-        string temp = "";
+        string text = "";
 
         // Equal values mean no progress this round, so a separate sentence is used.
         if (remainDistance == neededDistance)
         {
-            temp = "در D در Z رانندگی نکردی";
+            text = "در D در Z رانندگی نکردی";
         }
         else
         {
             float value = (float)(neededDistance - remainDistance); 
-            temp = remainDescription.Replace("X", value < 1 ? (value * 1000).ToString("F0") : value.ToString("F2").Replace(".", "/"));
-            temp = temp.Replace("Y", value < 1 ? "متر" : "کیلومتر");
+            text = remainDescription.Replace("X", value < 1 ? (value * 1000).ToString("F0") : value.ToString("F2").Replace(".", "/"));
+            text = text.Replace("Y", value < 1 ? "متر" : "کیلومتر");
         }
 
-        temp = temp.Replace("Z", SceneLoading.GetMapName(mapName));
+        text = text.Replace("Z", SceneLoading.GetMapName(mapName));
         // dataSetted is true only after the first frame with a score, so before that the text
         // refers to the previous round.
-        temp = temp.Replace("D", dataSetted ? "این دست" : "دست قبل");
+        text = text.Replace("D", dataSetted ? "این دست" : "دست قبل");
 
-        return temp;
+        return text;
     }
 
     public override ObscuredFloat GetMissionNeededValue()

@@ -113,21 +113,21 @@ public class MissionDistanceInMap_PartialSave : MissionBase
 
     public override string GetMissionDescription()
     {
-        string temp = description.Replace("X", neededDistance < 1 ? (neededDistance * 1000).ToString() : neededDistance.ToString().Replace(".", "/"));
-        temp = temp.Replace("Y", neededDistance < 1 ? "متر" : "کیلومتر");
-        temp = temp.Replace("Z", SceneLoading.GetMapName(mapName));
+        string text = description.Replace("X", neededDistance < 1 ? (neededDistance * 1000).ToString() : neededDistance.ToString().Replace(".", "/"));
+        text = text.Replace("Y", neededDistance < 1 ? "متر" : "کیلومتر");
+        text = text.Replace("Z", SceneLoading.GetMapName(mapName));
 
-        return temp;
+        return text;
     }
 
     public override string GetMissionRemainDescription()
     {
         // Shows what is left; under 1 km it is given in whole metres, e.g. 0.25 becomes 250.
         float value = (float)remainDistance;
-        string temp = remainDescription.Replace("X", value < 1 ? (value * 1000).ToString("F0") : value.ToString("F2").Replace(".", "/"));
-        temp = temp.Replace("Y", value < 1 ? "متر" : "کیلومتر");
+        string text = remainDescription.Replace("X", value < 1 ? (value * 1000).ToString("F0") : value.ToString("F2").Replace(".", "/"));
+        text = text.Replace("Y", value < 1 ? "متر" : "کیلومتر");
 
-        return temp;
+        return text;
     }
 
     public override ObscuredFloat GetMissionNeededValue()

@@ -99,21 +99,21 @@ public class MissionDistance_PartialSave : MissionBase
 
     public override string GetMissionDescription()
     {
-        string temp = description.Replace("X", (neededDistance < 1 ? (float)neededDistance * 1000 : (float)neededDistance).ToString());
-        temp = temp.Replace("Y", neededDistance < 1 ? "متر" : "کیلومتر");
+        string text = description.Replace("X", (neededDistance < 1 ? (float)neededDistance * 1000 : (float)neededDistance).ToString());
+        text = text.Replace("Y", neededDistance < 1 ? "متر" : "کیلومتر");
 
         // Every "." in the whole sentence becomes "/", not only the one in the number.
-        return temp.Replace(".", "/");
+        return text.Replace(".", "/");
     }
 
     public override string GetMissionRemainDescription()
     {
         float value = (float)remainDistance;
         // Under 1 km the value is given in metres with no decimals, e.g. 0.4 becomes 400.
-        string temp = remainDescription.Replace("X", value < 1 ? (value * 1000).ToString("F0") : value.ToString("F2").Replace(".", "/"));
-        temp = temp.Replace("Y", value < 1 ? "متر" : "کیلومتر");
+        string text = remainDescription.Replace("X", value < 1 ? (value * 1000).ToString("F0") : value.ToString("F2").Replace(".", "/"));
+        text = text.Replace("Y", value < 1 ? "متر" : "کیلومتر");
 
-        return temp;
+        return text;
     }
 
     public override ObscuredFloat GetMissionNeededValue()

@@ -97,22 +97,22 @@ public class MissionDoubleNearMiss : MissionBase
 
     public override string GetMissionRemainDescription()
     {
-        string temp = "";
+        string text = "";
 
         // Equal values mean no passes made, so a separate sentence is used.
         if (remainDoubleNearMiss == neededDoubleNearMiss)
         {
-            temp = "در D نتونستی از بین هیچ دو ماشینی با فاصله کم عبور کنی";
+            text = "در D نتونستی از بین هیچ دو ماشینی با فاصله کم عبور کنی";
         }
         else
         {
             // Shows the number achieved, needed minus remaining, e.g. 5 − 2 gives 3.
-            temp = remainDescription.Replace("X", (neededDoubleNearMiss - remainDoubleNearMiss).ToString());
+            text = remainDescription.Replace("X", (neededDoubleNearMiss - remainDoubleNearMiss).ToString());
         }
 
-        temp = temp.Replace("D", dataSetted ? "این دست" : "دست قبل");
+        text = text.Replace("D", dataSetted ? "این دست" : "دست قبل");
 
-        return temp;
+        return text;
     }
 
     public override ObscuredFloat GetMissionNeededValue()

@@ -102,20 +102,20 @@ public class MissionDoubleNearMiss_PartialSave : MissionBase {
 
     public override string GetMissionRemainDescription()
     {
-        string temp = "";
+        string text = "";
 
         // No pass yet across all rounds gives a separate sentence.
         if (remainDoubleNearMiss == neededDoubleNearMiss)
         {
-            temp = "تا الان نتونستی از بین دو ماشین با فاصله کم عبور کنی";
+            text = "تا الان نتونستی از بین دو ماشین با فاصله کم عبور کنی";
         }
         else
         {
             // Unlike the per-round version, this shows what is left, not what was achieved.
-            temp = remainDescription.Replace("X", remainDoubleNearMiss.ToString());
+            text = remainDescription.Replace("X", remainDoubleNearMiss.ToString());
         }
 
-        return temp;
+        return text;
     }
 
     public override ObscuredFloat GetMissionNeededValue()

@@ -129,40 +129,40 @@ public class MissionDriveInFixLine : MissionBase
     public override string GetMissionDescription()
     {
         // Z is replaced first; with canChangeLine true it becomes empty, leaving a double space.
-        string temp = description.Replace("Z", (canChangeLine ? string.Empty : "به صورت ممتد"));
-        temp = temp.Replace("X", neededDistance < 1 ? (neededDistance * 1000).ToString() : neededDistance.ToString().Replace(".", "/"));
-        temp = temp.Replace("Y", persianLineName[(int)considerLine]);
+        string text = description.Replace("Z", (canChangeLine ? string.Empty : "به صورت ممتد"));
+        text = text.Replace("X", neededDistance < 1 ? (neededDistance * 1000).ToString() : neededDistance.ToString().Replace(".", "/"));
+        text = text.Replace("Y", persianLineName[(int)considerLine]);
         
 
-        temp = temp.Replace("K", neededDistance < 1 ? "متر" : "کیلومتر");
+        text = text.Replace("K", neededDistance < 1 ? "متر" : "کیلومتر");
         
 
-        return temp;
+        return text;
     }
 
 
     public override string GetMissionRemainDescription()
     {
-        string temp = "";
+        string text = "";
         if (remainDistance == neededDistance)
         {
-            temp = "در D نتونستی هیچ مسافتی را Z در لاین Y رانندگی کنی";
+            text = "در D نتونستی هیچ مسافتی را Z در لاین Y رانندگی کنی";
         }
         else
         {
             // The distance driven in the lane, with its own unit.
             float value = (float)(neededDistance - remainDistance);
-            temp = remainDescription.Replace("X", value < 1 ? (value * 1000).ToString() : value.ToString().Replace(".", "/"));
-            temp = temp.Replace("K", value < 1 ? "متر" : "کیلومتر");
+            text = remainDescription.Replace("X", value < 1 ? (value * 1000).ToString() : value.ToString().Replace(".", "/"));
+            text = text.Replace("K", value < 1 ? "متر" : "کیلومتر");
         }
         
-        temp = temp.Replace("Z", (canChangeLine ? string.Empty : "به صورت ممتد"));
-        temp = temp.Replace("Y", persianLineName[(int)considerLine]);
+        text = text.Replace("Z", (canChangeLine ? string.Empty : "به صورت ممتد"));
+        text = text.Replace("Y", persianLineName[(int)considerLine]);
         // dataSetted is set on the first frame with a score, so before that the text refers to the
         // previous round.
-        temp = temp.Replace("D", dataSetted ? "این دست" : "دست قبل");
+        text = text.Replace("D", dataSetted ? "این دست" : "دست قبل");
 
-        return temp;
+        return text;
     }
 
     public override ObscuredFloat GetMissionNeededValue()

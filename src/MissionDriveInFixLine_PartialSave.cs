@@ -136,12 +136,12 @@ public class MissionDriveInFixLine_PartialSave : MissionBase
 
     public override string GetMissionDescription()
     {
-        string temp = description.Replace("Z", (canChangeLine ? string.Empty : "به صورت ممتد"));
-        temp = temp.Replace("X", neededDistance < 1 ? (neededDistance * 1000).ToString() : neededDistance.ToString().Replace(".", "/"));
-        temp = temp.Replace("Y", persianLineName[(int)considerLine]);        
-        temp = temp.Replace("K", neededDistance < 1 ? "متر" : "کیلومتر");
+        string text = description.Replace("Z", (canChangeLine ? string.Empty : "به صورت ممتد"));
+        text = text.Replace("X", neededDistance < 1 ? (neededDistance * 1000).ToString() : neededDistance.ToString().Replace(".", "/"));
+        text = text.Replace("Y", persianLineName[(int)considerLine]);        
+        text = text.Replace("K", neededDistance < 1 ? "متر" : "کیلومتر");
         
-        return temp;
+        return text;
     }
 
 
@@ -149,10 +149,10 @@ public class MissionDriveInFixLine_PartialSave : MissionBase
     {
         // Under 1 km the value is given in metres, e.g. 0.3 becomes 300; otherwise "." becomes
         // "/".
-        string temp = remainDescription.Replace("X", remainDistance < 1 ? (remainDistance * 1000).ToString() : remainDistance.ToString().Replace(".", "/"));
-        temp = temp.Replace("Y", remainDistance < 1 ? "متر" : "کیلومتر");
+        string text = remainDescription.Replace("X", remainDistance < 1 ? (remainDistance * 1000).ToString() : remainDistance.ToString().Replace(".", "/"));
+        text = text.Replace("Y", remainDistance < 1 ? "متر" : "کیلومتر");
 
-        return temp;
+        return text;
     }
 
     public override ObscuredFloat GetMissionNeededValue()

@@ -117,32 +117,32 @@ public class MissionHighSpeedTime : MissionBase
 
     public override string GetMissionDescription()
     {
-        string temp = description.Replace("X", neededTime.ToString().Replace(".", "/"));
-        temp = temp.Replace("Y", canReduceSpeed ? "در مجموع" : "به صورت ممتد");
+        string text = description.Replace("X", neededTime.ToString().Replace(".", "/"));
+        text = text.Replace("Y", canReduceSpeed ? "در مجموع" : "به صورت ممتد");
 
-        return temp;
+        return text;
     }
 
 
     public override string GetMissionRemainDescription()
     {
-        string temp = "";
+        string text = "";
         if (remainTime == neededTime)
         {
-            temp = "در D نتونستی با سرعت غیر مجاز رانندگی کنی";
+            text = "در D نتونستی با سرعت غیر مجاز رانندگی کنی";
         }
         else
         {
             // Shows the seconds achieved, needed minus remaining, to two decimals, e.g. 12 − 4.5
             // gives "7/50".
-            temp = remainDescription.Replace("X", ((float)(neededTime - remainTime)).ToString("F2").Replace(".", "/"));
-            temp = temp.Replace("Y", canReduceSpeed ? "در مجموع" : "به صورت ممتد");
+            text = remainDescription.Replace("X", ((float)(neededTime - remainTime)).ToString("F2").Replace(".", "/"));
+            text = text.Replace("Y", canReduceSpeed ? "در مجموع" : "به صورت ممتد");
         }
         
-        temp = temp.Replace("D", dataSetted ? "این دست" : "دست قبل");
+        text = text.Replace("D", dataSetted ? "این دست" : "دست قبل");
 
 
-        return temp;
+        return text;
     }
 
     public override ObscuredFloat GetMissionNeededValue()

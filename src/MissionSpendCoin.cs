@@ -54,9 +54,9 @@ public class MissionSpendCoin : MissionBase
         }
         else if (StaticValues.totalSpendedSilverCoin > lastSpendCoin)
         {
-            int temp = StaticValues.totalSpendedSilverCoin - lastSpendCoin;
+            int spentCoin = StaticValues.totalSpendedSilverCoin - lastSpendCoin;
             lastSpendCoin = StaticValues.totalSpendedSilverCoin;
-            remainCoin -= temp;
+            remainCoin -= spentCoin;
             // Saved at once after each spend because this mission has no end-of-round save path.
             SaveMissionData();  // حتما ذخیره سازی کنیم
         }

@@ -55,9 +55,9 @@ public class MissionSpendKey_PartialSave : MissionBase
         }
         else if (StaticValues.totalSpendedKey > lastSpendKey)
         {
-            int temp = StaticValues.totalSpendedKey - lastSpendKey;
+            int spentKey = StaticValues.totalSpendedKey - lastSpendKey;
             lastSpendKey = StaticValues.totalSpendedKey;
-            remainKey -= temp;
+            remainKey -= spentKey;
             // Saved straight away since nothing else saves this mission at round end.
             SaveMissionData();  // حتما ذخیره سازی کنیم
         }
