@@ -325,9 +325,7 @@ public class CareerMenu : BaseMenu
 		txtCoinPrize.text = career.GetCoinPrize().ToString("N0");
 		txtCareerDesc.SetPersianText(career.careerDescription);
 
-		var key = career.GetKeyPrize();
-
-		txtKeyPrize.text = key.ToString("N0");
+		txtKeyPrize.text = career.GetKeyPrize().ToString("N0");
 
 		if (career.isBonusGotten())
 		{

@@ -21,13 +21,12 @@ public class DailyBonusManager : MonoBehaviour {
         /// </summary>
         public DailyBonusCarData GetCarData() {
             // Spoilers and decals are not picked here, so spoilerName and decalName stay null.
-            DailyBonusCarData carData = new DailyBonusCarData() {
+            return new DailyBonusCarData() {
                 carId = this.carId,
                 colorId = colors[Random.Range(0, colors.Count)],
                 windowColorId = windows[Random.Range(0, windows.Count)],
                 intriorColorId = intriorColors[Random.Range(0, intriorColors.Count)]
             };
-            return carData;
         }
     }
 
@@ -158,8 +157,7 @@ public class DailyBonusManager : MonoBehaviour {
     }
 
     public int GetDailyBonusIndex() {
-        int dailyIndex = timeManager.giftData.dailyIndex;
-        return dailyIndex;
+        return timeManager.giftData.dailyIndex;
     }
 
 }

@@ -118,9 +118,7 @@ public class MissionHighSpeedTime_PartialSave : MissionBase
 
     public override string GetMissionRemainDescription()
     {
-        string text = remainDescription.Replace("X", remainTime.ToString("F2").Replace(".", "/"));
-
-        return text;
+        return remainDescription.Replace("X", remainTime.ToString("F2").Replace(".", "/"));
     }
 
     public override ObscuredFloat GetMissionNeededValue()

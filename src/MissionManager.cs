@@ -151,9 +151,7 @@ public class MissionManager : MonoBehaviour
     {
         if (mission)
         {
-            MissionBase[] allMission = mission.GetComponents<MissionBase>();
-
-            return allMission;
+            return mission.GetComponents<MissionBase>();
         }
 
         return null;

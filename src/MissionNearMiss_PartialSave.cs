@@ -101,9 +101,7 @@ public class MissionNearMiss_PartialSave : MissionBase
 
     public override string GetMissionRemainDescription()
     {
-        string text = remainDescription.Replace("X", remainNearMiss.ToString());
-
-        return text;
+        return remainDescription.Replace("X", remainNearMiss.ToString());
     }
 
     public override ObscuredFloat GetMissionNeededValue()

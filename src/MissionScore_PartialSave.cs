@@ -100,16 +100,14 @@ public class MissionScore_PartialSave : MissionBase
     public override string GetMissionDescription()
     {
 
-        string res = description.Replace("X", ((int)neededScore).ToString());
-        return res;
+        return description.Replace("X", ((int)neededScore).ToString());
     }
 
 
     public override string GetMissionRemainDescription()
     {
         // Truncates toward zero for display, so 12.7 shows as 12.
-        string res = remainDescription.Replace("X", ((int)remainScore).ToString());
-        return res;
+        return remainDescription.Replace("X", ((int)remainScore).ToString());
     }
 
     public override ObscuredFloat GetMissionNeededValue()

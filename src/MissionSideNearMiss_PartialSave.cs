@@ -118,8 +118,7 @@ public class MissionSideNearMiss_PartialSave : MissionBase
 
     public override string GetMissionRemainDescription()
     {
-        string res = remainDescription.Replace("X", remainNearMiss.ToString());
-        return res;
+        return remainDescription.Replace("X", remainNearMiss.ToString());
     }
 
 

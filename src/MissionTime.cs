@@ -90,8 +90,7 @@ public class MissionTime : MissionBase
     {
 
         // The decimal point is shown as "/", the form used in Persian text.
-        string res = description.Replace("X", neededTime.ToString().Replace(".", "/"));
-        return res;
+        return description.Replace("X", neededTime.ToString().Replace(".", "/"));
     }
 
 

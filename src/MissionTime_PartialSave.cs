@@ -93,8 +93,7 @@ public class MissionTime_PartialSave : MissionBase
     public override string GetMissionDescription()
     {
 
-        string res = description.Replace("X", neededTime.ToString().Replace(".", "/"));
-        return res;
+        return description.Replace("X", neededTime.ToString().Replace(".", "/"));
     }
 
 
