@@ -102,7 +102,7 @@ public class GiftWindow : BaseMenu
         panelAnim.SetTrigger("deactive");
 
         // Gives the close animation 0.25 seconds before the window is turned off.
-        yield return new WaitForSeconds(0.25f);
+        yield return new WaitForSeconds(ConstantData.MENUWINDOW_CLOSING_ANIMATION_TIME);
 
         gameObject.SetActive(false);
     }

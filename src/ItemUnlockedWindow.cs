@@ -68,7 +68,7 @@ public class ItemUnlockedWindow : BaseMenu {
         // Hands control back to the menu that opened this window.
         SharedMenuData.topMenuName = SharedMenuData.previousMenuName;
         panelAnim.SetTrigger("deactive");
-        yield return new WaitForSeconds(0.25f);
+        yield return new WaitForSeconds(ConstantData.MENUWINDOW_CLOSING_ANIMATION_TIME);
         Destroy(gameObject);
     }
 }
