@@ -19,7 +19,7 @@ public class PrizeWindow : BaseMenu
         // Loaded first so the prize fields and balances read below are current.
         StaticValues.LoadEssensialData();
 
-        // The labels are set before line 339 zeroes the prize values.
+        // The labels are set before the last line of Awake zeroes the prize values.
         coinPrize.text = StaticValues.coinPrize.ToString() + "×";
         keyPrize.text = StaticValues.keyPrize.ToString() + "×";
         primaryKeyPrize.text = StaticValues.primaryKeyPrize.ToString() + "×";
