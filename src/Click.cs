@@ -15,11 +15,11 @@ public class Click : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
 	public void OnPointerUp(PointerEventData eventData)
 	{
-        bool isTouched = false;
-        isTouched = Input.touchCount == 0;
+        bool allTouchesReleased = false;
+        allTouchesReleased = Input.touchCount == 0;
 		// Treats the release as a tap only when no touch remains down and it came within half a
 		// second of the press.
-		if (isTouched && Time.time - pointerDownTime < 0.5f)
+		if (allTouchesReleased && Time.time - pointerDownTime < 0.5f)
 		{
 			Debug.Log("Pointer is Up");
 			button.onClick.Invoke();

@@ -87,9 +87,9 @@ public class CustomizeArrowPosCurrection : MonoBehaviour {
 	}
 
 	void findPositionTrans(){
-		GameObject currentArrowTrans = GameObject.FindGameObjectWithTag ("CustomizeArrowPos");
-		if (currentArrowTrans) {
-			positionTrans = currentArrowTrans.transform.FindChild (arrowType.ToString ());
+		GameObject arrowPosObject = GameObject.FindGameObjectWithTag ("CustomizeArrowPos");
+		if (arrowPosObject) {
+			positionTrans = arrowPosObject.transform.FindChild (arrowType.ToString ());
 			position = positionTrans.position;
 			// Rim arrows are lifted by the selected car's height so they sit on the wheel rather
 			// than at the anchor.
@@ -97,7 +97,7 @@ public class CustomizeArrowPosCurrection : MonoBehaviour {
 				position.y += SharedMenuData.GetSelectedCar ().carHeight;
 				Debug.Log ("Car Height is: " + SharedMenuData.GetSelectedCar ().carHeight + " || " + position);
 			}
-			topPosition = currentArrowTrans.transform.FindChild ("TopPoint");
+			topPosition = arrowPosObject.transform.FindChild ("TopPoint");
 		}
 	}
 

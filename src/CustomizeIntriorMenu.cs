@@ -51,7 +51,7 @@ public class CustomizeIntriorMenu : MonoBehaviour {
 		// must not be empty.
 		int orignalSelectedColorId = int.Parse(currentCar.GetOwnedIntriorColorsId () [0]);
 		for (int i = 0; i < allColors.Count; i++) {
-			ArrayList currentCarColorData = (ArrayList)allColors [i];
+			ArrayList colorData = (ArrayList)allColors [i];
 
 
 			GameObject newButton = (GameObject)Instantiate (colorButtonPrefab);
@@ -60,11 +60,11 @@ public class CustomizeIntriorMenu : MonoBehaviour {
 			newButton.transform.localScale = new Vector3 (1f, 1f, 1f);
 			newButton.GetComponent<RectTransform> ().anchoredPosition = new Vector2 (pos + buttonSize.x / 2 + distance / 4, 0);
 			ColorButton newButtonData = newButton.GetComponent<ColorButton> ();
-			newButtonData.id = (int)currentCarColorData [0];
+			newButtonData.id = (int)colorData [0];
 			newButtonData.positionIndex = i;
-			newButtonData.r = float.Parse (Security.Decrypt (currentCarColorData [1].ToString ()));
-			newButtonData.g = float.Parse (Security.Decrypt (currentCarColorData [2].ToString ()));
-			newButtonData.b = float.Parse (Security.Decrypt (currentCarColorData [3].ToString ()));
+			newButtonData.r = float.Parse (Security.Decrypt (colorData [1].ToString ()));
+			newButtonData.g = float.Parse (Security.Decrypt (colorData [2].ToString ()));
+			newButtonData.b = float.Parse (Security.Decrypt (colorData [3].ToString ()));
 			newButtonData.matcap = 1;
 			newButtonData.reflectionAmount = 0.2f;
 

@@ -86,10 +86,10 @@ public class Rim : MonoBehaviour
         // rm.tires must hold an asset named company + name + rim name for this car.
         GameObject currentTires = rm.tires.Where(
            RIM => RIM.name == c.company + " " + c.name + " " + rimName).FirstOrDefault().GetAsset<GameObject>();
-        Transform[] RIM = currentTires.GetComponentsInChildren<Transform>();
-        for (int i = 0; i < RIM.Length; i++)
+        Transform[] allTransforms = currentTires.GetComponentsInChildren<Transform>();
+        for (int i = 0; i < allTransforms.Length; i++)
         {
-            if (RIM[i].tag == "Rim")
+            if (allTransforms[i].tag == "Rim")
             {
                 float r = float.Parse(Security.Decrypt((string)co[1]));
                 float g = float.Parse(Security.Decrypt((string)co[2]));
@@ -98,7 +98,7 @@ public class Rim : MonoBehaviour
 
                 // This edits the shared material, so every renderer using it changes colour. Only
                 // the first Rim-tagged child is processed.
-                Material mat = RIM[i].GetComponent<MeshRenderer>().sharedMaterials[0];
+                Material mat = allTransforms[i].GetComponent<MeshRenderer>().sharedMaterials[0];
 
                 mat.shader = Shader.Find("Beffio/Car Paint Opaque");
                 // Dividing by 255 maps the 0-255 channels onto Unity's 0-1 colour range.

@@ -246,7 +246,7 @@ public class SelectGameMode : BaseMenu
     void SetMenu(StaticValues.GameMode gameMode, StaticValues.GameModeDirection gameModeDirection, bool isUnlocked = true)
     {
         DeactiveAllGameModeBorder();
-        Car selectedCup = SharedMenuData.GetSelectedCar();
+        Car selectedCar = SharedMenuData.GetSelectedCar();
 
         switch (gameMode)
         {
@@ -267,14 +267,14 @@ public class SelectGameMode : BaseMenu
                 // the player's selection. lastGameModeDirection is overwritten too, so the mission
                 // direction carries into btnNextStep_Click.
                 DailyBonusManager.DailyBonusMission mission = GameManager.dailyBonusManager.GetActiveDailyBonusMission();
-                selectedCup = mission.car;
+                selectedCar = mission.car;
                 StaticValues.gameModeDirection = mission.career.direction;
                 lastGameModeDirection = gameModeDirection = StaticValues.gameModeDirection;
                 SwitchToDailyBonusMode(mission);
                 break;
         }
         SetSelectedGameModeDirection(gameModeDirection, isUnlocked);
-        SetCarData(selectedCup);
+        SetCarData(selectedCar);
     }
 
     void SwitchToCareerMode()
@@ -647,7 +647,7 @@ public class SelectGameMode : BaseMenu
         GameManager.blockClickManager.StartBlockClick_WithTime(0.2f);
 
         // Environment sound is muted during the close animation and restored afterward.
-        Setting.onOrOff UiSound = StaticValues.enviromentSound;
+        Setting.onOrOff enviromentSound = StaticValues.enviromentSound;
         StaticValues.enviromentSound = Setting.onOrOff.off;
 
         if (normalDeactive)
@@ -665,7 +665,7 @@ public class SelectGameMode : BaseMenu
             yield return new WaitForSeconds(0.2f);
         }
 
-        StaticValues.enviromentSound = UiSound;
+        StaticValues.enviromentSound = enviromentSound;
 
         // This waits one more frame before loading the following scenes.
         yield return null;

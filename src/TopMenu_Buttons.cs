@@ -190,12 +190,12 @@ public class TopMenu_Buttons : MonoBehaviour
                 || settingAnim.GetAnimatorTransitionInfo(0).IsUserName("NoToPress"))
             {
                 DeselectAllTopPanel(string.Empty);
-                SettingMenu[] settingMenuString = FindObjectsOfType<SettingMenu>();
-                if (settingMenuString != null && settingMenuString.Length > 0)
+                SettingMenu[] settingMenus = FindObjectsOfType<SettingMenu>();
+                if (settingMenus != null && settingMenus.Length > 0)
                 {
-                    foreach (var profMenu in settingMenuString)
+                    foreach (var settingMenu in settingMenus)
                     {
-                        profMenu.CloseWindow(false);
+                        settingMenu.CloseWindow(false);
                     }
                 }
                 isSettingMenuOpen = false;
@@ -291,9 +291,9 @@ public class TopMenu_Buttons : MonoBehaviour
                 LeaderBoardMenu[] leaderBoardes = FindObjectsOfType<LeaderBoardMenu>();
                 if (leaderBoardes != null && leaderBoardes.Length > 0)
                 {
-                    foreach (var profMenu in leaderBoardes)
+                    foreach (var leaderBoard in leaderBoardes)
                     {
-                        profMenu.CloseWindow();
+                        leaderBoard.CloseWindow();
                     }
                 }
                 isLeaderBoardMenuOpen = false;

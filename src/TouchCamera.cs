@@ -88,9 +88,9 @@ public class TouchCamera : MonoBehaviour
                     // Height gained since the last frame is redirected into x and z at a ratio of
                     // 1:2 through extraX/extraZ, and y is then forced to 0, where the next frame
                     // measures from.
-                    float YFactor = (curPos.y - lastYPos) / 3f;
+                    float xFactor = (curPos.y - lastYPos) / 3f;
                     float zFactor = 2f * ((curPos.y - lastYPos) / 3f);
-                    extraX = YFactor;
+                    extraX = xFactor;
                     extraZ = zFactor;
                     lastYPos = 0;
 

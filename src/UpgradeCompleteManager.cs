@@ -30,9 +30,9 @@ public class UpgradeCompleteManager : MonoBehaviour {
 
 	bool ExistActive_UpgradeCompleteWindow()
 	{
-		GameObject incompleteUpgradeWindow = GameObject.FindGameObjectWithTag("UpgradeCompleteWindow");
+		GameObject activeUpgradeCompleteWindow = GameObject.FindGameObjectWithTag("UpgradeCompleteWindow");
 
-		if(incompleteUpgradeWindow)
+		if(activeUpgradeCompleteWindow)
 		{
 			return true;
 		}

@@ -150,25 +150,25 @@ public class UpgradeItem : MonoBehaviour
         {
             case Upgrade.UpgradeType.maxSpeed:
                 // upgradeAmount is in km/h here and is turned into m/s to match car.maxSpeed.
-                float temp1 = remindUp * ((float)upgrade.upgradeAmount / 3.6f);
-                maxAmountBar.sizeDelta = GetMaxBarWidth(car.maxSpeed + temp1, 111.11f);
+                float remainingUpgradeAmount = remindUp * ((float)upgrade.upgradeAmount / 3.6f);
+                maxAmountBar.sizeDelta = GetMaxBarWidth(car.maxSpeed + remainingUpgradeAmount, 111.11f);
                 increaseAmountBar.sizeDelta = GetBarWidth(car.maxSpeed + ((float)upgradeScript.upgradeAmount / 3.6f), 111.11f, barHeight);
                 break;
             case Upgrade.UpgradeType.accelaration:
-                temp1 = remindUp * (upgrade.displayUpgradeAmount);
+                remainingUpgradeAmount = remindUp * (upgrade.displayUpgradeAmount);
                 float maxAccTime = 18f;
-                maxAmountBar.sizeDelta = GetMaxBarWidth(20 - (car.accelerationTime + temp1), maxAccTime);
+                maxAmountBar.sizeDelta = GetMaxBarWidth(20 - (car.accelerationTime + remainingUpgradeAmount), maxAccTime);
                 increaseAmountBar.sizeDelta = GetBarWidth(20 - (car.accelerationTime + upgradeScript.displayUpgradeAmount), maxAccTime, barHeight);
                 break;
             case Upgrade.UpgradeType.steering:
-                temp1 = remindUp * ((float)upgrade.upgradeAmount);
-                maxAmountBar.sizeDelta = GetMaxBarWidth(car.steering + temp1, 1000);
+                remainingUpgradeAmount = remindUp * ((float)upgrade.upgradeAmount);
+                maxAmountBar.sizeDelta = GetMaxBarWidth(car.steering + remainingUpgradeAmount, 1000);
                 increaseAmountBar.sizeDelta = GetBarWidth(car.steering + (float)upgradeScript.upgradeAmount, 1000, barHeight);
                 break;
             case Upgrade.UpgradeType.maxBrake:
-                temp1 = remindUp * (upgrade.displayUpgradeAmount);
+                remainingUpgradeAmount = remindUp * (upgrade.displayUpgradeAmount);
                 float maxBrakeDistance = 40f;
-                maxAmountBar.sizeDelta = GetMaxBarWidth(60 - (car.brakeDistance + temp1), maxBrakeDistance);
+                maxAmountBar.sizeDelta = GetMaxBarWidth(60 - (car.brakeDistance + remainingUpgradeAmount), maxBrakeDistance);
                 increaseAmountBar.sizeDelta = GetBarWidth(60 - (car.brakeDistance + upgradeScript.displayUpgradeAmount), maxBrakeDistance, barHeight);
                 break;
         }
