@@ -826,7 +826,7 @@ public class Car{
 		GameObject xmlSpoiler = SetCarSpoiler(spoilerName, position);
 	}
 	
-	public void ChangeColor(ColorButton b, string shaderName){
+	public void ChangeColor(ColorButton colorButton, string shaderName){
 		GameObject car = SharedMenuData.selectedCar;
 		
 		Transform[] allTransforms = car.GetComponentsInChildren<Transform>();
@@ -842,8 +842,8 @@ public class Car{
 		
 		if(body != null){
 			MeshRenderer mr = body.GetComponent<MeshRenderer>();
-			SetColor(mr.sharedMaterials[0], shaderName, b.id);			
-			ExecDbQuery.UpdateCarColor(b.id, id);
+			SetColor(mr.sharedMaterials[0], shaderName, colorButton.id);			
+			ExecDbQuery.UpdateCarColor(colorButton.id, id);
 		}
 	}
 
@@ -909,7 +909,7 @@ public class Car{
         }
     }
 
-	public void ChangeWindowColor(ColorButton b, string shaderName){
+	public void ChangeWindowColor(ColorButton colorButton, string shaderName){
 		GameObject car = SharedMenuData.selectedCar;
 		
 		Transform[] allTransforms = car.GetComponentsInChildren<Transform>();
@@ -926,12 +926,12 @@ public class Car{
         if (window != null)
         {
             MeshRenderer mw = window.GetComponent<MeshRenderer>();
-            SetMaterial(mw, b.id, 110f/255f, "none", shaderName);
-			ExecDbQuery.UpdateWindowColor(b.id, id);
+            SetMaterial(mw, colorButton.id, 110f/255f, "none", shaderName);
+			ExecDbQuery.UpdateWindowColor(colorButton.id, id);
 		}
 	}
 
-    public void ChangeRimColor(ColorButton b, string shaderName)
+    public void ChangeRimColor(ColorButton colorButton, string shaderName)
     {
 
         RimManager rm = GameObject.FindGameObjectWithTag("RimManager").GetComponent<RimManager>();
@@ -946,9 +946,9 @@ public class Car{
 				{
 					tire1 = r;
 				}
-				else r.colorId = b.id;
+				else r.colorId = colorButton.id;
 			}
-			ExecDbQuery.UpdateRimColor(b.id, id, tire1.rimId);
+			ExecDbQuery.UpdateRimColor(colorButton.id, id, tire1.rimId);
 			foreach (Rim r in rims)
 			{
 				r.RefreshRimColor(this);
@@ -957,7 +957,7 @@ public class Car{
         
     }
 
-    public void ChangeSpoilerColor(ColorButton b, string shaderName)
+    public void ChangeSpoilerColor(ColorButton colorButton, string shaderName)
     {
         Spoiler[] spoilers = GameObject.FindGameObjectWithTag("SpoilerManager").GetComponent<SpoilerManager>().spoilers;
         Spoiler spoiler1 = null;
@@ -967,9 +967,9 @@ public class Car{
             {
                 spoiler1 = s;
             }
-            else s.colorId = b.id;
+            else s.colorId = colorButton.id;
         }
-        ExecDbQuery.UpdateSpoilerColor(b.id, id, spoiler1.spoilerId);
+        ExecDbQuery.UpdateSpoilerColor(colorButton.id, id, spoiler1.spoilerId);
 
         foreach (Spoiler s in spoilers)
         {

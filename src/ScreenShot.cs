@@ -23,13 +23,12 @@ public class ScreenShot : MonoBehaviour {
     }
 
     /// <summary>
-    /// The parameter names are swapped: shotPath carries an unused file name, and shotName carries
-    /// the share text.
+    /// shotPath carries a file name that is not used; shareText is the text shared with the shot.
     /// </summary>
-    private IEnumerator StartShootingHandler(string shotPath,string shotName)
+    private IEnumerator StartShootingHandler(string shotPath,string shareText)
     {
         yield return null;
-        StartShooting(shotPath, shotName);
+        StartShooting(shotPath, shareText);
     }
 
     public void ShareProfile()
@@ -43,9 +42,9 @@ public class ScreenShot : MonoBehaviour {
         StartShooting("garage.png", "ماشین جدید من در بازی دنده دو : ترافیک رو ببین" + "\n" + "لینک دانلود بازی:" + "\n" + "http://game-downloads.example/traffic/getSecondGearTraffic.php?ad=ShareGarage");
     }
 
-    public void StartShooting(string shotPath,string shotName)
+    public void StartShooting(string shotPath,string shareText)
     {
-        StartCoroutine(ShootingCoroutine(shotPath,shotName));
+        StartCoroutine(ShootingCoroutine(shotPath,shareText));
     }
 
     private IEnumerator CaptureShot(string shotName)
@@ -55,7 +54,7 @@ public class ScreenShot : MonoBehaviour {
         Application.CaptureScreenshot(shotName);
     }
 
-    private IEnumerator ShootingCoroutine(string shotPath, string shotName)
+    private IEnumerator ShootingCoroutine(string shotPath, string shareText)
     {
         // Capture happens at the end of the frame. The file then appears later, so its existence
         // is polled.
@@ -69,7 +68,7 @@ public class ScreenShot : MonoBehaviour {
         // shares fall in the same second.
         destPath = MoveToExternalStorage();
         AddToAlbum(destPath);
-        Share(shotName, destPath, "", "");
+        Share(shareText, destPath, "", "");
     }
 
     private string Timestamp
