@@ -94,7 +94,7 @@ public class Car{
 
 		ResourceManager resourceManager = GameManager.resourceManager;
 
-		GameObject car = Object.Instantiate(carPrefab, pos, rot) as GameObject;
+		GameObject car = Object.Instantiate(carPrefab, pos, rot);
 		car.name = company + " " + name;
 
 		Transform[] allTransforms = car.GetComponentsInChildren<Transform>();
@@ -132,7 +132,7 @@ public class Car{
         MakeCarPrefab(CarQuality.low);
 		AddNeededComponents();
 
-		GameObject car = Object.Instantiate(carPrefab, position, rotation) as GameObject;
+		GameObject car = Object.Instantiate(carPrefab, position, rotation);
 
 		DisablePrefab();
 
@@ -473,9 +473,9 @@ public class Car{
 
         foreach (ArrayList l in row)
         {
-            float amount = (float)(float.Parse(Security.Decrypt((string)l[4])));
-            float displayAmount = (float)(float.Parse(Security.Decrypt(l[9].ToString())));
-            float cost = (int)(int.Parse(Security.Decrypt((string)l[6])));
+            float amount = float.Parse(Security.Decrypt((string)l[4]));
+            float displayAmount = float.Parse(Security.Decrypt(l[9].ToString()));
+            float cost = int.Parse(Security.Decrypt((string)l[6]));
 
             Upgrade.UpgradeType upgradeType = (Upgrade.UpgradeType)int.Parse(Security.Decrypt((string)l[2]));
             
@@ -484,7 +484,7 @@ public class Car{
             {
                 // The player's level is read from the upgrade row itself, so the upgradesLevel
                 // argument is ignored in this branch.
-                level = (int)int.Parse(Security.Decrypt((string)l[3]));
+                level = int.Parse(Security.Decrypt((string)l[3]));
             }
             else
             {
@@ -556,7 +556,7 @@ public class Car{
 
 		GameObject bodyPrefab = resourceManager.carBodies.Where(bodies => bodies.name == company + " " + name + " Body").FirstOrDefault().GetAsset<GameObject>();
 
-		GameObject body = Object.Instantiate(bodyPrefab) as GameObject;
+		GameObject body = Object.Instantiate(bodyPrefab);
 
 		GameObject visualWheel = CreateCarVisualWheel();
 		
@@ -678,7 +678,7 @@ public class Car{
 		
 		xmlTire = GameManager.resourceManager.tires.Where(tires => tires.name == rimName).FirstOrDefault().GetAsset<GameObject>();
 
-		newTire = Object.Instantiate(xmlTire) as GameObject;
+		newTire = Object.Instantiate(xmlTire);
 
 		newTire.transform.parent = emptyBody.transform;
 		newTire.transform.localPosition = new Vector3(0, 0, 0);
@@ -702,7 +702,7 @@ public class Car{
 		
 		GameObject xmlSpoiler = GameManager.resourceManager.spoilers.Where(Spoiler => Spoiler.name == spoilerName).FirstOrDefault().GetAsset<GameObject>();
 
-		GameObject newSpoiler = Object.Instantiate(xmlSpoiler) as GameObject;
+		GameObject newSpoiler = Object.Instantiate(xmlSpoiler);
 
 		newSpoiler.transform.position = t.position;
 		

@@ -24,7 +24,7 @@ public class CostManager : MonoBehaviour
     /// </summary>
     private CostManager.ItemCost[] FindItemCostList(CostManager.ItemClassCost[] itemClassCost, string className)
     {
-        return ((IEnumerable<CostManager.ItemCost[]>)itemClassCost.Where<CostManager.ItemClassCost>((Func<CostManager.ItemClassCost, bool>)(item => item.className.Equals(className))).Select<CostManager.ItemClassCost, CostManager.ItemCost[]>((Func<CostManager.ItemClassCost, CostManager.ItemCost[]>)(item => item.itemsCost))).FirstOrDefault<CostManager.ItemCost[]>();
+        return itemClassCost.Where<CostManager.ItemClassCost>(item => item.className.Equals(className)).Select<CostManager.ItemClassCost, CostManager.ItemCost[]>(item => item.itemsCost).FirstOrDefault<CostManager.ItemCost[]>();
     }
 
     /// <summary>
@@ -33,7 +33,7 @@ public class CostManager : MonoBehaviour
     /// </summary>
     private CostManager.Cost FindItemCost(CostManager.ItemCost[] itemsCost, string itemName)
     {
-        return itemsCost.Where<CostManager.ItemCost>((Func<CostManager.ItemCost, bool>)(item => item.name.Equals(itemName))).FirstOrDefault<CostManager.ItemCost>().GetCost();
+        return itemsCost.Where<CostManager.ItemCost>(item => item.name.Equals(itemName)).FirstOrDefault<CostManager.ItemCost>().GetCost();
     }
 
     public CostManager.Cost GetCarCost(string carName)

@@ -43,7 +43,7 @@ public class CustomizeDecalMenu : MonoBehaviour
 			// Each row holds an id, then red, green and blue as encrypted text that must decrypt
 			// to numbers parseable in the current culture.
 			var arrayList = (ArrayList)colorsList [i];
-			var button = (GameObject)Instantiate (colorButtonPrefab);
+			var button = Instantiate (colorButtonPrefab);
 			// Button animators are kept in order so positionIndex i matches index i here, which
 			// the default decal setup and deselection rely on.
 			colorButtons.Add (button.GetComponent<Animator> ());

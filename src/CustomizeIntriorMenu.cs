@@ -54,7 +54,7 @@ public class CustomizeIntriorMenu : MonoBehaviour {
 			ArrayList colorData = (ArrayList)allColors [i];
 
 
-			GameObject newButton = (GameObject)Instantiate (colorButtonPrefab);
+			GameObject newButton = Instantiate (colorButtonPrefab);
 			colorButtons.Add (newButton.GetComponent<Animator> ());
 			newButton.transform.SetParent (p.transform, false);
 			newButton.transform.localScale = new Vector3 (1f, 1f, 1f);

@@ -60,9 +60,9 @@ public class CustomizeWindowMenu : MonoBehaviour
             ColorButton cb = temp.GetComponent<ColorButton>();
             cb.id = (int)color[0];
             cb.positionIndex = i;
-            cb.r = float.Parse(Security.Decrypt((string)(color[1]).ToString()));
-            cb.g = float.Parse(Security.Decrypt((string)(color[2]).ToString()));
-            cb.b = float.Parse(Security.Decrypt((string)(color[3]).ToString()));
+            cb.r = float.Parse(Security.Decrypt(color[1].ToString()));
+            cb.g = float.Parse(Security.Decrypt(color[2].ToString()));
+            cb.b = float.Parse(Security.Decrypt(color[3].ToString()));
             cb.matcap = 1f;
             cb.reflectionAmount = 0.2f;
 

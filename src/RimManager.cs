@@ -156,7 +156,7 @@ public class RimManager : CustomizeManager {
             // Buttons are stored as Animators with the ColorButton on the same object. If no
             // colour id matches, the colour scroll is left unchanged.
             ColorButton btn = ((Animator)rimColorButtons[i]).transform.transform.GetComponent<ColorButton>();
-            if (rim.colorId == (int)btn.id)
+            if (rim.colorId == btn.id)
             {
                 colorPanelSnapScroll.StartingScreen = i + 1;
                 colorPanelSnapScroll.selectedIndex = i;
