@@ -181,9 +181,8 @@ public class Car{
 		//set color
 		SetColor(mat, shaderName, colorId, alpha);
 		
-		int carId = id;
 		//set decal
-		int decalColorId = ExecDbQuery.GetDecalColorId(carId, decalName);
+		int decalColorId = ExecDbQuery.GetDecalColorId(id, decalName);
         SetDecal(mat, decalName, decalColorId);
 		
 		
@@ -1036,8 +1035,7 @@ public class Car{
 	}
 	
 	public bool BuyCar(PurchaseManager.BuyType buyType){
-		bool ok = PurchaseManager.BuyCar(this, buyType);
-		return ok;
+		return PurchaseManager.BuyCar(this, buyType);
 	}
 	
 	public void ChangeCarHeight(float value, bool submit){

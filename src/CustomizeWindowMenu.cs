@@ -23,8 +23,7 @@ public class CustomizeWindowMenu : MonoBehaviour
 
     private void Start()
     {
-        GameObject temp = colorsPanel;
-        var transList = temp.GetComponentsInChildren<Transform>();
+        var transList = colorsPanel.GetComponentsInChildren<Transform>();
         CreateWindowColorButtons();
     }
 

@@ -13,8 +13,7 @@ public class DelayUpgradeWindow : BaseMenu {
     public Text cost;
     float lastCheckTime = -1;
     void Awake () {
-        ResourceManager rm = SharedMenuData.rm;
-        System.DateTime upDateTime = System.DateTime.Parse(rm.selectedUpgradeItem.upgradeScript.upTime);
+        System.DateTime upDateTime = System.DateTime.Parse(SharedMenuData.rm.selectedUpgradeItem.upgradeScript.upTime);
         // Uses UnbiasedTime rather than the system clock; the minutes are truncated, so 59.9 shows
         // as 59.
         System.TimeSpan timeToUp = upDateTime - UnbiasedTime.Instance.Now();

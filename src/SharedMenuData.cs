@@ -87,8 +87,7 @@ public static class SharedMenuData
         if (selectedCar == null) return null;
         // Matches the spawned object's name to the car name, so built car objects must be named
         // exactly after GetCarName.
-        var c = cars.Where(car => car.GetCarName() == selectedCar.name).FirstOrDefault();
-        return c;
+        return cars.Where(car => car.GetCarName() == selectedCar.name).FirstOrDefault();
     }
 
     public static void LoadDefaultCar()
