@@ -69,7 +69,7 @@ public class DelayUpgradeWindow : BaseMenu {
         GameManager.soundManager.PlayClick1();
         panelAnim.SetTrigger("deactive");
         // Waits for the deactivate animation before destroying the window.
-        yield return new WaitForSeconds(.25f);
+        yield return new WaitForSeconds(ConstantData.MENUWINDOW_CLOSING_ANIMATION_TIME);
         Destroy(gameObject);
     }
 }

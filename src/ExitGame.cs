@@ -35,7 +35,7 @@ public class ExitGame : BaseMenu
     IEnumerator CloseWindowHandler()
     {
         panelAnim.SetTrigger("deactive");
-        yield return new WaitForSeconds(0.25f);
+        yield return new WaitForSeconds(ConstantData.MENUWINDOW_CLOSING_ANIMATION_TIME);
         Destroy(gameObject);
     }
 

@@ -25,7 +25,7 @@ public class GraphicLevelNotifWindow : MonoBehaviour {
         SharedMenuData.gameSoundController.PlayClick1();
         panelAnim.SetTrigger("deactive");
         // Waits in real time so the animation completes even when timeScale is 0.
-        yield return new WaitForSecondsRealtime(0.25f);
+        yield return new WaitForSecondsRealtime(ConstantData.MENUWINDOW_CLOSING_ANIMATION_TIME);
         panelAnim.gameObject.SetActive(false);
     }
 }
