@@ -94,7 +94,7 @@ public class Car{
 
 		ResourceManager resourceManager = GameManager.resourceManager;
 
-		GameObject car = Object.Instantiate(carPrefab, pos, rot) as GameObject;
+		GameObject car = Object.Instantiate(carPrefab, pos, rot);
 		car.name = company + " " + name;
 
 		Transform[] allTransforms = car.GetComponentsInChildren<Transform>();
@@ -132,7 +132,7 @@ public class Car{
         MakeCarPrefab(CarQuality.low);
 		AddNeededComponents();
 
-		GameObject car = Object.Instantiate(carPrefab, position, rotation) as GameObject;
+		GameObject car = Object.Instantiate(carPrefab, position, rotation);
 
 		DisablePrefab();
 
@@ -181,9 +181,8 @@ public class Car{
 		//set color
 		SetColor(mat, shaderName, colorId, alpha);
 		
-		int carId = id;
 		//set decal
-		int decalColorId = ExecDbQuery.GetDecalColorId(carId, decalName);
+		int decalColorId = ExecDbQuery.GetDecalColorId(id, decalName);
         SetDecal(mat, decalName, decalColorId);
 		
 		
@@ -473,9 +472,9 @@ public class Car{
 
         foreach (ArrayList l in row)
         {
-            float amount = (float)(float.Parse(Security.Decrypt((string)l[4])));
-            float displayAmount = (float)(float.Parse(Security.Decrypt(l[9].ToString())));
-            float cost = (int)(int.Parse(Security.Decrypt((string)l[6])));
+            float amount = float.Parse(Security.Decrypt((string)l[4]));
+            float displayAmount = float.Parse(Security.Decrypt(l[9].ToString()));
+            float cost = int.Parse(Security.Decrypt((string)l[6]));
 
             Upgrade.UpgradeType upgradeType = (Upgrade.UpgradeType)int.Parse(Security.Decrypt((string)l[2]));
             
@@ -484,7 +483,7 @@ public class Car{
             {
                 // The player's level is read from the upgrade row itself, so the upgradesLevel
                 // argument is ignored in this branch.
-                level = (int)int.Parse(Security.Decrypt((string)l[3]));
+                level = int.Parse(Security.Decrypt((string)l[3]));
             }
             else
             {
@@ -556,7 +555,7 @@ public class Car{
 
 		GameObject bodyPrefab = resourceManager.carBodies.Where(bodies => bodies.name == company + " " + name + " Body").FirstOrDefault().GetAsset<GameObject>();
 
-		GameObject body = Object.Instantiate(bodyPrefab) as GameObject;
+		GameObject body = Object.Instantiate(bodyPrefab);
 
 		GameObject visualWheel = CreateCarVisualWheel();
 		
@@ -678,7 +677,7 @@ public class Car{
 		
 		xmlTire = GameManager.resourceManager.tires.Where(tires => tires.name == rimName).FirstOrDefault().GetAsset<GameObject>();
 
-		newTire = Object.Instantiate(xmlTire) as GameObject;
+		newTire = Object.Instantiate(xmlTire);
 
 		newTire.transform.parent = emptyBody.transform;
 		newTire.transform.localPosition = new Vector3(0, 0, 0);
@@ -702,7 +701,7 @@ public class Car{
 		
 		GameObject xmlSpoiler = GameManager.resourceManager.spoilers.Where(Spoiler => Spoiler.name == spoilerName).FirstOrDefault().GetAsset<GameObject>();
 
-		GameObject newSpoiler = Object.Instantiate(xmlSpoiler) as GameObject;
+		GameObject newSpoiler = Object.Instantiate(xmlSpoiler);
 
 		newSpoiler.transform.position = t.position;
 		
@@ -826,7 +825,7 @@ public class Car{
 		GameObject xmlSpoiler = SetCarSpoiler(spoilerName, position);
 	}
 	
-	public void ChangeColor(ColorButton b, string shaderName){
+	public void ChangeColor(ColorButton colorButton, string shaderName){
 		GameObject car = SharedMenuData.selectedCar;
 		
 		Transform[] allTransforms = car.GetComponentsInChildren<Transform>();
@@ -842,8 +841,8 @@ public class Car{
 		
 		if(body != null){
 			MeshRenderer mr = body.GetComponent<MeshRenderer>();
-			SetColor(mr.sharedMaterials[0], shaderName, b.id);			
-			ExecDbQuery.UpdateCarColor(b.id, id);
+			SetColor(mr.sharedMaterials[0], shaderName, colorButton.id);			
+			ExecDbQuery.UpdateCarColor(colorButton.id, id);
 		}
 	}
 
@@ -909,7 +908,7 @@ public class Car{
         }
     }
 
-	public void ChangeWindowColor(ColorButton b, string shaderName){
+	public void ChangeWindowColor(ColorButton colorButton, string shaderName){
 		GameObject car = SharedMenuData.selectedCar;
 		
 		Transform[] allTransforms = car.GetComponentsInChildren<Transform>();
@@ -926,12 +925,12 @@ public class Car{
         if (window != null)
         {
             MeshRenderer mw = window.GetComponent<MeshRenderer>();
-            SetMaterial(mw, b.id, 110f/255f, "none", shaderName);
-			ExecDbQuery.UpdateWindowColor(b.id, id);
+            SetMaterial(mw, colorButton.id, 110f/255f, "none", shaderName);
+			ExecDbQuery.UpdateWindowColor(colorButton.id, id);
 		}
 	}
 
-    public void ChangeRimColor(ColorButton b, string shaderName)
+    public void ChangeRimColor(ColorButton colorButton, string shaderName)
     {
 
         RimManager rm = GameObject.FindGameObjectWithTag("RimManager").GetComponent<RimManager>();
@@ -946,9 +945,9 @@ public class Car{
 				{
 					tire1 = r;
 				}
-				else r.colorId = b.id;
+				else r.colorId = colorButton.id;
 			}
-			ExecDbQuery.UpdateRimColor(b.id, id, tire1.rimId);
+			ExecDbQuery.UpdateRimColor(colorButton.id, id, tire1.rimId);
 			foreach (Rim r in rims)
 			{
 				r.RefreshRimColor(this);
@@ -957,7 +956,7 @@ public class Car{
         
     }
 
-    public void ChangeSpoilerColor(ColorButton b, string shaderName)
+    public void ChangeSpoilerColor(ColorButton colorButton, string shaderName)
     {
         Spoiler[] spoilers = GameObject.FindGameObjectWithTag("SpoilerManager").GetComponent<SpoilerManager>().spoilers;
         Spoiler spoiler1 = null;
@@ -967,9 +966,9 @@ public class Car{
             {
                 spoiler1 = s;
             }
-            else s.colorId = b.id;
+            else s.colorId = colorButton.id;
         }
-        ExecDbQuery.UpdateSpoilerColor(b.id, id, spoiler1.spoilerId);
+        ExecDbQuery.UpdateSpoilerColor(colorButton.id, id, spoiler1.spoilerId);
 
         foreach (Spoiler s in spoilers)
         {
@@ -1036,8 +1035,7 @@ public class Car{
 	}
 	
 	public bool BuyCar(PurchaseManager.BuyType buyType){
-		bool ok = PurchaseManager.BuyCar(this, buyType);
-		return ok;
+		return PurchaseManager.BuyCar(this, buyType);
 	}
 	
 	public void ChangeCarHeight(float value, bool submit){
