@@ -24,9 +24,8 @@ public class SplashScreen : MonoBehaviour
 
     IEnumerator Start()
     {
-        // -1 is Unity's SleepTimeout.NeverSleep, so the screen stays on during the long first-run
-        // copy and cloud sync.
-        Screen.sleepTimeout =-1;
+        // The screen stays on during the long first-run copy and cloud sync.
+        Screen.sleepTimeout =SleepTimeout.NeverSleep;
         Application.targetFrameRate = 60;
         ExecDbQuery.Init();
         ExecDbQuery.dbAccess.Connect();
