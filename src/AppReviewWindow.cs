@@ -67,7 +67,7 @@ public class AppReviewWindow : BaseMenu
         panelAnim.SetTrigger("deactive");
         // Returns to the menu recorded as previous.
         SharedMenuData.topMenuName = SharedMenuData.previousMenuName;
-        yield return new WaitForSeconds(0.25f);
+        yield return new WaitForSeconds(ConstantData.MENUWINDOW_CLOSING_ANIMATION_TIME);
         Destroy(gameObject);
     }
 

@@ -47,7 +47,7 @@ public class BlockWindow : BaseMenu {
         panelAnim.SetTrigger("deactive");
         // The top menu is set to MainMenu before the close animation has finished.
         SharedMenuData.topMenuName = "MainMenu";
-        yield return new WaitForSeconds(0.25f);
+        yield return new WaitForSeconds(ConstantData.MENUWINDOW_CLOSING_ANIMATION_TIME);
         Destroy(gameObject);
     }
 

@@ -114,7 +114,7 @@ public class EditProfile : BaseMenu
         SharedMenuData.gameSoundController.PlayClick2();
         panelAnim.SetTrigger("deactive");
 
-        yield return new WaitForSeconds(0.25f);
+        yield return new WaitForSeconds(ConstantData.MENUWINDOW_CLOSING_ANIMATION_TIME);
         // In tutorial mode, closing finishes the tutorial, persists the flag under key "m2" and
         // loads the garage scene.
         if(StaticValues.gameMode == StaticValues.GameMode.tutorial)
