@@ -28,14 +28,14 @@ public class Security
         return result;
     }
 
-    public static string Decrypt(string clearText)
+    public static string Decrypt(string encryptedText)
     {
-        string s2 = clearText.Substring(8, clearText.Length - 16);
+        string shiftedText = encryptedText.Substring(8, encryptedText.Length - 16);
         string EncryptionKey = "YOUR_ENCRYPTION_KEY";
         string result = string.Empty;
-        for (int i = 0; i < s2.Length; i++)
+        for (int i = 0; i < shiftedText.Length; i++)
         {
-            result += (char)(s2[i] - EncryptionKey[i % EncryptionKey.Length]);
+            result += (char)(shiftedText[i] - EncryptionKey[i % EncryptionKey.Length]);
         }
         return result;
     }
