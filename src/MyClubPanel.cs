@@ -51,11 +51,11 @@ public class MyClubPanel : MonoBehaviour {
 	            bool isPublic = false;
 	            bool.TryParse(clubInfo[7], out isPublic);
 	        	clubData.isPublic = isPublic;
-	            int num = 1;
+	            int userNumber = 1;
 	            // The starting value of 1 never survives, because a failed parse also writes 0
 	            // here.
-	            int.TryParse(clubInfo[8], out num);
-	        	clubData.userNumber = num;
+	            int.TryParse(clubInfo[8], out userNumber);
+	        	clubData.userNumber = userNumber;
 	    	}
 
             txtClubId.text = clubData.clubId;

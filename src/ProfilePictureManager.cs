@@ -64,11 +64,11 @@ public class ProfilePictureManager : MonoBehaviour
                 panel.anchoredPosition = new Vector2(pos_x + p_sz / 2 + pc_sz / 4, 0);
                 pos_x += pc_sz;
 
-                ProfilePictureItem sce = toInstantiate.GetComponent<ProfilePictureItem>();
+                ProfilePictureItem item = toInstantiate.GetComponent<ProfilePictureItem>();
                 // The index counts shown items only, so it matches the snap selectedIndex rather
                 // than the position in profilePictures.
-                sce.index = i++;
-                sce.image = ap.GetAsset<Sprite>();
+                item.index = i++;
+                item.image = ap.GetAsset<Sprite>();
             }
         }
         HSS.StartExecute();

@@ -55,8 +55,8 @@ public class SearchClubPanel : MonoBehaviour
     bool IsAlphaNumeric(string str)
     {
         bool isValid = false;     
-        Regex CheckPersian = new Regex(@"[0-9A-Za-z\s!-+_.{}~`<>()?[\]|\/@-]+");
-        isValid = CheckPersian.IsMatch(str);
+        Regex regex = new Regex(@"[0-9A-Za-z\s!-+_.{}~`<>()?[\]|\/@-]+");
+        isValid = regex.IsMatch(str);
         return isValid;
     }
 

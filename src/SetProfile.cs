@@ -41,7 +41,7 @@ public class SetProfile : MonoBehaviour
         userIdValue.text = StaticValues.userId.ToString();
         List<Car> lstCars = SharedMenuData.cars;
         // Counts the cars flagged as owned in the shared car list.
-        int ownedCarNo = lstCars.Where(cars => cars.owned == true).ToList().Count;
+        int ownedCarNo = lstCars.Where(car => car.owned == true).ToList().Count;
         numberOfOwnedCarValue.text = ownedCarNo.ToString();
         AssetLoader assetLoader =
         SharedMenuData.rm.profilePictures.Where(
