@@ -156,7 +156,7 @@ public class CoinStore : BaseMenu
                 string packInfoResult = response.Body;
                 if (packInfoResult != "FAIL" && packInfoResult != "NOMATCHFOUND" &&
                     packInfoResult != string.Empty && StaticValues.baseUrlSetted)
-                    flag = true;
+                    packInfoValid = true;
 
                 string[] packResult = packInfoResult.Split('*');
 
@@ -290,7 +290,7 @@ public class CoinStore : BaseMenu
         
     }
 
-    private bool flag = false;
+    private bool packInfoValid = false;
 
     /// <summary>
     /// Pack info is not reloaded while a purchase is in progress, so returning from the billing
