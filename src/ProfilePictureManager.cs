@@ -57,7 +57,7 @@ public class ProfilePictureManager : MonoBehaviour
                     HSS.SetTarget(i);
                 }
 
-                GameObject toInstantiate = (GameObject)Instantiate(profilePictureItemPrefab);
+                GameObject toInstantiate = Instantiate(profilePictureItemPrefab);
                 RectTransform panel = toInstantiate.GetComponent<RectTransform>();
                 panel.parent = content;
                 panel.localScale = new Vector3(1, 1, 1);

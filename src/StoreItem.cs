@@ -49,8 +49,7 @@ public class StoreItem : MonoBehaviour
 
             float totalAmount = (int)this.coinAmount + (int)this.keyAmount + (int)this.primaryKeyAmount;
             
-            var amounttt = totalAmount * (float)offAmount;
-            txtPrizeAfterOff.text = amounttt.ToString("N0");
+            txtPrizeAfterOff.text = (totalAmount * (float)offAmount).ToString("N0");
         }
         else
         {
