@@ -57,18 +57,18 @@ public class ProfilePictureManager : MonoBehaviour
                     HSS.SetTarget(i);
                 }
 
-                GameObject toInstantiate = (GameObject)Instantiate(profilePictureItemPrefab);
+                GameObject toInstantiate = Instantiate(profilePictureItemPrefab);
                 RectTransform panel = toInstantiate.GetComponent<RectTransform>();
                 panel.parent = content;
                 panel.localScale = new Vector3(1, 1, 1);
                 panel.anchoredPosition = new Vector2(pos_x + p_sz / 2 + pc_sz / 4, 0);
                 pos_x += pc_sz;
 
-                ProfilePictureItem sce = toInstantiate.GetComponent<ProfilePictureItem>();
+                ProfilePictureItem item = toInstantiate.GetComponent<ProfilePictureItem>();
                 // The index counts shown items only, so it matches the snap selectedIndex rather
                 // than the position in profilePictures.
-                sce.index = i++;
-                sce.image = ap.GetAsset<Sprite>();
+                item.index = i++;
+                item.image = ap.GetAsset<Sprite>();
             }
         }
         HSS.StartExecute();
