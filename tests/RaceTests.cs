@@ -140,7 +140,9 @@ public class RaceTests : GameTest
         }
 
         // Two cars come up behind the player's car (30 km/h) in its lane: the first brakes behind it,
-        // the second behind the first, with their brake lights on.
+        // the second behind the first, with their brake lights on. A braking car rolls for a random
+        // lane change each frame; a fixed seed makes the rolls the same on every run.
+        UnityEngine.Random.InitState(1);
         QuietRoad();
         SteerTo(LaneX(2));
         AIController first = Place(2, -20), second = Place(2, -45);
