@@ -26,7 +26,6 @@ public class TouchCamera : MonoBehaviour
     public Vector2 zoomRange;
     public Vector2 X_Range, Y_Range, Z_Range;
 
-    float lastYPos;
     float extraX, extraZ;
 
     private void Start()
@@ -85,14 +84,10 @@ public class TouchCamera : MonoBehaviour
 
 
                     var curPos = transform.position;
-                    // Height gained since the last frame is redirected into x and z at a ratio of
-                    // 1:2 through extraX/extraZ, and y is then forced to 0, where the next frame
-                    // measures from.
-                    float xFactor = (curPos.y - lastYPos) / 3f;
-                    float zFactor = 2f * ((curPos.y - lastYPos) / 3f);
-                    extraX = xFactor;
-                    extraZ = zFactor;
-                    lastYPos = 0;
+                    // Height gained since the last frame, which left y at 0, is redirected into x
+                    // and z at a ratio of 1:2 through extraX/extraZ, and y is then forced to 0.
+                    extraX = curPos.y / 3f;
+                    extraZ = 2f * (curPos.y / 3f);
 
                     curPos.x = Mathf.Clamp(curPos.x + extraX, X_Range.x, X_Range.y);
                     curPos.y = 0;
