@@ -842,7 +842,7 @@ public class AIController : MonoBehaviour
         if (hit.transform.position.z - (width / 2f) > oppTransform.position.z + (boxCollider.size.z / 2f) + 0.25f)
         {
             //Handled Player Detector
-            if (hit.transform.root.name.StartsWith(SharedMenuData.selectedCar.name))
+            if (hit.transform.root.name.StartsWith(SharedMenuData.ingameCar.GetCarName()))
             {
                 CarDriveTrain carDriveTrain = hit.transform.root.GetComponent<CarDriveTrain>();
                 if (carDriveTrain != null)

@@ -261,7 +261,8 @@ public class InRaceTests : GameTest
         // A new device: OK on the splash screen's message box starts the tutorial.
         StartGame();
         Assert.True(UnityHost.RunUntil(() => Splash != null && Splash.messageBox.activeSelf, 60));
-        UnityEngine.Random.InitState(36);
+        // With this seed, a car of the near-miss lesson changes lanes toward another car ahead and asks whether that car is the player.
+        UnityEngine.Random.InitState(3);
         Splash.MessageBoxOk();
         Assert.True(UnityHost.RunUntil(() => Find<InGameTutorial>() != null && IngameMenu.instance != null, 5));
         Assert.Equal(StaticValues.GameMode.tutorial, StaticValues.gameMode);
