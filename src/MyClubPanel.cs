@@ -60,9 +60,10 @@ public class MyClubPanel : MonoBehaviour {
 
             txtClubId.text = clubData.clubId;
             txtClubName.text = clubData.clubName;
-            // For example, logo id 7 looks up the sprite named "PROFILE PICS_7".
+            // For example, logo id 7 looks up the sprite named "PROFILE PICS_7"; with no match (a club made
+            // with no logo picked has id 0) the logo is left empty.
             string clubLogoName = "PROFILE PICS_"+clubData.clubLogoId;
-            imgClubLogo.sprite = SharedMenuData.rm.profilePictures.Where(s => s.name == clubLogoName).FirstOrDefault().GetAsset<Sprite>();
+            imgClubLogo.sprite = SharedMenuData.rm.profilePictures.Where(s => s.name == clubLogoName).FirstOrDefault()?.GetAsset<Sprite>();
             txtMinLevel.text = clubData.minLevel.ToString();
             txtClubLevel.text = clubData.clubLevel.ToString();
             txtClubType.SetPersianText(clubData.isPublic ? "عمومی" : "خصوصی");

@@ -321,12 +321,16 @@ public class OnlineTests : ServerTest
         search.btnSearchClub_Click();
         Assert.True(RunReal(() => search.boardController.boardItems.Count == 0));
 
-        // Back in the club menu later, the login brings the player's own club.
+        // Back in the club menu later, the login brings the player's own club; held as a create with no logo picked
+        // stores it, it shows its data and members with an empty logo.
+        lock (server) club.LogoId = 0;
         menu.btnBack_Click();
         Assert.True(UnityHost.RunUntil(() => !Loaded("ClubMenu"), 2));
         menu = OpenClubMenu();
-        Assert.True(RunReal(() => menu.myClubScript.boardController.boardItems.Count == 1));
-        Assert.Equal("RoadKings", menu.myClubScript.txtClubName.text);
+        info = menu.myClubScript;
+        Assert.True(RunReal(() => info.boardController.boardItems.Count == 1));
+        Assert.Equal(new[] { "RoadKings", "خصوصی", "1/20", "2" }, new[] { info.txtClubName.text, info.txtClubType.text, info.txtUserNumber.text, info.txtMinLevel.text });
+        Assert.Null(info.imgClubLogo.sprite);
         menu.ShowClubInfo("1");
         Assert.False(menu.clubInfoItem.activeSelf);
         NoErrors();
