@@ -321,8 +321,8 @@ public class OnlineTests : ServerTest
         search.btnSearchClub_Click();
         Assert.True(RunReal(() => search.boardController.boardItems.Count == 0));
 
-        // Back in the club menu later, the login brings the player's own club; held as a create with no logo picked
-        // stores it, it shows its data and members with an empty logo.
+        // Back in the club menu later, the login brings the player's own club. The server holds it with logo 0, as a
+        // create with no logo picked stores it; the club shows its data and members with an empty logo.
         lock (server) club.LogoId = 0;
         menu.btnBack_Click();
         Assert.True(UnityHost.RunUntil(() => !Loaded("ClubMenu"), 2));
